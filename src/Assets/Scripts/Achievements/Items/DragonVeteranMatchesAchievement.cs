@@ -1,0 +1,17 @@
+namespace Assets.Scripts.Achievements.Items
+{
+    /// <summary>
+    /// Matches achievement whose start value is the stored match count, so progress carries over
+    /// across sessions.
+    /// </summary>
+    internal class DragonVeteranMatchesAchievement : BaseMatchesAchievement
+    {
+        public DragonVeteranMatchesAchievement(string id, float currentProgress, bool isComplete, int reward)
+            : base(id, currentProgress, isComplete, reward)
+        {
+            Type = AchievementType.DragonVeteran;
+            CurrentValue = AchievementsStorage.Instance.MatchCount;
+            TargetValue = 2000;
+        } 
+    }
+}

@@ -1,0 +1,78 @@
+namespace Assets.Scripts.GUI
+{
+    /// <summary>
+    /// Members carry no explicit values, so their numeric values follow declaration order; values
+    /// later in the list shift whenever a member is inserted above them.
+    /// </summary>
+    public enum UIElementType
+    {
+        DarkAlpha,
+        PopupSample,
+        PopupWin,
+        PopupLose,
+        Pause,
+        Tutorial,
+        PopupLoadOut,
+        PopupHelp,
+        PopupCredits,
+        PopupOutOfLimit,
+        Settings,
+        PlayerInfo,
+        PopupBuyEnergy,
+        PopupBuyBoost,
+        PopupBostInfo,
+        RateIt,
+        LoadingBar,
+        Loading,
+        TimeAttention,
+        PopupVideoAd,
+		InternetNotReachable,
+		PopupNotEnoughGems,
+        PopupNotEnoughXCoins,
+        PopupShop,
+        PopupNoAds,
+        PopupLoseLife,
+        PopupFaceBook,
+        PopupHint,
+        PopupHintStar,
+        PopupAskEnergy,
+        PopupInviteFriend,
+        PopupSendEnergy,
+        PopupMessageInBox,
+        PopupUpdates,
+        PopupDailyBonus,
+        PopupLostDragonlings,
+        PopupInfo,
+        PopupLikeUs,
+        PopupClaim,
+        PopupBeat,
+        PopupPassed,
+        PopupLoadingAssetsBundle,
+        PopupNotifications,
+        PopupShareFaceBook,
+	    PopupBoostDescriptionBomb,
+	    PopupBoostDescriptionArrow,
+        PopupBoostDescriptionPrism,
+        PopupBoostDescriptionClearDragon,
+        PopupBoostDescriptionOpenPrison,
+        PopupBoostDescriptionFeedDragonling,
+        PopupMNectarReward,
+
+        // Daily events
+        DailyEventLevelRewardsPopup,
+        DailyEventCompletePopup,
+        DailyEventRewardsPopup,
+        DailyEventTutorialPopup,
+        PopupHiddenTreasureBuy,
+        PopupHiddenTreasureCongratulations,
+        PopupHiddenTreasureDescription,
+        PopupBoostDescriptionRain,
+        PopupBoostDescriptionFreeze,
+
+        //Debug
+        PopupResolution,
+        PopupACSDebug,
+        PopupAvatar,
+        PopupProfile,
+    }
+}

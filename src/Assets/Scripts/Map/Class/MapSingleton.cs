@@ -1,0 +1,65 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Map.Class
+{
+    public class MapSingleton<T> : MonoBehaviour
+        where T : MonoBehaviour
+    {
+        #region Missing singleton flag
+
+        static bool applicationIsQuitting = false;
+
+        #endregion Missing singleton flag
+        #region Singletone
+
+        private static T _instance;
+
+        public static T Instance
+        {
+            get
+            {
+                #region Missing singleton flag
+
+                // Once any instance has been destroyed, the getter returns null for the rest of
+                // the run. This keeps teardown code from creating a new object.
+                if (applicationIsQuitting)
+                    return null;
+
+                #endregion Missing singleton flag
+
+                if (_instance == null)
+                {
+                    _instance = FindObjectOfType(typeof(T)) as T;
+                    // When several instances exist, the first one found is cached and returned,
+                    // and no new instance is created.
+                    if (FindObjectsOfType(typeof(T)).Length > 1)
+                    {
+                        return _instance;
+                    }
+
+                    if (_instance == null)
+                    {
+                        var singleton = new GameObject();
+                        _instance = singleton.AddComponent<T>();
+                        singleton.name = typeof(T).ToString();
+
+                        // An auto-created instance survives scene loads.
+                        DontDestroyOnLoad(singleton);
+                    }
+                }
+
+                return _instance;
+            }
+        }
+
+        #endregion Singletone
+
+        public void OnDestroy()
+        {
+            #region Missing singleton flag
+            // This is set by the destruction of any instance, not only at application quit.
+            applicationIsQuitting = true;
+            #endregion
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+
+namespace Assets.Scripts.PlatformServices.AnalyticEvents.MDConcreteEvents
+{
+    /// <summary>
+    /// Analytics event for closing the pause screen. Its only data is the current level number.
+    /// </summary>
+    public class PauseScreenCloseEvent : ConcreteEvent
+    {
+        private int _levelNumber;
+
+        public PauseScreenCloseEvent(int levelNumber)
+        {
+            Type = AnanyticEventType.PauseScreenCloseEvent;
+            _levelNumber = levelNumber;
+
+            // The list is formed after the level is stored, and the level parameter is appended to
+            // it afterwards.
+            FormJsonParametersList();
+
+            jsonParametersList.Add(FormJsonParameter(PlatformServicesConstants.MDLevelNumberKey, _levelNumber));
+
+        }
+        /// <summary>
+        /// Returns the level as a string under the same key used in the JSON list.
+        /// </summary>
+        public override Dictionary<string, string> GetCustomParameters()
+        {
+            var res = new Dictionary<string, string>();
+            res.Add(PlatformServicesConstants.MDLevelNumberKey, _levelNumber.ToString());
+
+            return res;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Called to apply an effect's tuned parameters.
+/// </summary>
+public interface ITunable {
+
+	void TuneEffect ();
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// This class has no members.
+/// </summary>
+public class LevelManager
+{}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Selects which hint popup variant is shown.
+/// </summary>
+public enum UITypeHint
+{
+    Login,
+    Invite,
+    SentEnergy,
+    LockedBoost
+}
