@@ -1,0 +1,140 @@
+// The start: does Unity's part and no more. It sets the data folders, registers each scene's
+// entry class by scene name, loads the first scene ("Map"), runs frames, and reads typed commands
+// from standard input, one a line (README lists them).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Example
+{
+    public static class Program
+    {
+        private const string FirstScene = "Map";
+
+        public static int Main(string[] args)
+        {
+            EngineHost.DataPath = Environment.GetEnvironmentVariable("GAME_DATA")
+                ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "match3-game");
+            RegisterScenes();
+            EngineHost.LoadScene(FirstScene);
+            EngineHost.Run(3f);
+
+            string line;
+            while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                Run(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Scene name to the entry class that a scene's root object carries.
+        /// </summary>
+        private static void RegisterScenes()
+        {
+        }
+
+        private static void Run(string[] words)
+        {
+            if (words.Length == 0)
+            {
+                return;
+            }
+            switch (words[0])
+            {
+                case "click":
+                    Click(string.Join(" ", words.Skip(1)));
+                    break;
+                case "touch":
+                    Drag(Number(words, 1), Number(words, 2), Number(words, 1), Number(words, 2));
+                    break;
+                case "drag":
+                    Drag(Number(words, 1), Number(words, 2), Number(words, 3), Number(words, 4));
+                    break;
+                case "wait":
+                    EngineHost.Run(Number(words, 1));
+                    break;
+                case "screen":
+                    PrintScreen();
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
+                default:
+                    Console.WriteLine("Commands: click NAME, touch X Y, drag X1 Y1 X2 Y2, wait SECONDS, screen, quit");
+                    break;
+            }
+        }
+
+        private static float Number(string[] words, int index)
+        {
+            return words.Length > index ? float.Parse(words[index], System.Globalization.CultureInfo.InvariantCulture) : 0f;
+        }
+
+        /// <summary>
+        /// An NGUI click: the object of that name hears OnClick, then a frame runs.
+        /// </summary>
+        private static void Click(string name)
+        {
+            GameObject target = GameObject.Find(name);
+            if (target == null)
+            {
+                Console.WriteLine("No active object named " + name);
+                return;
+            }
+            target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+            EngineHost.Frame();
+        }
+
+        /// <summary>
+        /// Presses at the first point, moves to the second over a few frames and lets go there.
+        /// </summary>
+        private static void Drag(float x1, float y1, float x2, float y2)
+        {
+            const int steps = 5;
+            for (int i = 0; i <= steps; i++)
+            {
+                Input.Press(x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps);
+                EngineHost.Frame();
+            }
+            Input.Release(x2, y2);
+            EngineHost.Frame();
+        }
+
+        /// <summary>
+        /// The screen's stand-in: each active object's path and components, with the text of each
+        /// component that shows one.
+        /// </summary>
+        private static void PrintScreen()
+        {
+            Console.WriteLine("Scene " + EngineHost.CurrentScene);
+            foreach (GameObject root in EngineHost.Roots())
+            {
+                Print(root.transform, root.name);
+            }
+        }
+
+        private static void Print(Transform item, string path)
+        {
+            if (!item.gameObject.activeInHierarchy)
+            {
+                return;
+            }
+            var parts = new List<string>();
+            foreach (Component component in item.GetComponents<Component>().Skip(1))
+            {
+                PropertyInfo text = component.GetType().GetProperty("text", typeof(string));
+                string shown = text == null ? null : text.GetValue(component) as string;
+                parts.Add(component.GetType().Name + (string.IsNullOrEmpty(shown) ? "" : " \"" + shown + "\""));
+            }
+            Console.WriteLine("  " + path + (parts.Count == 0 ? "" : ": " + string.Join(", ", parts)));
+            foreach (Transform child in item)
+            {
+                Print(child, path + "/" + child.name);
+            }
+        }
+    }
+}
