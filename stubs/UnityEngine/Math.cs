@@ -401,5 +401,7 @@ namespace UnityEngine
         public static int NameToLayer(string layerName) { return Array.IndexOf(_builtIn, layerName); }
 
         public static implicit operator int(LayerMask mask) { return mask.value; }
+
+        public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
     }
 }
