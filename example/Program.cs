@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Example
@@ -31,10 +32,25 @@ namespace Example
         }
 
         /// <summary>
-        /// Scene name to the entry class that a scene's root object carries.
+        /// Scene name to the entry class that a scene's root object carries: each scene entry class
+        /// of the game (a BaseScene) under the name of its SceneType, the name that NavigationService
+        /// loads ("Map": MapScene). The entry classes are the game's own, most of them internal, so
+        /// they are found in its assembly by reflection; SceneType is read from an instance made
+        /// without running any of its code.
         /// </summary>
         private static void RegisterScenes()
         {
+            Assembly game = Assembly.Load("Game");
+            Type baseScene = game.GetType("Assets.Scripts.Navigation.Scenes.BaseScene");
+            if (baseScene == null)
+            {
+                return;
+            }
+            foreach (Type type in game.GetTypes().Where(t => t.IsSubclassOf(baseScene) && !t.IsAbstract))
+            {
+                object scene = RuntimeHelpers.GetUninitializedObject(type);
+                EngineHost.RegisterScene(baseScene.GetProperty("SceneType").GetValue(scene).ToString(), type);
+            }
         }
 
         private static void Run(string[] words)

@@ -1,12 +1,11 @@
 using System.Collections.Generic;
 using Assets.Scripts.Boosts;
-using Assets.Scripts.Display;
 using Assets.Scripts.GameData;
 using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.Game;
-using Assets.Scripts.Game.Physics;
 using Assets.Scripts.Shared;
 using Assets.Scripts.Tutorials.Data;
+using LevelTarget = Assets.Scripts.Game.LevelTarget;
 
 /// <summary>
 /// One level's settings; the constructor fills only Stars, the three settings objects and

@@ -3,7 +3,6 @@ using Assets.Scripts.GUI;
 using Assets.Scripts.GUI.Managers;
 using Assets.Scripts.GUI.Popups;
 using Assets.Scripts.Map.Class;
-using LocalizationSystem;
 using UnityEngine;
 
 /// <summary>

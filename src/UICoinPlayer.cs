@@ -4,6 +4,7 @@ using Assets.Scripts.Map.Constants;
 using Assets.Scripts.Progress.User;
 using Assets.Scripts.Shared;
 using Assets.UnityCrossPromo.Scripts.Manager;
+using CrossPromoManagerData = Assets.UnityCrossPromo.Scripts.Manager.CrossPromoManagerData;
 using UnityEngine;
 
 /// <summary>

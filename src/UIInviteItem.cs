@@ -38,7 +38,7 @@ public class UIInviteItem : HelperSubscribe
         }
         // Names that fail the name check show as "Friend" so the label is never left with an
         // unusable name.
-        _userNameLabel.text = (Shared.Helper.IsCorrectName(_friend.Name)? _friend.Name : "Friend").ConvertToShortName();
+        _userNameLabel.text = HelperMap.ConvertToShortName(Helper.IsCorrectName(_friend.Name)? _friend.Name : "Friend");
         // The friend's name is passed as the cache key, so two invitees with the same name share
         // one cached avatar.
         SetIcon(_friend.Name);

@@ -3,7 +3,6 @@ using Assets.Scripts.Server.Exchange;
 using Assets.Scripts.Server.Friends;
 using Assets.Scripts.Shared;
 using Assets.Scripts.Server;
-using LocalizationSystem;
 using UnityEngine;
 
  /// <summary>

@@ -15,7 +15,6 @@ using Assets.Scripts.InApps.Items;
 using Assets.Scripts.Navigation;
 using Assets.Scripts.Navigation.Scenes;
 using Assets.Scripts.PlatformServices;
-using Assets.Scripts.PlatformServices.Achievements;
 using Assets.Scripts.Progress.Levels;
 using Assets.Scripts.Progress.User;
 using Assets.Scripts.Server;

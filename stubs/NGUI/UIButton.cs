@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UIButton: a click (the OnClick message that NGUI's UICamera sends, here
-// the host's `click`) runs the button's onClick callbacks while the button is enabled. The button
-// shows its state with the sprite on its own object: the normal, hover, pressed or disabled
-// sprite name.
+// the host's `click`) runs the button's onClick callbacks while the button is enabled (its
+// collider on, when it has one). The button shows its state with the sprite on its own object:
+// the normal, hover, pressed or disabled sprite name.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,14 +16,25 @@ public class UIButton : UIButtonColor
     [SerializeField] private string _disabledSprite;
 
     /// <summary>
-    /// Whether the button takes clicks. Turning it off shows the disabled state.
+    /// Whether the button takes clicks. As in NGUI, a button with a collider takes clicks while
+    /// its collider is on, and turning the button off turns its collider off. Turning it off shows
+    /// the disabled state.
     /// </summary>
     public bool isEnabled
     {
-        get { return enabled && _isEnabled; }
+        get
+        {
+            Collider buttonCollider = GetComponent<Collider>();
+            return enabled && (buttonCollider != null ? buttonCollider.enabled : _isEnabled);
+        }
         set
         {
             _isEnabled = value;
+            Collider buttonCollider = GetComponent<Collider>();
+            if (buttonCollider != null)
+            {
+                buttonCollider.enabled = value;
+            }
             SetState(value ? State.Normal : State.Disabled);
         }
     }

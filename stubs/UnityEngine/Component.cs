@@ -34,6 +34,8 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 
+        public Component GetComponentInChildren(Type type) { return gameObject.GetComponentInChildren(type); }
+
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }

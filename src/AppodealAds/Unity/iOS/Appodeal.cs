@@ -1,5 +1,4 @@
 using AppodealAds.Unity.Common;
-using AOT;
 using UnityEngine;
 using AppodealAds.Unity.iOS;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Engine;
+using UserFileSystem = Assets.Scripts.Engine.UserFileSystem;
 using Assets.Scripts.Game.Managers;
 using Assets.Scripts.Shared;
 using UnityEngine;

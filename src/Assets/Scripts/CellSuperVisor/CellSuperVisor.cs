@@ -10,7 +10,6 @@ using Assets.Scripts.Game.GameplayWorkers.PowerUps;
 using Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode;
 using Assets.Scripts.Game.LevelTarget;
 using Assets.Scripts.Game.Managers;
-using Assets.Scripts.Game.ObjectsStorages;
 using Assets.Scripts.GameData;
 using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.GUI;
@@ -720,7 +719,7 @@ namespace Assets.Scripts.CellSuperVisor
                     CaptureCellTopElement();
                 }
 
-                if (UpdateMode == UpdateModeEnum.Grid)
+                if (UpdateMode == UpdateModeEnum.CellUpdates)
                     UpdateCells();
 
                 // Checked again because UpdateCells may have finished or started worker activity

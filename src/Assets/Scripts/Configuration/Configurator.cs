@@ -71,7 +71,7 @@ namespace Assets.Scripts.Configuration
                 case ObjectTypeEnum.GemGreen:
                 case ObjectTypeEnum.GemPurple:
                 case ObjectTypeEnum.GemRed:
-                case ObjectTypeEnum.GemWhite:
+                case ObjectTypeEnum.GemYellow:
                     configuration = GetConfigurationGem(baseObject);
                     SetConfigurationAndAddedParameters(baseObject, configuration, objectType);
                     break;

@@ -11,6 +11,7 @@ namespace Assets.Scripts.GameData
     using Assets.Scripts.Shared;
     using UnityEngine;
     using File = Assets.Scripts.Engine.UserFileSystem.File;
+    using Directory = Assets.Scripts.Engine.UserFileSystem.Directory;
 
     public class LevelTypeLoader : LevelLoader
     { 

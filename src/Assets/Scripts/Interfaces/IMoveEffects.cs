@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.Shared;
-using Assets.Scripts.Game.Components;
 
 
 namespace Assets.Scripts.Interfaces

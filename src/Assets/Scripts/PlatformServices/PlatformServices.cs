@@ -790,7 +790,7 @@ namespace Assets.Scripts.PlatformServices
 		{
 			DebugLogger.Log("LogHardPurchase1");
 			// When no type is given, it is looked up from the product id.
-			if (purchaseType == PurchaseType.none)
+			if (purchaseType == PurchaseType.Unknown)
 				purchaseType = InAppsManager.instance.GetPurchaseTypeById(productId);
 			Purchase purchase = PurchaseStorage.Instance.GetPurchase(purchaseType);
 			if (purchase != null)
@@ -1006,7 +1006,7 @@ namespace Assets.Scripts.PlatformServices
 			DebugLogger.Log("PlatformServices: LogDailyEventStart");
 		}
 
-		public void LogDailyEventEnd(DailyEvent dailyEvent, List<UserReward> rewards)
+		public void LogDailyEventEnd(Server.DailyEvent.DailyEvent dailyEvent, List<UserReward> rewards)
 		{
 			_handler.InfinarioLogDailyEventEnd(dailyEvent, rewards);
 			DebugLogger.Log("PlatformServices: LogDailyEventEnd");

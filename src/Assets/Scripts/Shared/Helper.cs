@@ -165,6 +165,48 @@ namespace Assets.Scripts.Shared
             return new FloatPoint(point.X, point.Y);
         }
 
+        public static bool CheckGameObjectInsideGrid(BaseGameObject gameObject, int dimX, int dimY)
+        {
+            return CheckPointInsideGrid(gameObject.Coordinates, dimX, dimY);
+        }
+
+        /// <summary>
+        /// The prisoners joined to the door through side-adjacent prisoners, found by coordinates
+        /// among the given objects, wherever they lie, including rows outside the grid.
+        /// </summary>
+        public static List<BaseGameObject> GetPrisonersNear(List<BaseGameObject> objects, BaseGameObject door)
+        {
+            var prisoners = new List<BaseGameObject>();
+            AddPrisonersNear(objects, door.Coordinates, prisoners);
+            return prisoners;
+        }
+
+        /// <summary>
+        /// Tries left, right, up and down; each prisoner is added once, which ends the recursion.
+        /// </summary>
+        private static void AddPrisonersNear(List<BaseGameObject> objects, Point position, List<BaseGameObject> prisoners)
+        {
+            var sidePoints = new[]
+                {
+                    new Point(position.X - 1, position.Y),
+                    new Point(position.X + 1, position.Y),
+                    new Point(position.X, position.Y + 1),
+                    new Point(position.X, position.Y - 1)
+                };
+
+            foreach (var sidePoint in sidePoints)
+            {
+                var point = sidePoint;
+                var prisoner = objects.Find(o => o.ObjectType == ObjectTypeEnum.Prisoner && o.Coordinates == point);
+                if (prisoner == null || prisoners.Contains(prisoner))
+                {
+                    continue;
+                }
+                prisoners.Add(prisoner);
+                AddPrisonersNear(objects, point, prisoners);
+            }
+        }
+
         #endregion
 
         #region Conversions
@@ -314,6 +356,31 @@ namespace Assets.Scripts.Shared
             return color.ConvertToSystemColor();
         }
 
+        /// <summary>
+        /// State of a cell holding the object: Empty for no object, then by the object's group and
+        /// obstacle flag. Busy is never returned; only the cell sets it.
+        /// </summary>
+        public static CellStateEnum GetCellState(BaseGameObject gameObject)
+        {
+            if (gameObject == null)
+            {
+                return CellStateEnum.Empty;
+            }
+            if (gameObject.ObjectGroup == ObjectGroupEnum.ObstacleMoveThrough)
+            {
+                return CellStateEnum.ObstacleMoveThrough;
+            }
+            if (gameObject.ObjectGroup == ObjectGroupEnum.Emitter)
+            {
+                return CellStateEnum.Emitter;
+            }
+            if (gameObject.IsObstacle || gameObject.ObjectGroup == ObjectGroupEnum.Obstacle)
+            {
+                return CellStateEnum.Obstacle;
+            }
+            return CellStateEnum.Movable;
+        }
+
         #endregion
 
         #region Level file names
@@ -406,6 +473,19 @@ namespace Assets.Scripts.Shared
         public static IEnumerator WaitTimeWithAction(Action action, float seconds)
         {
             yield return new WaitForSeconds(seconds);
+            action.Invoke();
+        }
+
+        /// <summary>
+        /// Checks once per frame until no stored object follows its own track list, then calls the
+        /// action once. When nothing moves at the start the action runs at once, so it always runs.
+        /// </summary>
+        public static IEnumerator WaitWhileMovementOwnTrack(Action action, IObjectStorage<BaseGameObject> objectsStorage)
+        {
+            while (objectsStorage.IsObjectsAtMoveOwnTrack())
+            {
+                yield return null;
+            }
             action.Invoke();
         }
 

@@ -1,6 +1,5 @@
 using Assets.Scripts.CellSuperVisor;
 using Assets.Scripts.GameObjects.BaseGameObjects;
-using Assets.Scripts.GameObjects.Interfaces.Targets;
 using Assets.Scripts.Shared;
 
 namespace Assets.Scripts.Achievements.Items

@@ -144,7 +144,7 @@ namespace Assets.Scripts.Achievements.Platforms
                         Debug.Log("id = " + id);
 
                         // Server ids with no local type are skipped.
-                        if (type == AchievementType.NONE)
+                        if (type == AchievementType.Unknow)
                         {
                             Debug.Log("continue");
                             continue;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.GameObjects.BaseGameObjects;
-using Assets.Scripts.GameObjects.Power_Ups;
 using Assets.Scripts.Interfaces;
 using Assets.Scripts.Shared;
 
@@ -592,7 +591,7 @@ namespace Assets.Scripts.CellSuperVisor.Helpers
         {
             if (baseObject == null) return false;
             if (baseObject.ObjectType == ObjectTypeEnum.CapturedDragonling) return true;
-            if (baseObject.ObjectGroup == ObjectGroupEnum.Ice) return true;
+            if (baseObject.ObjectGroup == ObjectGroupEnum.CapturedDragonling) return true;
             if (baseObject.ObjectGroup == ObjectGroupEnum.Dragon) return true;
             if (baseObject.ObjectGroup == ObjectGroupEnum.LeapingDragon) return true;
             if (baseObject.ObjectType == ObjectTypeEnum.Prisoner) return false;

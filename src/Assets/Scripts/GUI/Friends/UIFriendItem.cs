@@ -52,7 +52,7 @@ namespace Assets.Scripts.GUI.Friends
             _type = type;
             _friend = friend;
             // Names that fail the name check show as "Friend".
-            _userNameLabel.text = (Shared.Helper.IsCorrectName(friend.Name) ? friend.Name : "Friend").ConvertToShortName();
+            _userNameLabel.text = HelperMap.ConvertToShortName(Shared.Helper.IsCorrectName(friend.Name) ? friend.Name : "Friend");
             SetIcon();
         }
 

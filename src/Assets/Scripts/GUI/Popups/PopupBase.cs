@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Assets.Scripts.Game.Scene;
 using Assets.Scripts.GUI.Managers;
 using Assets.Scripts.GUI.RootElements;
 using Assets.Scripts.Game.Managers;

@@ -3,7 +3,7 @@ using Assets.Scripts.HelpShift;
 using Assets.Scripts.Shared;
 using Assets.Scripts.PlatformServices;
 using Assets.Scripts.Settings.Application;
-using Assets.Scripts.Progress.Rate;
+using Assets.Scripts.Game.Managers;
 using Assets.Scripts.Progress.Levels;
 using UnityEngine;
 

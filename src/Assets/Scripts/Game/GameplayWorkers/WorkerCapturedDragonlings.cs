@@ -92,9 +92,9 @@ namespace Assets.Scripts.Game.GameplayWorkers
 		public void Process(BaseGameObject gameObject, int damage)
 		{
 			var dragonling = gameObject as CapturedDragonling;
-			// Only dragonlings in the Common state take damage, so one already transforming or
+			// Only dragonlings in the Normal state take damage, so one already transforming or
 			// moving is skipped.
-			if (dragonling.State != GameObjectState.Common)
+			if (dragonling.State != GameObjectState.Normal)
 				return;
 
 			IsActive = true;

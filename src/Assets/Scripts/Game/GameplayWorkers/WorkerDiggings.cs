@@ -5,6 +5,7 @@ using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.Game.LevelTarget;
 using Assets.Scripts.Game.Managers;
 using Assets.Scripts.Game.GameplayWorkers.Strategy.Classes;
+using Assets.Scripts.Game.Scenes.GameScene.Separated;
 using Assets.Scripts.Interfaces;
 using Assets.Scripts.Shared;
 using UnityEngine;
@@ -191,15 +192,15 @@ namespace Assets.Scripts.Game.GameplayWorkers
         }
 
         /// <summary>
-        /// Only obstacles in the Ready state take damage, so an obstacle already in the pack is not
-        /// hit twice until it returns to Ready. IsActive stays true until the pack reports that
+        /// Only obstacles in the Normal state take damage, so an obstacle already in the pack is not
+        /// hit twice until it returns to Normal. IsActive stays true until the pack reports that
         /// every damaged object has finished.
         /// </summary>
         public void Process(BaseGameObject diggingObject)
         {
             var position = diggingObject.Coordinates;
 
-            if (diggingObject.State != BaseGameObjectStateEnum.Ready) return;
+            if (diggingObject.State != GameObjectState.Normal) return;
             
             IsActive = true;
             _diggingObjectsPack.AddObject(diggingObject);

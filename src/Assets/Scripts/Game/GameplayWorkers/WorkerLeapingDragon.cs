@@ -3,11 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.CellSuperVisor;
-using Assets.Scripts.Game.GameObjectsPack.Concrete;
 using Assets.Scripts.GameObjects.BaseGameObjects;
-using Assets.Scripts.GameObjects.GameStateModifier;
 using Assets.Scripts.Shared;
-using Assets.Scripts.UI.Providers;
 using UnityEngine;
 
 namespace Assets.Scripts.Game.GameplayWorkers
@@ -64,13 +61,13 @@ namespace Assets.Scripts.Game.GameplayWorkers
 
         #region [Standard]
         /// <summary>
-        /// Throws if gameObject is not a LeapingDragon. Dragons that are not Closed are skipped and
+        /// Throws if gameObject is not a LeapingDragon. Dragons that are not Normal are skipped and
         /// take no damage.
         /// </summary>
         public void Process(BaseGameObject gameObject, int damage)
         {
             var leapingDragon = gameObject as LeapingDragon;
-            if (leapingDragon.State != LeapingDragonStateEnum.Closed)
+            if (leapingDragon.State != GameObjectState.Normal)
             {
                 return;
             }
@@ -152,7 +149,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
             {
                 // This list holds only resources. The group check below also allows power-ups, but
                 // that only matters in the NearCell case.
-                List<BaseGameObject> gameObjectsForSwitch = Helper.FindAll(CellSuperVisor.ObjectStorage.ObjectsStorageList, e => e.ObjectGroup == ObjectGroupEnum.Resources && e.Visible);
+                List<BaseGameObject> gameObjectsForSwitch = Helper.FindAll(CellSuperVisor.ObjectStorage.ObjectsStorageList, e => e.ObjectGroup == ObjectGroupEnum.Gem && e.Visible);
                 foreach (BaseGameObject baseGameObject in gameObjectsForSwitch) pointsToCheck.Add(baseGameObject.Coordinates);
             }
 
@@ -170,7 +167,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 
                     if (baseObject != null)
                     {
-                        if (baseObject.ObjectGroup == ObjectGroupEnum.Resources || baseObject.ObjectGroup == ObjectGroupEnum.PowerUps)
+                        if (baseObject.ObjectGroup == ObjectGroupEnum.Gem || baseObject.ObjectGroup == ObjectGroupEnum.PowerUps)
                             gameObjectsToSwitch.Add(baseObject);
                     }
                 }
@@ -267,7 +264,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 
                 // Only gems reach this branch. The gem that landed in the dragon's old cell is
                 // replaced by that dragon's obstacle. Power-up targets leave no obstacle.
-                if (movedObject.ObjectGroup == ObjectGroupEnum.Resources)
+                if (movedObject.ObjectGroup == ObjectGroupEnum.Gem)
                 {
                     CellSuperVisor.StartCoroutine(StartCreateDragonObject(movedObject));
                 }
@@ -375,7 +372,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
             List<BaseGameObject> dragons = Helper.FindAll(trackedObjects, e => e.ObjectGroup == ObjectGroupEnum.LeapingDragon);
             // Gems and power-ups both count. Every dragon tracked in this move takes damage equal
             // to their total.
-            List<BaseGameObject> resources = Helper.FindAll(trackedObjects, e => e.ObjectGroup == ObjectGroupEnum.Resources || e.ObjectGroup == ObjectGroupEnum.PowerUps);
+            List<BaseGameObject> resources = Helper.FindAll(trackedObjects, e => e.ObjectGroup == ObjectGroupEnum.Gem || e.ObjectGroup == ObjectGroupEnum.PowerUps);
 
             foreach (BaseGameObject dragon in dragons) Process(dragon, resources.Count);
         }

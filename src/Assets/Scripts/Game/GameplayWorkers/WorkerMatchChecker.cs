@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.CellSuperVisor;
-using Assets.Scripts.Game.Hints;
 using Assets.Scripts.Game.IRandomServiceImplementations;
 using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.Interfaces;
 using Assets.Scripts.Shared;
 using Assets.Scripts.Game.Managers;
 using Assets.Scripts.Tutorials;
-using Assets.Scripts.Game.Shop.View;
 
 namespace Assets.Scripts.Game.GameplayWorkers
 {
@@ -183,7 +181,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 
                 if (sameObjectsAround.Count > 1)
                 {
-                    if (gameObject.ObjectGroup == ObjectGroupEnum.Gems ||
+                    if (gameObject.ObjectGroup == ObjectGroupEnum.Gem ||
                         (gameObject.ObjectGroup == ObjectGroupEnum.PowerUps && gameObject.ObjectType != ObjectTypeEnum.PowerUpPrism))
                     {
                         objectsForSort.Add(gameObject);
@@ -206,7 +204,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
             var nearByCandidates =
                 _GamePlayHelper.GetSquareNeighboursAroundPoint(arrangeColorCandidate.Coordinates).FindAll(
                     neighbor =>
-                        neighbor.ObjectGroup == ObjectGroupEnum.Gems ||
+                        neighbor.ObjectGroup == ObjectGroupEnum.Gem ||
                         (neighbor.ObjectGroup == ObjectGroupEnum.PowerUps && !(neighbor.ObjectType == ObjectTypeEnum.PowerUpPrism)));
 
             foreach (var nearByCandidate in nearByCandidates)

@@ -95,8 +95,8 @@ namespace Assets.Scripts.Game.GameplayWorkers
 		{
 			Point position = fireObject.Coordinates;
 
-			// Each obstacle is damaged at most once, while it is still in the Default state.
-			if (fireObject.State != GameObjectStateEnum.Default)
+			// Each obstacle is damaged at most once, while it is still in the Normal state.
+			if (fireObject.State != GameObjectState.Normal)
 			{
 				return;
 			}

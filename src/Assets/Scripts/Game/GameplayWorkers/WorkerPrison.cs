@@ -77,7 +77,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 			SetDefaultState();
 
 			List<BaseGameObject> prisonDoors = trackedObjects.FindAll(e => e.ObjectGroup == ObjectGroupEnum.PrisonDoor);
-			List<BaseGameObject> gemsAndPowerups = trackedObjects.FindAll(e => (e.ObjectGroup == ObjectGroupEnum.Gems ||
+			List<BaseGameObject> gemsAndPowerups = trackedObjects.FindAll(e => (e.ObjectGroup == ObjectGroupEnum.Gem ||
 																				e.ObjectGroup == ObjectGroupEnum.PowerUps));
 
 			foreach (var prisonDoor in prisonDoors)
@@ -91,7 +91,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 		public void Process(BaseGameObject gameObject, int damage)
 		{
             var prisonDoor = gameObject as PrisonDoor;
-		    if (prisonDoor.State != GameObjectStateEnum.Default)
+		    if (prisonDoor.State != GameObjectState.Normal)
 		    {
                 return;
 		    }

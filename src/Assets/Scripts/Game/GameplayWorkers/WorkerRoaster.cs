@@ -120,7 +120,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 				DebugLogger.Log("WorkerRoaster same object process ");
 			}
 
-			if (fireObject.State != GameObjectStateEnum.Default)
+			if (fireObject.State != GameObjectState.Normal)
 			{
 				return;
 			}
@@ -201,7 +201,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 
 		private BaseGameObject GetGameObjectForTransform()
 		{
-			List<BaseGameObject> objectsToTransform = _GamePlayHelper.GetValidGameObjects(e => e.ObjectGroup == ObjectGroupEnum.Gems || e.ObjectGroup == ObjectGroupEnum.PowerUps);
+			List<BaseGameObject> objectsToTransform = _GamePlayHelper.GetValidGameObjects(e => e.ObjectGroup == ObjectGroupEnum.Gem || e.ObjectGroup == ObjectGroupEnum.PowerUps);
 
 			if (objectsToTransform.Count == 0)
 			{

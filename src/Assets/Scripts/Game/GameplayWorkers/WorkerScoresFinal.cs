@@ -77,7 +77,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 
             // Power-ups are processed only outside combo modes, so a combo does not trigger its
             // own pieces a second time.
-            if (powerUpsObjects.Count > 0 && CellSuperVisor.PlayActMode == GamePlayActMode.Undefined)
+            if (powerUpsObjects.Count > 0 && CellSuperVisor.PlayActMode == GamePlayActMode.PowerUps)
             {
                 var workerPowerUps = CellSuperVisor.GetWorkerByType<Game.GameplayWorkers.PowerUps.WorkerPowerUps>() as Game.GameplayWorkers.PowerUps.WorkerPowerUps;
                 workerPowerUps.Process(powerUpsObjects);

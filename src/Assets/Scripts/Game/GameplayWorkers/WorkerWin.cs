@@ -10,7 +10,6 @@ using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.GUI;
 using Assets.Scripts.GUI.Managers;
 using Assets.Scripts.GUI.Popups;
-using Assets.Scripts.GUI.Popups.Social;
 using Assets.Scripts.Interfaces;
 using Assets.Scripts.Navigation.Scenes.LoseWin;
 using Assets.Scripts.PlatformServices;
@@ -156,7 +155,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
             }
 
             // HUD buttons stay blocked while the popup is open.
-            _levelTarget.HudController.BlockButtons();
+            _levelTarget.HudController.BlockButtons(true);
         }
 
         private void RestoreEnergy()
@@ -213,7 +212,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
             _targetReached = true;
 
             CellSuperVisor.BlockMouse();
-            CellSuperVisor.LevelTarget.HudController.BlockButtons();
+            CellSuperVisor.LevelTarget.HudController.BlockButtons(true);
 
             StopWorkersActivity();
 
@@ -389,7 +388,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
             _requiredCreatePowerUpsCount = count;
 
             var points = Helper.FindAll(_objectsStorage.ObjectsStorageList,
-                e => e.ObjectGroup == ObjectGroupEnum.Game && e.Visible);
+                e => e.ObjectGroup == ObjectGroupEnum.Gem && e.Visible);
 
             for (int i = 0; i < _requiredCreatePowerUpsCount; i++)
             {
@@ -433,7 +432,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
                 color = CellSuperVisor.DataProvider.GetRandomColorInArray_DP();
             }
             BaseGameObject powerUp;
-            _objectsStorage.AddGameObject(new ResourceIdentifier(type, color), point, out powerUp, withAnimation: true);
+            _objectsStorage.AddGameObject(new ResourceIdentifier(type, color), point, out powerUp, true);
         }
         #endregion Create
 

@@ -239,7 +239,7 @@ namespace Assets.Scripts.Game.Managers
 		/// score, Passed uses friend and level, Win uses level and score, and all of them end with
 		/// the product name.
 		/// </summary>
-		public void ShareMessage(FriendsConstants.TypeShare type, string score, string friendName, int level)
+		public void ShareMessage(FriendsConstants.TypeShare type, string score = null, string friendName = null, int level = 0)
 		{
 			if (InternetReachabilityController.Instance.IsShowNeeded)
 			{

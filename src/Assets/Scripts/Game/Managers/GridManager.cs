@@ -42,9 +42,9 @@ namespace Assets.Scripts.Game.Managers
 			ObjectsStorage<T>.InitInstance(this._dimension);			
 			_objectsStorage = ObjectsStorage<T>.Instance;
 
-		    _cellSuperVisor = CellSuperVisor.CellSuperVisor.InitInstance(_objectsStorage, currentLevelData);
+		    _cellSuperVisor = CellSuperVisor.CellSuperVisor.InitInstance((IObjectStorage<BaseGameObject>)_objectsStorage, currentLevelData);
 
-			_objectTracker = ObjectTracker.Instance;
+			_objectTracker = (IObjectTracker<T>)ObjectTracker.Instance;
 			_objectTracker.Initialize(this._dimension);
 
 			_inputHandler = InputHandler.Instance;
@@ -57,7 +57,7 @@ namespace Assets.Scripts.Game.Managers
             _objectTracker.FirstObjectSelected += workerBoosts.OnFirstGridObjectSelect;
 
 			_currentLevelData = currentLevelData;
-			_splashScreenManager = SplashScreenManager.InitInstance(_objectsStorage, _cellSuperVisor, _dimension);
+			_splashScreenManager = (ISplashScreen<T>)SplashScreenManager.InitInstance((IObjectStorage<BaseGameObject>)_objectsStorage, _cellSuperVisor, _dimension);
 			_kernel = Kernel.Kernel.InitInstance(_objectsStorage, _objectTracker, this._scorer, this._splashScreenManager, _cellSuperVisor, this._dimension, _currentLevelData);
 
 

@@ -99,6 +99,14 @@ namespace Assets.Scripts.Game.Managers
             _storageOfInstances[new ResourceIdentifier(ObjectTypeEnum.PowerUpArrow, ColorEnum.Purple)] = _arrowPurple;
             _storageOfInstances[new ResourceIdentifier(ObjectTypeEnum.PowerUpPrism)] = _prism;
             _storageOfInstances[new ResourceIdentifier(ObjectTypeEnum.EmptyBlock)] = _emptyBlock;
+            // Fields left empty in the inspector are dropped, so those prefabs load from Resources.
+            foreach (var key in new List<ResourceIdentifier>(_storageOfInstances.Keys))
+            {
+                if (_storageOfInstances[key] == null)
+                {
+                    _storageOfInstances.Remove(key);
+                }
+            }
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.CellSuperVisor;
+using Assets.Scripts.Game.Scenes.GameScene.Separated;
 using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.Interfaces;
 using Assets.Scripts.Shared;

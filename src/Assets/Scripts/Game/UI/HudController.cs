@@ -24,7 +24,6 @@ using Assets.Scripts.Tutorials.Data;
 using UnityEngine;
 using Assets.Scripts.CellSuperVisor;
 using Assets.Scripts.Game.LevelTarget;
-using Assets.Scripts.Configuration.GameData.Description;
 
 
 namespace Assets.Scripts.Game.UI
@@ -592,7 +591,7 @@ namespace Assets.Scripts.Game.UI
         {
             BlockButtons(true);
             var buyPopup = UIManager.Instance.CreateNewUIElement<PopupOutOfLimit>(UIElementType.PopupOutOfLimit);
-            buyPopup.Initilized(isInGameScreen:true);
+            buyPopup.Initilized(inGame:true);
         }
 
         public void BlockPauseButton(bool val)

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Effects;
 using Assets.Scripts.Game;
 using Assets.Scripts.Game.Managers;
-using Assets.Scripts.Game.Managers.Config;
 using Assets.Scripts.Shared;
 using Assets.Scripts.Strategy.Animation;
 using Assets.Scripts.Strategy.Interfaces;
@@ -184,10 +183,10 @@ namespace Assets.Scripts.GameObjects.BaseGameObjects
             var animation = gameObject.AddComponent<FrameAnimation>();
             animation.AnimationStateChanged += (frameAnimation, args) =>
                                                 {
-                                                    // Only the Running to Stopped transition finishes
+                                                    // Only the Playing to Stopped transition finishes
                                                     // the door, so completion is reported once at the
                                                     // end.
-                                                    if (args.OldState == FrameAnimationState.Running &&
+                                                    if (args.OldState == FrameAnimationState.Playing &&
                                                         args.NewState == FrameAnimationState.Stopped)
                                                     {
                                                         ShowScores();

@@ -1,6 +1,4 @@
-using Assets.Scripts.Game.Managers.Config;
 using Assets.Scripts.Shared;
-using Model.ConfigData;
 using UnityEngine;
 
 namespace Assets.Scripts.GameObjects.BaseGameObjects

@@ -6,6 +6,8 @@ using Assets.Scripts.Shared;
 using Assets.Scripts.Strategy.Animation;
 using UnityEngine;
 
+using ObjectType = Assets.Scripts.Shared.ObjectTypeEnum;
+
 namespace Assets.Scripts.GameObjects.BaseGameObjects
 {
     /// <summary>
@@ -97,7 +99,7 @@ namespace Assets.Scripts.GameObjects.BaseGameObjects
             var animation = animObj.AddComponent<FrameAnimation>();
             animation.AnimationStateChanged += (frameAnimation, args) =>
             {
-                if (args.OldState == FrameAnimationState.Running &&
+                if (args.OldState == FrameAnimationState.Playing &&
                     args.NewState == FrameAnimationState.Stopped)
                 {
                     // Scores and destruction start only after the 11-frame explosion, which lasts
@@ -136,7 +138,7 @@ namespace Assets.Scripts.GameObjects.BaseGameObjects
             var animation = animObj.AddComponent<FrameAnimation>();
             animation.AnimationStateChanged += (frameAnimation, args) =>
             {
-                if (args.OldState == FrameAnimationState.Running &&
+                if (args.OldState == FrameAnimationState.Playing &&
                     args.NewState == FrameAnimationState.Stopped)
                 {
                     UnityEngine.Object.Destroy(explostionEffect);

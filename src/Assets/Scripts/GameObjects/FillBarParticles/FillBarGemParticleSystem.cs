@@ -1,6 +1,4 @@
-using Assets.Scripts.Game.GameObjects.Particles;
 using UnityEngine;
-using Assets.Scripts.Progress.Farm;
 
 namespace Assets.Scripts.GameObjects.FillBarParticles
 {

@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.Scripts.Game.UserTime;
 using Assets.Scripts.Progress.User;
 using Assets.Scripts.Settings.Application;
 using Assets.Scripts.Shared;

@@ -4,7 +4,6 @@ using Assets.Scripts.Game.Managers;
 using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.GUI.Managers;
 using Assets.Scripts.GUI.Popups;
-using Assets.Scripts.LevelTarget;
 using Assets.Scripts.PlatformServices;
 using Assets.Scripts.Server.Store.Purchases;
 using Assets.Scripts.Shared;

@@ -15,7 +15,6 @@ using Assets.Scripts.Tutorials.LevelTutorials;
 using Assets.Scripts.GameData;
 using Assets.Scripts.GUI.Managers;
 using Assets.Scripts.GUI.Popups;
-using Assets.Scripts.GUI.Popups.HiddenTreasure;
 using Assets.Scripts.Infinario;
 using Assets.Scripts.Navigation;
 using Assets.Scripts.Navigation.Scenes.VideoAd;
@@ -253,7 +252,7 @@ namespace Assets.Scripts.PlatformsServices.Platforms
 
         }
 
-        public override void InfinarioLogDailyEventEnd(DailyEvent dailyEvent, List<UserReward> rewards)
+        public override void InfinarioLogDailyEventEnd(Server.DailyEvent.DailyEvent dailyEvent, List<UserReward> rewards)
         {
 
         }

@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.GameData;
-using Assets.Scripts.Graphic.UI.HUD.Controllers;
 using Assets.Scripts.Map.Constants;
 using Assets.Scripts.Progress.Levels;
 using Assets.Scripts.Server.ACS.Data;

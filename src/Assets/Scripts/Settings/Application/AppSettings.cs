@@ -1,6 +1,4 @@
-using Assets.Scripts.Engine.UnityEngineWrappers;
 using Assets.Scripts.Map.Constants;
-using Assets.Scripts.Map.Serializers;
 using UnityEngine;
 
 namespace Assets.Scripts.Settings.Application

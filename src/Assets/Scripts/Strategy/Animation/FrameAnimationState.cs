@@ -1,5 +1,3 @@
-using Assets.Scripts.Game.Components;
-
 namespace Assets.Scripts.Strategy.Animation
 {
     /// <summary>

@@ -84,7 +84,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps
             // The worker runs only in default act mode with combo off, so combo workers are not
             // interrupted.
             if (!CellSuperVisor.IsComboMode
-                    && CellSuperVisor.PlayActMode == GamePlayActMode.Default)
+                    && CellSuperVisor.PlayActMode == GamePlayActMode.PowerUps)
             {
                 return true;
             }
@@ -198,7 +198,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps
             _commandsPack.AddCommand(command);
             command.Execute();
             // The sound plays only in default mode. The combo workers play their own sound.
-            if (CellSuperVisor.PlayActMode == GamePlayActMode.Default)
+            if (CellSuperVisor.PlayActMode == GamePlayActMode.PowerUps)
             {
                 CellSuperVisor.StartCoroutine(PlaySound(powerUpType, delayTime));   
             }
@@ -230,7 +230,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps
 
             // The swipe message goes out only in default mode. "Worker actions completed" is
             // always raised, and the combo workers wait for it.
-            if (CellSuperVisor.PlayActMode == GamePlayActMode.Default)
+            if (CellSuperVisor.PlayActMode == GamePlayActMode.PowerUps)
             {
                 OnChanged("Open CustomUpdate after Swipe", null);    
             }

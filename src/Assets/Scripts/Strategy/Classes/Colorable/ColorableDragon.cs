@@ -1,6 +1,5 @@
 using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.Shared;
-using Assets.Scripts.Game.HexGrid;
 using UnityEngine;
 using Assets.Scripts.Game;
 using System;

@@ -1,0 +1,25 @@
+using Assets.Scripts.Server.Store.Discounts;
+using Assets.Scripts.Server.Store.Purchases;
+
+namespace Assets.Scripts.Server.PackagedDeals
+{
+    /// <summary>
+    /// A deal offered for a while: {"purchase": purchase, "time": {"start":..., "end":...}}, the
+    /// purchase in DealPurchase's JSON.
+    /// </summary>
+    public class PackagedDeal
+    {
+        private const string JsonPurchase = "purchase";
+        private const string JsonTime = "time";
+
+        public PackagedDeal(JSONObject data)
+        {
+            Purchase = new DealPurchase(data[JsonPurchase]);
+            ActiveTime = new TimeInterval(data[JsonTime]);
+        }
+
+        public DealPurchase Purchase { get; private set; }
+
+        public TimeInterval ActiveTime { get; private set; }
+    }
+}
