@@ -76,11 +76,15 @@ namespace Example
                 case "screen":
                     PrintScreen();
                     break;
+                case "back":
+                    Input.PressKey(KeyCode.Escape);
+                    EngineHost.Frame();
+                    break;
                 case "quit":
                     Application.Quit();
                     break;
                 default:
-                    Console.WriteLine("Commands: click NAME, touch X Y, drag X1 Y1 X2 Y2, wait SECONDS, screen, quit");
+                    Console.WriteLine("Commands: click NAME, touch X Y, drag X1 Y1 X2 Y2, back, wait SECONDS, screen, quit");
                     break;
             }
         }

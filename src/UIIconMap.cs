@@ -6,7 +6,6 @@ using Assets.Scripts.Map.Constants;
 using Assets.Scripts.Map.Manager;
 using Assets.Scripts.Progress.Levels;
 using Assets.Scripts.Server.DailyEvent;
-using Assets.Scripts.Helpers;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Assets.Scripts.Game.GUI;
 using Assets.Scripts.Game.Managers;
 using Assets.Scripts.Map.Class;
 using Assets.Scripts.Server.Friends;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.GUI.UIMovableElements;
+using UIMovableElementData = Assets.Scripts.GUI.UIMovableElements.UIMovableElementData;
 using Assets.Scripts.Shared;
 
 public class UIMovementController : UnitySingleton<UIMovementController>

@@ -1,5 +1,4 @@
 using Assets.Scripts.Game.Managers;
-using Assets.Scripts.Helpers;
 using Assets.Scripts.Progress.Levels;
 using Assets.Scripts.Progress.User;
 using UnityEngine;

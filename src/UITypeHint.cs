@@ -6,5 +6,6 @@ public enum UITypeHint
     Login,
     Invite,
     SentEnergy,
-    LockedBoost
+    LockedBoost,
+    None
 }

@@ -37,6 +37,15 @@ namespace UnityEngine
         public static float dpi { get { return 320f; } }
 
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+
+        public static bool fullScreen { get; set; } = true;
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
+        }
     }
 
     public static class SleepTimeout

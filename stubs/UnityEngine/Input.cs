@@ -1,4 +1,5 @@
-// Stand-in for Unity's Input: the mouse (one touch) state that the host sets between frames.
+// Stand-in for Unity's Input: the mouse (one touch) and key state that the host sets between
+// frames.
 namespace UnityEngine
 {
     public static class Input
@@ -6,6 +7,7 @@ namespace UnityEngine
         private static bool _down;
         private static bool _up;
         private static bool _held;
+        private static KeyCode? _keyDown;
 
         public static Vector3 mousePosition { get; private set; }
 
@@ -14,6 +16,13 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return button == 0 && _up; }
 
         public static bool GetMouseButton(int button) { return button == 0 && _held; }
+
+        public static bool GetKeyDown(KeyCode key) { return _keyDown == key; }
+
+        /// <summary>
+        /// The host presses a key (Escape is the device's back button) for the next frame.
+        /// </summary>
+        public static void PressKey(KeyCode key) { _keyDown = key; }
 
         /// <summary>
         /// The host presses or moves the mouse at a screen position for the next frame.
@@ -39,6 +48,12 @@ namespace UnityEngine
         {
             _down = false;
             _up = false;
+            _keyDown = null;
         }
+    }
+
+    public enum KeyCode
+    {
+        Escape = 27
     }
 }

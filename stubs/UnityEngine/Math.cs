@@ -23,6 +23,16 @@ namespace UnityEngine
 
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 
+        public static Vector2 operator *(float d, Vector2 a) { return a * d; }
+
+        public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).x * (a - b).x + (a - b).y * (a - b).y < 9.99999944E-11f; }
+
+        public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
+
+        public override bool Equals(object other) { return other is Vector2 v && x == v.x && y == v.y; }
+
+        public override int GetHashCode() { return HashCode.Combine(x, y); }
+
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
@@ -193,8 +203,10 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The rotation that turns Vector3.forward towards the direction.
+        /// The rotation that turns Vector3.forward towards the direction, the world's up kept up.
         /// </summary>
+        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards) { return LookRotation(forward); }
+
         public static Quaternion LookRotation(Vector3 forward)
         {
             if (forward.sqrMagnitude == 0)

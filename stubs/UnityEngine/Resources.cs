@@ -74,6 +74,7 @@ namespace UnityEngine
             }
             prefab = new GameObject(Path.GetFileName(path), false) { IsPrefabAsset = true };
             var declared = new List<Component>();
+            var children = new List<GameObject>();
             var arrays = new Dictionary<string, int>();
             foreach (string raw in File.ReadAllLines(file))
             {
@@ -86,6 +87,7 @@ namespace UnityEngine
                 {
                     string[] parts = line.Substring(6).Split(':');
                     GameObject child = ChildAt(prefab, parts[0].Trim());
+                    children.Add(child);
                     if (parts.Length > 1)
                     {
                         declared.AddRange(parts[1].Split(',').Select(t => t.Trim()).Where(t => t.Length > 0).Select(t => child.AddComponent(FindType(t))));
@@ -103,7 +105,7 @@ namespace UnityEngine
             }
             foreach (Component component in declared)
             {
-                Bind(prefab, component, arrays);
+                Bind(children, component, arrays);
             }
             _prefabs[file] = prefab;
             return prefab;
@@ -125,7 +127,7 @@ namespace UnityEngine
             return current.gameObject;
         }
 
-        private static void Bind(GameObject prefab, Component component, Dictionary<string, int> arrays)
+        private static void Bind(List<GameObject> children, Component component, Dictionary<string, int> arrays)
         {
             if (component.GetType().Assembly == typeof(Object).Assembly)
             {
@@ -141,13 +143,13 @@ namespace UnityEngine
                     var array = Array.CreateInstance(element, length);
                     for (int i = 0; i < length; i++)
                     {
-                        array.SetValue(IsObjectType(element) ? Part(prefab, component, field.Name + i, element) : null, i);
+                        array.SetValue(IsObjectType(element) ? Part(children, component, field.Name + i, element) : null, i);
                     }
                     field.SetValue(component, array);
                 }
                 else if (IsObjectType(type) && field.GetValue(component) as Object == null)
                 {
-                    field.SetValue(component, Part(prefab, component, field.Name, type));
+                    field.SetValue(component, Part(children, component, field.Name, type));
                 }
             }
         }
@@ -157,9 +159,9 @@ namespace UnityEngine
         /// <summary>
         /// The declared child of that name, else a blank placeholder child under the component.
         /// </summary>
-        private static Object Part(GameObject prefab, Component owner, string name, Type type)
+        private static Object Part(List<GameObject> children, Component owner, string name, Type type)
         {
-            GameObject child = EngineHost.SelfAndDescendants(prefab).FirstOrDefault(go => go.name == name && go != prefab);
+            GameObject child = children.FirstOrDefault(go => go.name == name);
             if (child == null)
             {
                 child = new GameObject(name, false);

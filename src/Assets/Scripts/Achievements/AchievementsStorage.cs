@@ -29,6 +29,8 @@ namespace Assets.Scripts.Achievements
         private readonly List<BaseAchievement> _achievements = new List<BaseAchievement>();
         private DateTime _day;
         private int _dayLevels;
+        private object _lastMatch;
+        private object _lastLevelPlayed;
 
         #endregion
 
@@ -84,17 +86,38 @@ namespace Assets.Scripts.Achievements
         }
 
         /// <summary>
-        /// The levels played on this day; any other day than the last one counted gives 0.
+        /// Counts one match and gives the count of all games. Each matches achievement reports the
+        /// same match (the same event), which is counted once.
         /// </summary>
-        public int GetLevelsPlayedOn(DateTime day)
+        public int CountMatch(object match)
         {
-            return day.Date == _day ? _dayLevels : 0;
+            if (match != _lastMatch)
+            {
+                _lastMatch = match;
+                MatchCount++;
+            }
+            return MatchCount;
         }
 
-        public void SetLevelsPlayedOn(DateTime day, int levels)
+        /// <summary>
+        /// Counts one level played today and gives today's count; on a new day the count starts
+        /// again. Each one-day achievement reports the same game start, which is counted once.
+        /// </summary>
+        public int CountLevelPlayed(object gameStart)
         {
-            _day = day.Date;
-            _dayLevels = levels;
+            DateTime today = DateTime.Today;
+            if (_day != today)
+            {
+                _day = today;
+                _dayLevels = 0;
+            }
+
+            if (gameStart != _lastLevelPlayed)
+            {
+                _lastLevelPlayed = gameStart;
+                _dayLevels++;
+            }
+            return _dayLevels;
         }
 
         public void Save()

@@ -9,6 +9,7 @@ using Assets.Scripts.Server.Store.Purchases;
 using Assets.Scripts.Server.UserRewards;
 using Assets.Scripts.Settings.GlobalInfo;
 using Assets.Scripts.Shared;
+using LevelTarget = Assets.Scripts.Game.LevelTarget;
 
 namespace Assets.Scripts.Boosts
 {

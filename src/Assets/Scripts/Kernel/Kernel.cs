@@ -32,21 +32,19 @@ namespace Assets.Scripts.Kernel
         private readonly Scorer<BaseGameObject> _scorer;
         private readonly ISplashScreen<BaseGameObject> _splashScreen;
         private readonly ICellSuperVisor _cellSuperVisor;
-        private readonly GridDimension _dimension;
 
         #endregion
 
         public event EventHandler<EventArgsSimple> Changed;
 
         private Kernel(IObjectStorage<BaseGameObject> objectStorage, IObjectTracker<BaseGameObject> objectTracker, Scorer<BaseGameObject> scorer,
-                       ISplashScreen<BaseGameObject> splashScreen, ICellSuperVisor cellSuperVisor, GridDimension dimension, LevelData levelData)
+                       ISplashScreen<BaseGameObject> splashScreen, ICellSuperVisor cellSuperVisor, LevelData levelData)
         {
             _objectStorage = objectStorage;
             _objectTracker = objectTracker;
             _scorer = scorer;
             _splashScreen = splashScreen;
             _cellSuperVisor = cellSuperVisor;
-            _dimension = dimension;
             CurrentLevelData = levelData;
 
             _cellSuperVisor.Changed += CellSuperVisorOnChanged;
@@ -56,7 +54,7 @@ namespace Assets.Scripts.Kernel
         /// <summary>
         /// Only the first call applies its arguments; later calls return the existing kernel
         /// until DestroyInstance. The board's parts come typed by the grid's piece type, which is
-        /// BaseGameObject.
+        /// BaseGameObject; the level data gives the grid's size.
         /// </summary>
         public static IGameKernel InitInstance<T>(IObjectStorage<T> objectStorage, IObjectTracker<T> objectTracker, Scorer<BaseGameObject> scorer,
                                                   ISplashScreen<T> splashScreen, ICellSuperVisor cellSuperVisor, GridDimension dimension, LevelData levelData)
@@ -65,21 +63,9 @@ namespace Assets.Scripts.Kernel
             if (_instance == null)
             {
                 _instance = new Kernel((IObjectStorage<BaseGameObject>)objectStorage, (IObjectTracker<BaseGameObject>)objectTracker, scorer,
-                                       (ISplashScreen<BaseGameObject>)splashScreen, cellSuperVisor, dimension, levelData);
+                                       (ISplashScreen<BaseGameObject>)splashScreen, cellSuperVisor, levelData);
             }
             return _instance;
-        }
-
-        public static IGameKernel Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    DebugLogger.LogError("At first it requires to init Kernel by InitInstance static method.");
-                }
-                return _instance;
-            }
         }
 
         #region Properties

@@ -1,5 +1,6 @@
 using System;
 using Assets.Scripts.Shared;
+using UnityEngine;
 
 namespace Assets.Scripts.Navigation
 {
@@ -28,6 +29,21 @@ namespace Assets.Scripts.Navigation
         /// The answer of the popup that handles the back button itself; it takes precedence.
         /// </summary>
         public event Action PopupBackButtonAction;
+
+        #endregion
+
+        #region Unity
+
+        /// <summary>
+        /// The device's back button arrives as the Escape key.
+        /// </summary>
+        private void Update()
+        {
+            if (Input.GetKeyDown(KeyCode.Escape))
+            {
+                OnBackButton();
+            }
+        }
 
         #endregion
 

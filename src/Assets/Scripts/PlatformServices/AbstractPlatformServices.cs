@@ -52,7 +52,7 @@ namespace Assets.Scripts.PlatformServices
         private int _lastPlayedLevel;
         private int _lastLevelFailsCount;
         private AdsState _adsState;
-        private bool _isInfinarioInitialized;
+        private InfinarioManager _infinarioManager;
 
         /// <summary>
         /// At most this many levels can be continued by watching a video ad in one period.
@@ -400,11 +400,11 @@ namespace Assets.Scripts.PlatformServices
         /// </summary>
         public virtual void InfinarioInitialize()
         {
-            if (_isInfinarioInitialized)
+            if (_infinarioManager != null)
                 return;
 
-            _isInfinarioInitialized = true;
-            InfinarioManager.Instance.Initialize();
+            _infinarioManager = InfinarioManager.Instance;
+            _infinarioManager.Initialize();
         }
 
         private InfinarioManager InfinarioService
@@ -412,7 +412,7 @@ namespace Assets.Scripts.PlatformServices
             get
             {
                 InfinarioInitialize();
-                return InfinarioManager.Instance;
+                return _infinarioManager;
             }
         }
 

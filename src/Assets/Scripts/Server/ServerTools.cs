@@ -122,8 +122,6 @@ namespace Assets.Scripts.Server
             }
             _isAuthorizing = true;
             AccessToken = token;
-            // Without a cookie the request signs in with the token.
-            ServerCookie = null;
             OnAuthorizationStarted();
 
             var request = new LoginRequest(this);

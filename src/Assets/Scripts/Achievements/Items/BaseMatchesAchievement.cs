@@ -1,12 +1,11 @@
-using System;
 using Assets.Scripts.Shared;
 
 namespace Assets.Scripts.Achievements.Items
 {
     /// <summary>
     /// Counts every match (each track start) over all games and reports each step. The count is
-    /// kept in AchievementsStorage.MatchCount, where each matches achievement starts from, so it
-    /// carries over between sessions.
+    /// AchievementsStorage.MatchCount, shared by the matches achievements and kept between
+    /// sessions.
     /// </summary>
     internal class BaseMatchesAchievement : BaseAchievement
     {
@@ -22,10 +21,7 @@ namespace Assets.Scripts.Achievements.Items
             {
                 if (e.Info == "Track Start Work Event")
                 {
-                    CurrentValue++;
-                    // Every matches achievement counts the same match, so the stored count takes
-                    // the highest of them rather than adding each.
-                    AchievementsStorage.Instance.MatchCount = Math.Max(AchievementsStorage.Instance.MatchCount, CurrentValue);
+                    CurrentValue = AchievementsStorage.Instance.CountMatch(e);
                     AchievementsManager.Instance.UpdateAchievement(Type, CurrentValue);
                 }
             }

@@ -1,4 +1,3 @@
-using Assets.Scripts.Game.GUI;
 using Assets.Scripts.Game.Managers;
 using Assets.Scripts.GUI.Friends.InviteFriends;
 using Assets.Scripts.Map.Class;

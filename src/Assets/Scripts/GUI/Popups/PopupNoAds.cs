@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Game.Managers;
 using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.GUI.Popups.Shop;
-using Assets.Scripts.Map.DataServerObjects;
 using Assets.Scripts.Map.Manager;
 using Assets.Scripts.Navigation;
 using Assets.Scripts.PlatformServices;

@@ -9,7 +9,6 @@ using Assets.Scripts.Game.GameplayWorkers;
 using Assets.Scripts.Game.LevelTarget;
 using Assets.Scripts.Game.Managers;
 using Assets.Scripts.Game.UI;
-using Assets.Scripts.GUI.MainMenu.StarsPlateMenu;
 using Assets.Scripts.Navigation;
 using Assets.Scripts.Navigation.Scenes.LoseWin;
 using Assets.Scripts.PlatformServices;

@@ -1,3 +1,4 @@
+using Assets.Scripts.Game.Managers;
 using Assets.Scripts.GUI.Managers;
 using Assets.Scripts.PlatformServices;
 using Assets.Scripts.Server.Friends;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Game.Managers;
 using Assets.Scripts.GUI.Managers;
-using Assets.Scripts.SharedUI;
 using Assets.Scripts.Shared;
 using UnityEngine;
 

@@ -327,6 +327,7 @@ namespace Assets.Scripts.Game.UI
 
         public void UpdateLevelTargetLogo(string name)
         {
+            _levelTargetLogo.spriteName = name;
         }
 
         /// <summary>

@@ -9,7 +9,6 @@ using Assets.Scripts.Progress.Levels;
 using Assets.Scripts.Progress.User;
 using Assets.Scripts.Server.Store;
 using Assets.Scripts.Server.Store.Discounts;
-using Assets.Scripts.Server.Store.Products;
 using Assets.Scripts.Settings;
 using Assets.Scripts.Settings.Application;
 using Assets.Scripts.Shared;

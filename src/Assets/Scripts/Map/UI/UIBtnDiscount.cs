@@ -8,7 +8,6 @@ namespace Assets.Scripts.Map.UI
     using Assets.Scripts.Server.DailyEvent;
     using Assets.Scripts.Server.HiddenTreasure;
     using Assets.Scripts.Server.PackagedDeals;
-    using Assets.Scripts.Server.Social.Client;
     using Assets.Scripts.Server.Store;
     using Assets.Scripts.Server.Store.Discounts;
     using Assets.Scripts.Shared;

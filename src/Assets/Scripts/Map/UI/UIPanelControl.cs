@@ -6,7 +6,7 @@ using Assets.Scripts.Game.Managers;
 using Assets.Scripts.GUI;
 using Assets.Scripts.GUI.Managers;
 using Assets.Scripts.GUI.UIMovableElements;
-using Assets.Scripts.Helpers;
+using UIMovableElementData = Assets.Scripts.GUI.UIMovableElements.UIMovableElementData;
 using Assets.Scripts.Map.Class;
 using Assets.Scripts.Map.Constants;
 using Assets.Scripts.Map.Manager;

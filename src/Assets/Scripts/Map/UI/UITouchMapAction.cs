@@ -12,7 +12,6 @@ namespace Assets.Scripts.Map.UI
     using Assets.Scripts.Map.Constants;
     using Assets.Scripts.Map.Manager;
     using Assets.Scripts.Navigation;
-    using Assets.Scripts.Navigation.Scenes.Common.SignIn;
     using Assets.Scripts.Navigation.Scenes.VideoAd;
     using Assets.Scripts.PlatformServices;
     using Assets.Scripts.Progress.Levels;

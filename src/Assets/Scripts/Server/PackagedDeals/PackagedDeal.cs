@@ -21,5 +21,13 @@ namespace Assets.Scripts.Server.PackagedDeals
         public DealPurchase Purchase { get; private set; }
 
         public TimeInterval ActiveTime { get; private set; }
+
+        /// <summary>
+        /// The deal runs now and its purchase is open to the player.
+        /// </summary>
+        public bool IsAvailable
+        {
+            get { return ActiveTime.Contains(System.DateTime.Now) && Purchase.IsAvailable; }
+        }
     }
 }

@@ -58,7 +58,7 @@ namespace Assets.Scripts.Server.PackagedDeals
         /// </summary>
         public PackagedDeal GetAvailablePackage()
         {
-            return _deals.FirstOrDefault(deal => deal.ActiveTime.Contains(DateTime.Now) && deal.Purchase.IsAvailable);
+            return _deals.FirstOrDefault(deal => deal.IsAvailable);
         }
 
         #endregion

@@ -18,7 +18,7 @@ namespace Assets.Scripts.Server.Rating
 
         #region Events
 
-        public event Action TotalRatingUpdated;
+        public event Action<TotalRatingData> TotalRatingUpdated;
 
         #endregion
 
@@ -84,7 +84,7 @@ namespace Assets.Scripts.Server.Rating
         {
             TotalRating = e.Rating;
             var handler = TotalRatingUpdated;
-            if (handler != null) handler();
+            if (handler != null) handler(e);
         }
 
         private void ServerTools_LoginStateChanged()

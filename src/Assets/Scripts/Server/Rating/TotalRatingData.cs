@@ -6,7 +6,7 @@ namespace Assets.Scripts.Server.Rating
     /// <summary>
     /// Other players by the level they have reached, the key of their list.
     /// </summary>
-    internal class TotalRatingData : EventArgs
+    public class TotalRatingData : EventArgs
     {
         public TotalRatingData()
         {

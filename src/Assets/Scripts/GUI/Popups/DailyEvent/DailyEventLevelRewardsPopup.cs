@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Assets.Scripts.Game.Managers;
-using Assets.Scripts.GUI.Fonts;
 using Assets.Scripts.GUI.Managers;
 using Assets.Scripts.GUI.Popups.FinishLevel;
 using Assets.Scripts.GUI.Popups.RatingPanel;
-using Assets.Scripts.GUI.Views;
 using Assets.Scripts.Navigation;
 using Assets.Scripts.Navigation.Scenes.LoseWin;
 using Assets.Scripts.Progress.User;
@@ -13,7 +11,6 @@ using Assets.Scripts.Server.DailyEvent;
 using Assets.Scripts.Server.UserRewards;
 using Assets.Scripts.Settings.GlobalInfo;
 using Assets.Scripts.Shared;
-using Assets.Scripts.Shared.Tools;
 using Assets.Scripts.Sound;
 using UnityEngine;
 

@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Game.Managers;
-using Assets.Scripts.GUI.Fonts;
 using Assets.Scripts.Navigation;
 using Assets.Scripts.PlatformServices;
 using Assets.Scripts.Server.DailyEvent;
 using Assets.Scripts.Server.UserRewards;
 using Assets.Scripts.Shared;
-using Assets.Scripts.Shared.Tools;
 using UnityEngine;
 
 namespace Assets.Scripts.GUI.Popups.DailyEvent

@@ -1,9 +1,7 @@
 using Assets.Scripts.Boosts;
 using Assets.Scripts.Configuration;
-using Assets.Scripts.GUI.Fonts;
 using Assets.Scripts.Server.UserRewards;
 using Assets.Scripts.Shared;
-using Assets.Scripts.Shared.Tools;
 using UnityEngine;
 
 namespace Assets.Scripts.GUI.Popups.DailyEvent

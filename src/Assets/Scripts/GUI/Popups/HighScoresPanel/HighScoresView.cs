@@ -3,8 +3,6 @@ using Assets.Scripts.Server;
 using Assets.Scripts.Server.Exchange;
 using Assets.Scripts.Server.FacebookImageCacheManager;
 using Assets.Scripts.Shared;
-using Assets.Scripts.Shared.Tools;
-using FacebookManagement;
 
 namespace Assets.Scripts.GUI.Popups.HighScoresPanel
 {
