@@ -6,7 +6,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
+using Assets.Scripts.DailyEvent;
+using Assets.Scripts.Game.Scenes.GameScene;
+using Assets.Scripts.Map;
+using Assets.Scripts.Navigation.Scenes;
 using UnityEngine;
 
 namespace Example
@@ -34,23 +37,13 @@ namespace Example
         /// <summary>
         /// Scene name to the entry class that a scene's root object carries: each scene entry class
         /// of the game (a BaseScene) under the name of its SceneType, the name that NavigationService
-        /// loads ("Map": MapScene). The entry classes are the game's own, most of them internal, so
-        /// they are found in its assembly by reflection; SceneType is read from an instance made
-        /// without running any of its code.
+        /// loads.
         /// </summary>
         private static void RegisterScenes()
         {
-            Assembly game = Assembly.Load("Game");
-            Type baseScene = game.GetType("Assets.Scripts.Navigation.Scenes.BaseScene");
-            if (baseScene == null)
-            {
-                return;
-            }
-            foreach (Type type in game.GetTypes().Where(t => t.IsSubclassOf(baseScene) && !t.IsAbstract))
-            {
-                object scene = RuntimeHelpers.GetUninitializedObject(type);
-                EngineHost.RegisterScene(baseScene.GetProperty("SceneType").GetValue(scene).ToString(), type);
-            }
+            EngineHost.RegisterScene(SceneType.Map.ToString(), typeof(MapScene));
+            EngineHost.RegisterScene(SceneType.Game.ToString(), typeof(GameScene));
+            EngineHost.RegisterScene(SceneType.DailyEvent.ToString(), typeof(DailyEventScene));
         }
 
         private static void Run(string[] words)

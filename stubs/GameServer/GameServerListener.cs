@@ -1,6 +1,7 @@
 // Stand-in for the game's server, the HTTP side: answers every request on 127.0.0.1 at the given
-// port with {"rc":0,"answer":{...}} made by GameStore from what was posted before, or with a
-// non-zero rc and a "msg" when the request is refused. A post's fields are url-encoded: the JSON
+// port with {"rc":0,"answer":{...}} made by GameStore from what was posted before ("response"
+// in place of "answer" for the cross promotion), or with a non-zero rc and a "msg" when the
+// request is refused. A post's fields are url-encoded: the JSON
 // of the request in "event", and "uid" and "token" while the client has no session; the session
 // is the cookie "sid=<uid>" that the login sets. The path names the protocol ("/xsf/scores" is
 // "scores"); other paths (cross promotion, validation) are protocols of their own.
@@ -17,6 +18,7 @@ namespace GameServer
     public class GameServerListener
     {
         private const string XsfPrefix = "xsf/";
+        private const string CrossPromoPrefix = "crosspromo";
         private const string SessionCookie = "sid";
 
         private readonly HttpListener _listener = new HttpListener();
@@ -82,7 +84,7 @@ namespace GameServer
             try
             {
                 var answer = _store.Answer(protocol, uid, Field(form, "token"), request, out cookie);
-                reply = new JsonObject { ["rc"] = 0, ["answer"] = answer };
+                reply = new JsonObject { ["rc"] = 0, [protocol.StartsWith(CrossPromoPrefix) ? "response" : "answer"] = answer };
             }
             catch (RefusedException e)
             {

@@ -2,8 +2,9 @@
 // from what the clients posted before. "login" signs a token in (the uid is made from the token)
 // and sets the session; "progress" keeps each level's best score and stars; "scores" ranks the
 // players by a level's score or by the levels they have won; "friends" lists the other players;
-// "exchange" passes energy gifts between players; "do" adds the posted numbers to the ones kept.
-// Any other protocol keeps the posted fields for the player and answers with all it keeps.
+// "exchange" passes energy gifts between players; "do" adds the posted numbers to the ones kept;
+// "crosspromo_do" keeps the cross promotion's loyalty points (no actions are on offer). Any other
+// protocol keeps the posted fields for the player and answers with all it keeps.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,6 +56,8 @@ namespace GameServer
                     return Exchange(SignedIn(uid), request);
                 case "do":
                     return Keep(protocol, uid, request, true);
+                case "crosspromo_do":
+                    return CrossPromo(uid, request);
                 default:
                     return Keep(protocol, uid, request, false);
             }
@@ -145,16 +148,20 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The other players who have played, as "friends": [{"uid","name","url"}].
+        /// The other players who have won a level, as "friends", and the other signed-in players,
+        /// as "invitable": [{"uid","name","url"}].
         /// </summary>
         private JsonObject Friends(string uid)
         {
             var friends = new JsonArray();
-            foreach (string other in _progress.Keys.Where(p => p != uid))
+            var invitable = new JsonArray();
+            foreach (string other in _names.Keys.Where(p => p != uid))
             {
-                friends.Add(new JsonObject { ["uid"] = other, ["name"] = _names[other], ["url"] = string.Empty });
+                SortedDictionary<int, int[]> levels;
+                bool played = _progress.TryGetValue(other, out levels) && levels.Values.Any(l => l[0] > 0);
+                (played ? friends : invitable).Add(new JsonObject { ["uid"] = other, ["name"] = _names[other], ["url"] = string.Empty });
             }
-            return new JsonObject { ["friends"] = friends };
+            return new JsonObject { ["friends"] = friends, ["invitable"] = invitable };
         }
 
         /// <summary>
@@ -185,17 +192,36 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The cross promotion's event of the posted "type": the player's loyalty points, which
+        /// "ChangeLoyalty" changes by "loyalty_delta"; no actions are on offer, and completed levels
+        /// earn no points.
+        /// </summary>
+        private JsonObject CrossPromo(string uid, JsonObject request)
+        {
+            string type = request["type"] != null ? (string)request["type"] : string.Empty;
+            JsonObject kept = Kept("crosspromo_do", uid);
+            if (type.EndsWith(".ChangeLoyalty"))
+            {
+                kept["loyalty"] = (double)(Number(kept, "loyalty") + Number(request, "loyalty_delta"));
+            }
+            if (type.EndsWith(".GetActions"))
+            {
+                return new JsonObject { ["actions"] = new JsonArray(), ["window_actions"] = new JsonArray() };
+            }
+            if (type.EndsWith("LevelComplete"))
+            {
+                return new JsonObject { ["loyalty_delta"] = 0, ["msg"] = string.Empty };
+            }
+            return new JsonObject { ["loyalty"] = Number(kept, "loyalty") };
+        }
+
+        /// <summary>
         /// Keeps the posted fields for the protocol and the player and answers with all it keeps;
         /// with addNumbers a posted number is added to the number kept.
         /// </summary>
         private JsonObject Keep(string protocol, string uid, JsonObject request, bool addNumbers)
         {
-            string key = protocol + "/" + uid;
-            JsonObject kept;
-            if (!_objects.TryGetValue(key, out kept))
-            {
-                kept = _objects[key] = new JsonObject();
-            }
+            JsonObject kept = Kept(protocol, uid);
             foreach (var field in request)
             {
                 JsonValue value = field.Value as JsonValue;
@@ -211,6 +237,17 @@ namespace GameServer
                 }
             }
             return (JsonObject)kept.DeepClone();
+        }
+
+        private JsonObject Kept(string protocol, string uid)
+        {
+            string key = protocol + "/" + uid;
+            JsonObject kept;
+            if (!_objects.TryGetValue(key, out kept))
+            {
+                kept = _objects[key] = new JsonObject();
+            }
+            return kept;
         }
 
         private List<string> Inbox(string uid)

@@ -192,9 +192,13 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
-            foreach (GameObject root in _roots.ToList())
+            // An OnDestroy may create an object (a singleton asked for while tearing down): those go too.
+            for (int pass = 0; pass < 5 && _roots.Count > 0; pass++)
             {
-                DestroyNow(root);
+                foreach (GameObject root in _roots.ToList())
+                {
+                    DestroyNow(root);
+                }
             }
             _pendingDestroys.Clear();
             _pendingScene = null;

@@ -43,6 +43,10 @@ namespace UnityEngine
     {
     }
 
+    public class ParticleSystemRenderer : Renderer
+    {
+    }
+
     public class SpriteRenderer : Renderer
     {
         public Color color { get; set; } = Color.white;

@@ -1,7 +1,8 @@
 // Stand-ins for Unity's WWW and WWWForm. WWW sends a real HTTP request through HttpClient (a GET,
 // or a POST of the given body) and a coroutine that yields it waits until the reply is in: WWW is
 // an IEnumerator whose MoveNext answers true while the request runs. WWWForm builds the
-// url-encoded body that a form posts. Only this machine is reached: an address elsewhere fails
+// url-encoded body that a form posts. A file:// address reads the file. Only this machine is
+// reached: an address elsewhere fails
 // as on a device without network, and no request leaves the machine.
 using System;
 using System.Collections;
@@ -98,6 +99,11 @@ namespace UnityEngine
         {
             try
             {
+                if (new Uri(url).IsFile)
+                {
+                    _bytes = System.IO.File.ReadAllBytes(new Uri(url).LocalPath);
+                    return;
+                }
                 if (!new Uri(url).IsLoopback)
                 {
                     error = "Name or service not known";

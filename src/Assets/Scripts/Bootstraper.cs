@@ -9,6 +9,7 @@ using Assets.Scripts.PlatformServices;
 using Assets.Scripts.Progress.Levels;
 using Assets.Scripts.Progress.User;
 using Assets.Scripts.Server;
+using Assets.Scripts.Server.ACS;
 using Assets.Scripts.Server.DailyBonus;
 using Assets.Scripts.Server.DailyEvent;
 using Assets.Scripts.Server.Exchange;
@@ -84,6 +85,8 @@ namespace Assets.Scripts
 
             LevelsUpdater.Instance.Initialize();
             LevelsStorage.Instance.LoadLevelTypes();
+            // After the levels storage and updater, whose events it follows.
+            ACSController.Instance.Initialize();
 
             AudioManager.Instance.Initialize();
             PackagedDealsStorage.Instance.Initialize();

@@ -1351,8 +1351,9 @@ namespace Assets.Scripts.CellSuperVisor
         {
             CellStateEnum gameObjectState = Helper.GetCellState(gemGameObject);
 
-            // Only objects inside the grid are placed into cells, but every added non-ScoreText
-            // object is observed and reported, including ones queued above the grid.
+            // Only objects inside the grid are placed into cells, but every added object except
+            // the score, objective and match bonus texts is observed and reported, including ones
+            // queued above the grid.
             if (eventInfo == "Add Game Object Event" && gemGameObject.ObjectType != ObjectTypeEnum.ScoreText && Helper.CheckGameObjectInsideGrid(gemGameObject, _gridDimension.DimX, _gridDimension.DimY))
             {
                 Point position = gemGameObject.Coordinates;
@@ -1360,7 +1361,8 @@ namespace Assets.Scripts.CellSuperVisor
                 cell.SetGamePlayObject(gemGameObject);
             }
 
-            if (eventInfo == "Add Game Object Event" && gemGameObject.ObjectType != ObjectTypeEnum.ScoreText)
+            if (eventInfo == "Add Game Object Event" && gemGameObject.ObjectType != ObjectTypeEnum.ScoreText
+                && gemGameObject.ObjectType != ObjectTypeEnum.ObjectiveBonus && gemGameObject.ObjectType != ObjectTypeEnum.MatchBonusText)
             {
                 gemGameObject.Changed += GameObjectObserverWorker;
                 OnChanged("Add Game Object Event", gemGameObject.Coordinates, gemGameObject);

@@ -118,7 +118,6 @@ namespace Assets.Scripts.Kernel
         {
             CurrentLevelData = levelData;
             _cellSuperVisor.DataProvider.CurrentLevelData = levelData;
-            _scorer.SetScoresForStars(levelData.Stars);
 
             for (int x = 0; x < levelData.ColsCount; x++)
             {
@@ -135,9 +134,12 @@ namespace Assets.Scripts.Kernel
                         continue;
                     }
 
-                    // A dragon's prefab is kept by its kind, any other piece's by the level's world.
+                    // A piece the level leaves uncoloured gets a colour by the level's colour
+                    // chances, as the pieces that drop in do; pieces without colours ignore it. A
+                    // dragon's prefab is kept by its kind, any other piece's by the level's world.
+                    var color = element.Color == ColorEnum.Undefined ? _cellSuperVisor.DataProvider.GetRandomColorInArray_DP() : element.Color;
                     var dragonInfo = element.Info as DragonInfo;
-                    var resource = new ResourceIdentifier(element.Type, element.Color, dragonInfo != null ? dragonInfo.DragonType : levelData.LocationType);
+                    var resource = new ResourceIdentifier(element.Type, color, dragonInfo != null ? dragonInfo.DragonType : levelData.LocationType);
                     _objectStorage.AddGameObject(resource, element.Info, position, out baseGameObject, false);
                 }
             }

@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.GUI;
+using Assets.Scripts.GUI.Managers;
+using Assets.Scripts.GUI.Popups;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class UIManagerTests : EngineTestBase
+    {
+        private readonly List<string> _events = new List<string>();
+
+        public UIManagerTests()
+        {
+            UIManager.Instance.PopupOpened += type => _events.Add("opened " + type);
+            UIManager.Instance.PopupClosed += type => _events.Add("closed " + type);
+        }
+
+        private static string Text(PopupBase popup, string labelName)
+        {
+            return popup.GetComponentsInChildren<UILabel>().Single(l => l.name == labelName).text;
+        }
+
+        private static void Click(GameObject button)
+        {
+            button.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+            EngineHost.Frame();
+        }
+
+        [Fact]
+        public void OpenedPopupShowsItsTextsAndItsCloseButtonClosesIt()
+        {
+            var help = UIManager.Instance.CreateNewUIElement<PopupHelp>(UIElementType.PopupHelp);
+            EngineHost.Frame();
+
+            Assert.Equal(UIElementType.PopupHelp, help.Type);
+            Assert.Equal("Help", Text(help, "_title"));
+            Assert.Same(help, UIManager.Instance.GetTopPopup());
+            Assert.True(UIManager.Instance.IsOpenedPopups);
+
+            Click(help.BtnClose.gameObject);
+
+            Assert.True(help == null);
+            Assert.False(UIManager.Instance.IsOpenedPopups);
+            Assert.Equal(new[] { "opened PopupHelp", "closed PopupHelp" }, _events);
+        }
+
+        [Fact]
+        public void PopupsStackAndClosingTheTopOneLeavesTheOneUnder()
+        {
+            var help = UIManager.Instance.CreateNewUIElement<PopupHelp>(UIElementType.PopupHelp, false, true);
+            var credits = UIManager.Instance.CreateNewUIElement<PopupCredits>(UIElementType.PopupCredits, true, true);
+            EngineHost.Frame();
+
+            Assert.Same(credits, UIManager.Instance.GetTopPopup());
+            Assert.Same(help, UIManager.Instance.GetUiElement<PopupHelp>());
+            Assert.True(UIManager.Instance.PopupShown<PopupCredits>());
+
+            credits.Close();
+            EngineHost.Frame();
+
+            Assert.Same(help, UIManager.Instance.GetTopPopup());
+            Assert.Null(UIManager.Instance.GetUiElement<PopupCredits>());
+            // Help opened as a part of the screen, not as a modal popup: no popup is open.
+            Assert.False(UIManager.Instance.IsOpenedPopups);
+            Assert.Equal(new[] { "opened PopupCredits", "closed PopupCredits" }, _events);
+        }
+
+        [Fact]
+        public void LoadingPopupIsFoundAndRemovedOnce()
+        {
+            UIManager.Instance.CreateNewUIElement<PopupHelp>(UIElementType.PopupHelp);
+            var loading = UIManager.Instance.CreateNewUIElement<PopupBase>(UIElementType.LoadingBar, true, false);
+            EngineHost.Frame();
+
+            Assert.IsType<PopupLoadingBar>(loading);
+            Assert.Same(loading, UIManager.Instance.GetLoadingPopup());
+
+            UIManager.Instance.RemoveElement(UIManager.Instance.GetLoadingPopup());
+            UIManager.Instance.RemoveElement(UIManager.Instance.GetLoadingPopup());
+
+            Assert.Null(UIManager.Instance.GetLoadingPopup());
+            Assert.Equal(new[] { "opened PopupHelp", "opened LoadingBar", "closed LoadingBar" }, _events);
+        }
+
+        [Fact]
+        public void ASceneChangeTakesTheOpenPopupsAway()
+        {
+            UIManager.Instance.CreateNewUIElement<PopupHelp>(UIElementType.PopupHelp);
+            EngineHost.Frame();
+
+            EngineHost.LoadScene("Game");
+
+            Assert.False(UIManager.Instance.IsOpenedPopups);
+            Assert.Null(UIManager.Instance.GetTopPopup());
+        }
+    }
+}
