@@ -96,6 +96,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TrackThatCompletesAnObjectiveEndsWithTheBoardFree()
+        {
+            // The level collects six red gems; the objective's bonus text floats off the board.
+            var snake = new[] { new Point(0, 0), new Point(1, 0), new Point(2, 0), new Point(2, 1), new Point(1, 1), new Point(0, 1) };
+            foreach (var point in snake)
+            {
+                Put(ObjectTypeEnum.GemRed, point.X, point.Y);
+            }
+
+            Drag(snake);
+            GameLevel.Run(3f);
+
+            Assert.Equal(6 * 200 + 3 * 50 + 1000, Scorer<BaseGameObject>.Instance.TotalScoreCount);
+            Assert.Empty(ObjectTracker.Instance.TrackListOfGameObjects);
+            Assert.False(InputHandler.BlockInput);
+        }
+
+        [Fact]
         public void BombInATrackClearsTheCellsAroundIt()
         {
             Put(ObjectTypeEnum.GemGreen, 0, 1);
