@@ -7,7 +7,7 @@ namespace Game.Tests
     public class StartTests : EngineTestBase
     {
         [Fact]
-        public void StartRunsFirstSceneAndTypedCommandsUntilQuit()
+        public void StartRunsBootstraperThroughItsLastStepThenTypedCommandsUntilQuit()
         {
             var output = new StringWriter();
             TextReader oldIn = Console.In;
@@ -21,12 +21,13 @@ namespace Game.Tests
             }
             finally
             {
-                Environment.SetEnvironmentVariable("GAME_DATA", UnityEngine.EngineHost.DataPath);
-            Console.SetIn(oldIn);
+                Console.SetIn(oldIn);
                 Console.SetOut(oldOut);
             }
             string[] screens = output.ToString().Split("Scene Map");
             Assert.Equal(2, screens.Length);
+            Assert.Contains(Environment.NewLine + "DebugLogger" + Environment.NewLine, screens[0]);
+            Assert.Contains("Map: MapScene", screens[1]);
             Assert.Contains("Application.Quit", screens[1]);
         }
     }
