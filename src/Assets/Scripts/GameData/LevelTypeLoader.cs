@@ -186,7 +186,7 @@ namespace Assets.Scripts.GameData
         {
             for (int i = 0; i < ConstLevel.LevelsCount; i++)
             {
-                string serverLevelPath = string.Format(LevelsUpdater.ServerLevelPathTemplate, i);
+                string serverLevelPath = string.Format(LevelsUpdater.ServerLevelPathTemplate, i + 1);
                 if (File.Exists(serverLevelPath))
                 {
                     // was changed 
