@@ -58,6 +58,9 @@ namespace GameServer
                     return Keep(protocol, uid, request, true);
                 case "crosspromo_do":
                     return CrossPromo(uid, request);
+                case "validate":
+                    // Purchase validation stays in force: the stand-in validates no purchase.
+                    throw new RefusedException(1, "Purchase not validated");
                 default:
                     return Keep(protocol, uid, request, false);
             }
