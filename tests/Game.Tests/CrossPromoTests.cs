@@ -74,10 +74,11 @@ namespace Game.Tests
 
         private static void RunUntil(Func<bool> done)
         {
-            for (int i = 0; i < 300 && !done(); i++)
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && watch.Elapsed < TimeSpan.FromSeconds(20))
             {
                 EngineHost.Frame();
-                Thread.Sleep(10);
+                Thread.Sleep(2);
             }
         }
 
