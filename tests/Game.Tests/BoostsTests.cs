@@ -1,4 +1,5 @@
 using Assets.Scripts.Boosts;
+using Assets.Scripts.Progress.Levels;
 using Assets.Scripts.Progress.User;
 using Assets.Scripts.Server.Store.Purchases;
 using UnityEngine;
@@ -16,8 +17,12 @@ namespace Game.Tests
             Start();
         }
 
+        /// <summary>
+        /// The storages in Bootstraper's order.
+        /// </summary>
         private static void Start()
         {
+            LevelsStorage.Instance.Initialize();
             UserStorage.Instance.Initialize();
             BoostsManager.Instance.Initialize();
         }
