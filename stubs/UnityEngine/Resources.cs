@@ -5,9 +5,13 @@
 //
 // A prefab file is plain text, one line each: a component's full type name (added to the root);
 // "child NAME: Type, Type" (a child, or a path A/B, carrying those components); "fieldName N" (a
-// serialized array of N elements). Each serialized field of the game's own components that is of
-// a Component or GameObject type and left empty is bound to the child of that name if the file
-// declares one, else to a blank placeholder child named after the field.
+// serialized array of N elements); "set PATH FIELD VALUE" (sets that serialized field of the
+// object at PATH, "." for the root; FIELD may name a field of a serializable class field, as
+// a.b; VALUE is "@PATH" for that object or its component, else a plain value such as an enum
+// name). Each serialized field of the game's own components that is of a Component or GameObject
+// type and left empty is bound to the declared child of that name (under the component first), else
+// to a blank placeholder child named after the field; a serializable class field that a set line
+// filled has its other fields bound the same way.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +23,11 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
+
+        /// <summary>
+        /// Serializable class values that set lines filled; their other fields are bound too.
+        /// </summary>
+        private static readonly HashSet<object> _filled = new HashSet<object>();
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
@@ -76,6 +85,7 @@ namespace UnityEngine
             var declared = new List<Component>();
             var children = new List<GameObject>();
             var arrays = new Dictionary<string, int>();
+            var sets = new List<string[]>();
             foreach (string raw in File.ReadAllLines(file))
             {
                 string line = raw.Trim();
@@ -93,6 +103,10 @@ namespace UnityEngine
                         declared.AddRange(parts[1].Split(',').Select(t => t.Trim()).Where(t => t.Length > 0).Select(t => child.AddComponent(FindType(t))));
                     }
                 }
+                else if (line.StartsWith("set "))
+                {
+                    sets.Add(line.Substring(4).Split(new[] { ' ' }, 3));
+                }
                 else if (line.Contains(" "))
                 {
                     string[] parts = line.Split(' ');
@@ -103,9 +117,16 @@ namespace UnityEngine
                     declared.Add(prefab.AddComponent(FindType(line)));
                 }
             }
+            foreach (string[] set in sets)
+            {
+                Set(prefab, set[0], set[1], set[2]);
+            }
             foreach (Component component in declared)
             {
-                Bind(children, component, arrays);
+                if (component.GetType().Assembly != typeof(Object).Assembly)
+                {
+                    Bind(children, component.transform, component, arrays);
+                }
             }
             _prefabs[file] = prefab;
             return prefab;
@@ -127,13 +148,9 @@ namespace UnityEngine
             return current.gameObject;
         }
 
-        private static void Bind(List<GameObject> children, Component component, Dictionary<string, int> arrays)
+        private static void Bind(List<GameObject> children, Transform owner, object target, Dictionary<string, int> arrays)
         {
-            if (component.GetType().Assembly == typeof(Object).Assembly)
-            {
-                return;
-            }
-            foreach (FieldInfo field in EngineHost.SerializedFields(component.GetType()))
+            foreach (FieldInfo field in EngineHost.SerializedFields(target.GetType()))
             {
                 Type type = field.FieldType;
                 int length;
@@ -143,29 +160,65 @@ namespace UnityEngine
                     var array = Array.CreateInstance(element, length);
                     for (int i = 0; i < length; i++)
                     {
-                        array.SetValue(IsObjectType(element) ? Part(children, component, field.Name + i, element) : null, i);
+                        array.SetValue(IsObjectType(element) ? Part(children, owner, field.Name + i, element) : null, i);
                     }
-                    field.SetValue(component, array);
+                    field.SetValue(target, array);
                 }
-                else if (IsObjectType(type) && field.GetValue(component) as Object == null)
+                else if (IsObjectType(type) && field.GetValue(target) as Object == null)
                 {
-                    field.SetValue(component, Part(children, component, field.Name, type));
+                    field.SetValue(target, Part(children, owner, field.Name, type));
                 }
+                else if (_filled.Contains(field.GetValue(target)))
+                {
+                    Bind(children, owner.Find(field.Name) ?? owner, field.GetValue(target), arrays);
+                }
+            }
+        }
+
+        private static void Set(GameObject prefab, string path, string fieldPath, string value)
+        {
+            GameObject holder = path == "." ? prefab : ChildAt(prefab, path);
+            string[] names = fieldPath.Split('.');
+            object target = holder.Components.First(c => EngineHost.SerializedFields(c.GetType()).Any(f => f.Name == names[0]));
+            for (int i = 0; ; i++)
+            {
+                FieldInfo field = EngineHost.SerializedFields(target.GetType()).First(f => f.Name == names[i]);
+                Type type = field.FieldType;
+                if (i < names.Length - 1)
+                {
+                    object inner = field.GetValue(target) ?? Activator.CreateInstance(type, true);
+                    field.SetValue(target, inner);
+                    _filled.Add(inner);
+                    target = inner;
+                    continue;
+                }
+                if (value.StartsWith("@"))
+                {
+                    GameObject part = ChildAt(prefab, value.Substring(1));
+                    field.SetValue(target, type == typeof(GameObject) ? (object)part : part.GetComponent(type));
+                }
+                else
+                {
+                    field.SetValue(target, type.IsEnum ? Enum.Parse(type, value) : Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture));
+                }
+                return;
             }
         }
 
         private static bool IsObjectType(Type type) { return typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject); }
 
         /// <summary>
-        /// The declared child of that name, else a blank placeholder child under the component.
+        /// The declared child of that name (under the owner first), else a blank placeholder child
+        /// under the owner.
         /// </summary>
-        private static Object Part(List<GameObject> children, Component owner, string name, Type type)
+        private static Object Part(List<GameObject> children, Transform owner, string name, Type type)
         {
-            GameObject child = children.FirstOrDefault(go => go.name == name);
+            GameObject child = children.FirstOrDefault(go => go.name == name && go.transform.IsChildOf(owner))
+                ?? children.FirstOrDefault(go => go.name == name);
             if (child == null)
             {
                 child = new GameObject(name, false);
-                child.transform.SetParentSilently(owner.transform);
+                child.transform.SetParentSilently(owner);
                 if (type != typeof(GameObject) && type != typeof(Transform) && !type.IsAbstract)
                 {
                     child.AddComponent(type);

@@ -1,14 +1,21 @@
+using System.Linq;
 using Assets.Scripts.Boosts;
+using Assets.Scripts.GUI;
+using Assets.Scripts.GUI.Managers;
+using Assets.Scripts.GUI.Popups;
 using Assets.Scripts.Progress.Levels;
 using Assets.Scripts.Progress.User;
-using Assets.Scripts.Server.Store.Purchases;
+using Assets.Scripts.Server.ACS;
+using Assets.Scripts.Server.Store;
+using Assets.Scripts.Settings.GlobalInfo;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// Boosts bought with gems as PopupBuyBoost buys them, spent, unlocked and kept over a restart.
+    /// Boosts bought from the level's loadout through the buy boost popup, spent, unlocked and kept
+    /// over a restart.
     /// </summary>
     public class BoostsTests : EngineTestBase
     {
@@ -24,6 +31,9 @@ namespace Game.Tests
         {
             LevelsStorage.Instance.Initialize();
             UserStorage.Instance.Initialize();
+            PurchaseStorage.Instance.Initialize();
+            ACSController.Instance.Initialize();
+            GlobalInfo.Instance.Initialize();
             BoostsManager.Instance.Initialize();
         }
 
@@ -34,57 +44,62 @@ namespace Game.Tests
             Start();
         }
 
-        /// <summary>
-        /// The in-game offer of a pack of three bombs, priced as BuyButton prices it.
-        /// </summary>
-        private static ItemDiscountPurchase BombPackInGame()
+        private static void Click(Component popup, string buttonName)
         {
-            var price = DefaultBoostsPrices.Instance.GetPrice(BoostType.Bomb, BoostShop.InGame);
-            var purchase = new ItemDiscountPurchase(BoostsHelper.GetBoostPurchase(BoostType.Bomb, price));
-            purchase.Value = BoostsHelper.GetBoostCountByType(BoostType.Bomb);
-            return purchase;
+            popup.GetComponentsInChildren<UIButton>().Single(b => b.name == buttonName)
+                .SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+            EngineHost.Frame();
         }
 
         /// <summary>
-        /// PopupBuyBoost.BoostPurchaseComplete: nothing unless the balance covers the price, else
-        /// the boosts, then the payment.
+        /// Opens level 6's loadout (bombs in its first slot) and the buy boost popup of its bombs.
         /// </summary>
-        private static void BuyAsPopupBuyBoost(ItemDiscountPurchase purchase)
+        private static PopupBuyBoost OpenBombOffer(out PopupLoadOut loadout)
         {
-            if (!purchase.CanBuy())
-            {
-                return;
-            }
+            loadout = UIManager.Instance.CreateNewUIElement<PopupLoadOut>(UIElementType.PopupLoadOut, true, false);
+            loadout.Initialize(5);
+            EngineHost.Frame();
+            Click(loadout, "BuyButton0");
+            return UIManager.Instance.GetUiElement<PopupBuyBoost>();
+        }
 
-            BoostsManager.Instance.IncreaseBoostAmount(BoostType.Bomb, purchase.Value);
-            purchase.Buy(null);
-            UserStorage.Instance.Save();
+        private static string Text(Component popup, int index, string labelName)
+        {
+            return popup.GetComponentsInChildren<UILabel>().Where(l => l.name == labelName).ElementAt(index).text;
         }
 
         [Fact]
-        public void BombsBoughtWithGemsTakeTheirPriceAndAreStillThereAfterARestart()
+        public void BombsBoughtInTheBuyBoostPopupTakeTheirPriceAndAreStillThereAfterARestart()
         {
-            UserStorage.Instance.ModifyGemValue(20);
-            var purchase = BombPackInGame();
+            UserStorage.Instance.ModifyXCoinsValue(300);
+            PopupLoadOut loadout;
+            var popup = OpenBombOffer(out loadout);
 
-            BuyAsPopupBuyBoost(purchase);
+            Assert.Equal("Bomb", Text(popup, 0, "_title"));
+            Assert.Equal(new[] { "x3", "x6", "x9" }, Enumerable.Range(0, 3).Select(i => Text(popup, i, "_labelCount")));
+            Assert.Equal(new[] { "x150", "x225", "x270" }, Enumerable.Range(0, 3).Select(i => Text(popup, i, "_labelPrice")));
 
+            Click(popup, "BtnBuyX6");
+
+            Assert.True(popup == null);
+            Assert.Equal("6", Text(loadout, 0, "_boostCount"));
             Restart();
-            Assert.Equal(Currency.Gems, purchase.Price.Currency);
-            Assert.Equal(20 - (int) purchase.Price.Value, UserStorage.Instance.Gems.TotalValue);
-            Assert.Equal(3, BoostsManager.Instance.GetBoostByType(BoostType.Bomb).Amount.TotalValue);
+            Assert.Equal(300 - 225, UserStorage.Instance.XCoins.TotalValue);
+            Assert.Equal(6, BoostsManager.Instance.GetBoostByType(BoostType.Bomb).Amount.TotalValue);
         }
 
         [Fact]
-        public void ABoostPurchaseTheGemsDoNotCoverIsRefused()
+        public void ABoostPackTheXCoinsDoNotCoverIsRefusedAndOffersXCoinsInstead()
         {
-            var purchase = BombPackInGame();
-            UserStorage.Instance.ModifyGemValue((int) purchase.Price.Value - 1);
+            UserStorage.Instance.ModifyXCoinsValue(149);
+            PopupLoadOut loadout;
+            var popup = OpenBombOffer(out loadout);
 
-            BuyAsPopupBuyBoost(purchase);
-            purchase.Buy(null);
+            Click(popup, "BtnBuyX3");
 
-            Assert.Equal((int) purchase.Price.Value - 1, UserStorage.Instance.Gems.TotalValue);
+            Assert.True(popup != null);
+            Assert.NotNull(UIManager.Instance.GetUiElement<PopupNotEnough>());
+            Assert.Equal(149, UserStorage.Instance.XCoins.TotalValue);
             Assert.Equal(0, BoostsManager.Instance.GetBoostByType(BoostType.Bomb).Amount.TotalValue);
         }
 

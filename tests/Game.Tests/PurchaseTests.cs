@@ -3,11 +3,13 @@ using System.Linq;
 using Assets.Scripts.GUI;
 using Assets.Scripts.GUI.Managers;
 using Assets.Scripts.GUI.Popups;
+using Assets.Scripts.GUI.Popups.Shop;
 using Assets.Scripts.Progress.Levels;
 using Assets.Scripts.Progress.User;
 using Assets.Scripts.Server.Store;
 using Assets.Scripts.Server.Store.Discounts;
 using Assets.Scripts.Server.Store.Purchases;
+using Prime31;
 using UnityEngine;
 using Xunit;
 
@@ -68,15 +70,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AGemPackPaidInDollarsGoesToTheBillingServiceAndStaysUnpaid()
+        public void AGemPackBoughtInTheShopGoesToTheBillingServiceAndStaysUnpaid()
         {
-            var completed = false;
-            var pack = PurchaseStorage.Instance.GetPurchase(PurchaseType.GemPackSmall);
+            GoogleIAB.StandInReset();
+            var shop = UIManager.Instance.CreateNewUIElement<PopupShop>(UIElementType.PopupShop, true, false);
+            shop.OpenTab(ShopTabType.Gems, true);
+            EngineHost.Frame();
+            var packs = shop.GetComponentsInChildren<PurchaseView>();
 
-            Assert.True(pack.CanBuy());
-            pack.Buy(() => completed = true);
+            Assert.Equal(5, packs.Length);
+            Assert.Equal("$4.99", packs[1].GetComponentsInChildren<UILabel>().Single(l => l.name == "_priceLabel").text);
+            packs[1].BuyButton.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+            EngineHost.Frame();
 
-            Assert.False(completed);
+            Assert.Equal("BtnBuyGemPackSmall", packs[1].BuyButton.name);
+            Assert.Contains("gem_pack_small", GoogleIAB.StandInAsked);
             Assert.Equal(0, UserStorage.Instance.Gems.TotalValue);
         }
 
