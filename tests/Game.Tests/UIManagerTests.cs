@@ -2,7 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.GUI;
 using Assets.Scripts.GUI.Managers;
+using Assets.Scripts.Boosts;
 using Assets.Scripts.GUI.Popups;
+using Assets.Scripts.Map.Manager;
+using Assets.Scripts.Navigation.Scenes.Map;
+using Assets.Scripts.Progress.Levels;
+using Assets.Scripts.Progress.User;
 using UnityEngine;
 using Xunit;
 
@@ -83,6 +88,37 @@ namespace Game.Tests
 
             Assert.Null(UIManager.Instance.GetLoadingPopup());
             Assert.Equal(new[] { "opened PopupHelp", "opened LoadingBar", "closed LoadingBar" }, _events);
+        }
+
+        [Fact]
+        public void ReachingANewFrameOpensTheAvatarPopupOnTheMapAndItsClaimGivesTheReward()
+        {
+            LevelsStorage.Instance.Initialize();
+            UserStorage.Instance.Initialize();
+            BoostsManager.Instance.Initialize();
+            for (var level = 0; level < 5; level++)
+            {
+                LevelsStorage.Instance.UpdateLevelProgress(level, new LevelProgress(1000, 1));
+            }
+
+            // As MapScene does on the way back from level 5, which opened level 6 (the ivy frame).
+            MapManager.Instance.Initialize();
+            MapManager.Instance.InitMap(new MapNavigationArgs(4, true));
+            // The avatar manager opens the popup in one frame's Update; the popup starts in the next.
+            EngineHost.Frame();
+            EngineHost.Frame();
+            var popup = UIManager.Instance.GetUiElement<PopupAvatar>();
+            Assert.Equal("Meet your new avatar frame!", Text(popup, "TextMessageIntroducing"));
+
+            Click(popup.GetComponentsInChildren<UIButton>().Single(b => b.name == "BtnOkIntroducing").gameObject);
+            Assert.Equal("+2", popup.GetComponentsInChildren<UILabel>(true).Where(l => l.name == "_rewardLabel").ElementAt(1).text);
+            Click(popup.GetComponentsInChildren<UIButton>().Single(b => b.name == "BtnClimeReward").gameObject);
+
+            Assert.Equal(2, UserStorage.Instance.Gems.TotalValue);
+            Assert.Equal(1, BoostsManager.Instance.GetBoostByType(BoostType.Bomb).Amount.TotalValue);
+            Assert.Equal("FrameIvy", UserStorage.Instance.FrameAvatar);
+            Click(popup.GetComponentsInChildren<UIButton>().Single(b => b.name == "BtnOkKeepPlaying").gameObject);
+            Assert.True(popup == null);
         }
 
         [Fact]
