@@ -180,28 +180,24 @@ namespace UnityEngine
             GameObject holder = path == "." ? prefab : ChildAt(prefab, path);
             string[] names = fieldPath.Split('.');
             object target = holder.Components.First(c => EngineHost.SerializedFields(c.GetType()).Any(f => f.Name == names[0]));
-            for (int i = 0; ; i++)
+            foreach (string name in names.Take(names.Length - 1))
             {
-                FieldInfo field = EngineHost.SerializedFields(target.GetType()).First(f => f.Name == names[i]);
-                Type type = field.FieldType;
-                if (i < names.Length - 1)
-                {
-                    object inner = field.GetValue(target) ?? Activator.CreateInstance(type, true);
-                    field.SetValue(target, inner);
-                    _filled.Add(inner);
-                    target = inner;
-                    continue;
-                }
-                if (value.StartsWith("@"))
-                {
-                    GameObject part = ChildAt(prefab, value.Substring(1));
-                    field.SetValue(target, type == typeof(GameObject) ? (object)part : part.GetComponent(type));
-                }
-                else
-                {
-                    field.SetValue(target, type.IsEnum ? Enum.Parse(type, value) : Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture));
-                }
-                return;
+                FieldInfo outer = EngineHost.SerializedFields(target.GetType()).First(f => f.Name == name);
+                object inner = outer.GetValue(target) ?? Activator.CreateInstance(outer.FieldType, true);
+                outer.SetValue(target, inner);
+                _filled.Add(inner);
+                target = inner;
+            }
+            FieldInfo field = EngineHost.SerializedFields(target.GetType()).First(f => f.Name == names[names.Length - 1]);
+            Type type = field.FieldType;
+            if (value.StartsWith("@"))
+            {
+                GameObject part = ChildAt(prefab, value.Substring(1));
+                field.SetValue(target, type == typeof(GameObject) ? (object)part : part.GetComponent(type));
+            }
+            else
+            {
+                field.SetValue(target, type.IsEnum ? Enum.Parse(type, value) : Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 

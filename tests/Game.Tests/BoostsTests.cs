@@ -44,13 +44,6 @@ namespace Game.Tests
             Start();
         }
 
-        private static void Click(Component popup, string buttonName)
-        {
-            popup.GetComponentsInChildren<UIButton>().Single(b => b.name == buttonName)
-                .SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
-            EngineHost.Frame();
-        }
-
         /// <summary>
         /// Opens level 6's loadout (bombs in its first slot) and the buy boost popup of its bombs.
         /// </summary>

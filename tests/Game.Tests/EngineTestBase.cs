@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,16 @@ namespace Game.Tests
         {
             EngineHost.Reset();
             EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        }
+
+        /// <summary>
+        /// An NGUI click on the active button of that name under the root, then a frame.
+        /// </summary>
+        protected static void Click(Component root, string buttonName)
+        {
+            root.GetComponentsInChildren<UIButton>().Single(b => b.name == buttonName)
+                .SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+            EngineHost.Frame();
         }
 
         public void Dispose()

@@ -110,14 +110,14 @@ namespace Game.Tests
             var popup = UIManager.Instance.GetUiElement<PopupAvatar>();
             Assert.Equal("Meet your new avatar frame!", Text(popup, "TextMessageIntroducing"));
 
-            Click(popup.GetComponentsInChildren<UIButton>().Single(b => b.name == "BtnOkIntroducing").gameObject);
+            Click(popup, "BtnOkIntroducing");
             Assert.Equal("+2", popup.GetComponentsInChildren<UILabel>(true).Where(l => l.name == "_rewardLabel").ElementAt(1).text);
-            Click(popup.GetComponentsInChildren<UIButton>().Single(b => b.name == "BtnClimeReward").gameObject);
+            Click(popup, "BtnClimeReward");
 
             Assert.Equal(2, UserStorage.Instance.Gems.TotalValue);
             Assert.Equal(1, BoostsManager.Instance.GetBoostByType(BoostType.Bomb).Amount.TotalValue);
             Assert.Equal("FrameIvy", UserStorage.Instance.FrameAvatar);
-            Click(popup.GetComponentsInChildren<UIButton>().Single(b => b.name == "BtnOkKeepPlaying").gameObject);
+            Click(popup, "BtnOkKeepPlaying");
             Assert.True(popup == null);
         }
 
