@@ -7,11 +7,12 @@
 // "child NAME: Type, Type" (a child, or a path A/B, carrying those components); "fieldName N" (a
 // serialized array of N elements); "set PATH FIELD VALUE" (sets that serialized field of the
 // object at PATH, "." for the root; FIELD may name a field of a serializable class field, as
-// a.b; VALUE is "@PATH" for that object or its component, else a plain value such as an enum
-// name). Each serialized field of the game's own components that is of a Component or GameObject
-// type and left empty is bound to the declared child of that name (under the component first), else
-// to a blank placeholder child named after the field; a serializable class field that a set line
-// filled has its other fields bound the same way.
+// a.b; VALUE is "@PATH" for that object or its component, "@PATH @PATH ..." for an array of
+// them, else a plain value such as an enum name). Each serialized field of the game's own
+// components that is of a Component or GameObject type and left empty is bound to the declared
+// child of that name (under the component first), else to a blank placeholder child named after
+// the field; a serializable class field that a set line filled has its other fields bound the
+// same way.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -190,15 +191,30 @@ namespace UnityEngine
             }
             FieldInfo field = EngineHost.SerializedFields(target.GetType()).First(f => f.Name == names[names.Length - 1]);
             Type type = field.FieldType;
-            if (value.StartsWith("@"))
+            if (type.IsArray && value.StartsWith("@"))
             {
-                GameObject part = ChildAt(prefab, value.Substring(1));
-                field.SetValue(target, type == typeof(GameObject) ? (object)part : part.GetComponent(type));
+                string[] paths = value.Split(' ');
+                var array = Array.CreateInstance(type.GetElementType(), paths.Length);
+                for (int i = 0; i < paths.Length; i++)
+                {
+                    array.SetValue(Reference(prefab, paths[i], type.GetElementType()), i);
+                }
+                field.SetValue(target, array);
+            }
+            else if (value.StartsWith("@"))
+            {
+                field.SetValue(target, Reference(prefab, value, type));
             }
             else
             {
                 field.SetValue(target, type.IsEnum ? Enum.Parse(type, value) : Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture));
             }
+        }
+
+        private static object Reference(GameObject prefab, string value, Type type)
+        {
+            GameObject part = ChildAt(prefab, value.Substring(1));
+            return type == typeof(GameObject) ? (object)part : part.GetComponent(type);
         }
 
         private static bool IsObjectType(Type type) { return typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject); }

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using Assets.Scripts;
+using Assets.Scripts.GUI.Managers;
 using UnityEngine;
 using Xunit;
 
@@ -9,14 +12,24 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Each test starts with an empty scene, a fresh data folder and the clock at zero.
+    /// Each test starts as a new launch: an empty scene, a fresh data folder, the clock at zero and
+    /// the launch's services not yet started.
     /// </summary>
     public abstract class EngineTestBase : IDisposable
     {
+        /// <summary>
+        /// The game's plain singletons that hold what a launch has done.
+        /// </summary>
+        private static readonly Type[] LaunchState = { typeof(Bootstraper), typeof(PopupsAutoShowHelper) };
+
         protected EngineTestBase()
         {
             EngineHost.Reset();
             EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            foreach (Type singleton in LaunchState)
+            {
+                singleton.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            }
         }
 
         /// <summary>
@@ -32,6 +45,7 @@ namespace Game.Tests
         public void Dispose()
         {
             EngineHost.Reset();
+            EngineHost.ResourcesPath = null;
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -128,10 +129,27 @@ namespace Game.Tests
     /// </summary>
     public abstract class ServerTestBase : EngineTestBase
     {
+        /// <summary>
+        /// Ships the game with its settings pointing at the server on that port, as a build for
+        /// this machine would: the game's own resources but for the settings, which each launch
+        /// reads.
+        /// </summary>
         protected static void UseServer(int port)
         {
+            EngineHost.ResourcesPath = null;
+            string game = EngineHost.ResourcesPath;
+            string shipped = Path.Combine(Path.GetTempPath(), "game-resources-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(shipped, "Settings"));
+            foreach (string entry in Directory.GetDirectories(game).Where(entry => Path.GetFileName(entry) != "Settings"))
+            {
+                Directory.CreateSymbolicLink(Path.Combine(shipped, Path.GetFileName(entry)), entry);
+            }
+            foreach (string file in Directory.GetFiles(Path.Combine(game, "Settings")))
+            {
+                File.WriteAllText(Path.Combine(shipped, "Settings", Path.GetFileName(file)), File.ReadAllText(file).Replace("127.0.0.1:8642", "127.0.0.1:" + port));
+            }
+            EngineHost.ResourcesPath = shipped;
             ServerConstants.Load();
-            ServerConstants.ServerHost = "127.0.0.1:" + port;
             LoadStorages();
         }
 

@@ -102,6 +102,7 @@ namespace Game.Tests
             }
 
             // As MapScene does on the way back from level 5, which opened level 6 (the ivy frame).
+            MapTests.BuildMap();
             MapManager.Instance.Initialize();
             MapManager.Instance.InitMap(new MapNavigationArgs(4, true));
             // The avatar manager opens the popup in one frame's Update; the popup starts in the next.

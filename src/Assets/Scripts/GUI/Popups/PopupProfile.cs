@@ -104,9 +104,8 @@ namespace Assets.Scripts.GUI.Popups
 
         private void Initialize()
         {
-            string avatarFrameName = UserStorage.Instance.FrameAvatar;
-            // FindIndex returns -1 when the saved frame is not in the list, and SetFrame would
-            // then index out of range.
+            // The frame the player shows: the one picked here, else the one earned by progress.
+            string avatarFrameName = UnitySingleton<AvatarManager>.Instance.GetFrameToPlayer();
             _indexFrame = framesList.FindIndex(x => x == avatarFrameName);
 
             boosts = new List<Boost>();

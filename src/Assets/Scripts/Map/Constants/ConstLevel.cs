@@ -208,6 +208,7 @@ namespace Assets.Scripts.Map.Constants
 			{ LevelTargetEnum.DefeatDragons, Path + "map_icon_dragon"},
 			{ LevelTargetEnum.Digging, Path + "map_icon_dig"},
 			{ LevelTargetEnum.FeedDragonlings, Path + "map_icon_feed"},
+			{ LevelTargetEnum.FillBar, Path + "map_icon_fillbar"},
 			{ LevelTargetEnum.HatchDragonlingEggs, Path + "map_icon_egg"},
 			{ LevelTargetEnum.LostDragonlings, Path + "map_icon_mom"},
 			{ LevelTargetEnum.Prison, Path + "map_icon_prison"},
@@ -224,6 +225,7 @@ namespace Assets.Scripts.Map.Constants
 			{ LevelTargetEnum.DefeatDragons, Path + "map_icon_dragon_dis"},
 			{ LevelTargetEnum.Digging, Path + "map_icon_dig_dis"},
 			{ LevelTargetEnum.FeedDragonlings, Path + "map_icon_feed_dis"},
+			{ LevelTargetEnum.FillBar, Path + "map_icon_fillbar_dis"},
 			{ LevelTargetEnum.HatchDragonlingEggs, Path + "map_icon_egg_dis"},
 			{ LevelTargetEnum.LostDragonlings, Path + "map_icon_mom_dis"},
 			{ LevelTargetEnum.Prison, Path + "map_icon_prison_dis"},
@@ -284,6 +286,7 @@ namespace Assets.Scripts.Map.Constants
 		/// Cached target icons, filled lazily by HelperLevel.LoadMaterialIconLevel.
 		/// </summary>
 		protected static Material IconFeedDragonlings;
+		protected static Material IconFillBar;
 		protected static Material IconDigging;
 		protected static Material IconPrison;
 		protected static Material IconUndefined;
@@ -295,6 +298,7 @@ namespace Assets.Scripts.Map.Constants
 		protected static Material IconLostDragonlings;
 
 		protected static Material IconFeedDragonlingsDisable;
+		protected static Material IconFillBarDisable;
 		protected static Material IconDiggingDisable;
 		protected static Material IconPrisonDisable;
 		protected static Material IconUndefinedDisable;

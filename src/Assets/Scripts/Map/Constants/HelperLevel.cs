@@ -74,6 +74,9 @@ namespace Assets.Scripts.Map.Constants
                 case LevelTargetEnum.FeedDragonlings:
                     if (isOpened) return IconFeedDragonlings ?? (IconFeedDragonlings = Resources.Load(name) as Material);
                     return IconFeedDragonlingsDisable ?? (IconFeedDragonlingsDisable = Resources.Load(name) as Material);
+                case LevelTargetEnum.FillBar:
+                    if (isOpened) return IconFillBar ?? (IconFillBar = Resources.Load(name) as Material);
+                    return IconFillBarDisable ?? (IconFillBarDisable = Resources.Load(name) as Material);
                 case LevelTargetEnum.Digging:
                     if (isOpened) return IconDigging ?? (IconDigging = Resources.Load(name) as Material);
                     return IconDiggingDisable ?? (IconDiggingDisable = Resources.Load(name) as Material);
