@@ -83,7 +83,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 					// A bomb can go on any plain gem or on a power-up of another kind; tapping an
 					// existing bomb or an object from another group leaves the boost unspent.
 					if (objectType != ObjectTypeEnum.PowerUpBomb &&
-						(objectGroup == ObjectGroupEnum.Undefined || objectGroup == ObjectGroupEnum.PowerUps))
+						(objectGroup == ObjectGroupEnum.Gem || objectGroup == ObjectGroupEnum.PowerUps))
 					{
 						CreatePowerUp(boostObject.Coordinates, ObjectTypeEnum.PowerUpBomb);
 						_gameBoostsPanel.OnBoostExpendedActions();
@@ -92,7 +92,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 				else if (_selectedBoostType == BoostType.Arrow)
 				{
 					if (objectType != ObjectTypeEnum.PowerUpArrow &&
-						(objectGroup == ObjectGroupEnum.Undefined || objectGroup == ObjectGroupEnum.PowerUps))
+						(objectGroup == ObjectGroupEnum.Gem || objectGroup == ObjectGroupEnum.PowerUps))
 					{
 						CreatePowerUp(boostObject.Coordinates, ObjectTypeEnum.PowerUpArrow);
 						_gameBoostsPanel.OnBoostExpendedActions();
@@ -101,7 +101,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 				else if (_selectedBoostType == BoostType.Prism)
 				{
 					if (objectType != ObjectTypeEnum.PowerUpPrism &&
-						(objectGroup == ObjectGroupEnum.Undefined || objectGroup == ObjectGroupEnum.PowerUps))
+						(objectGroup == ObjectGroupEnum.Gem || objectGroup == ObjectGroupEnum.PowerUps))
 					{
 						CreatePowerUp(boostObject.Coordinates, ObjectTypeEnum.PowerUpPrism);
 						_gameBoostsPanel.OnBoostExpendedActions();

@@ -82,7 +82,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 			_needManageDragonlings = true;
 
 			var draginlingsForDamage = trackedObjects.FindAll((e) => e.ObjectGroup == ObjectGroupEnum.CapturedDragonling);
-			var freePowerUpsForDamage = trackedObjects.FindAll((e) => {return e.ObjectGroup == ObjectGroupEnum.Undefined || e.ObjectGroup == ObjectGroupEnum.PowerUps;});
+			var freePowerUpsForDamage = trackedObjects.FindAll((e) => {return e.ObjectGroup == ObjectGroupEnum.Gem || e.ObjectGroup == ObjectGroupEnum.PowerUps;});
 			
 			foreach(var dragonling in draginlingsForDamage)
 			{
@@ -314,7 +314,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 					{
 						// Only plain gems and power-ups can be swapped with. Blockers, other
 						// dragonlings and empty cells are excluded.
-						if (baseObject.ObjectGroup == ObjectGroupEnum.Undefined || baseObject.ObjectGroup == ObjectGroupEnum.PowerUps)
+						if (baseObject.ObjectGroup == ObjectGroupEnum.Gem || baseObject.ObjectGroup == ObjectGroupEnum.PowerUps)
 						{
 							availableObjects.Add(baseObject);
 						}
