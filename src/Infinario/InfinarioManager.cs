@@ -898,7 +898,7 @@ namespace Infinario
             parameters.Add(LevelNumberKey, levelNumber);
             var levelVersion = GameManager<BaseGameObject>.Instance.CurrentLevelData.LevelVersion;
             parameters.Add(LevelVersionKey, levelVersion);
-            parameters.Add(BoostPlayerBankKey, BoostsManager.Instance.GetBoostByType(boostType).Amount);
+            parameters.Add(BoostPlayerBankKey, BoostsManager.Instance.GetBoostByType(boostType).Amount.TotalValue);
             var levelTarget = CellSuperVisor.Instance.LevelTarget;
             parameters.Add(MovesLeftKey, levelTarget.Moves);
             parameters.Add(ObjectivesLeftKey, levelTarget.ObjectivesRemaining);
