@@ -15,7 +15,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// Achievements counted from the board's events while a level is played, reported through the
-    /// editor handler that AchievementsManager selects, and kept in AchievementsStorage.
+    /// Google Play handler that AchievementsManager selects (its service is not on this device),
+    /// and kept in AchievementsStorage.
     /// </summary>
     public class AchievementsTests : EngineTestBase
     {
@@ -33,6 +34,19 @@ namespace Game.Tests
         private static BaseAchievement Achievement(AchievementType type)
         {
             return AchievementsStorage.Instance.GetAchievementByType(type);
+        }
+
+        /// <summary>
+        /// Stores these achievements as the platform's service names them, still locked, and hooks
+        /// them to the board.
+        /// </summary>
+        private static void Named(params string[] ids)
+        {
+            foreach (var id in ids)
+            {
+                AchievementsStorage.Instance.UpdateAchievementInfo(AchievementsHelper.GetAchievementTypeById(id), id, false, 10);
+                Achievement(AchievementsHelper.GetAchievementTypeById(id)).SubscribeToCellSupervisorChanged();
+            }
         }
 
         /// <summary>
@@ -60,7 +74,7 @@ namespace Game.Tests
         [Fact]
         public void DiggingAchievementCompletesOnTheMoveThatDigsItsTargetAndStaysDoneAfterARestart()
         {
-            Achievement(AchievementType.DiggingWithSpoon).SubscribeToCellSupervisorChanged();
+            Named("digging_with_a_spoon");
 
             Move(Enumerable.Repeat(ObjectTypeEnum.ObstacleDigging, 4).ToArray());
             Move(ObjectTypeEnum.ObstacleDigging, ObjectTypeEnum.GemRed);
@@ -70,15 +84,16 @@ namespace Game.Tests
             Assert.True(Achievement(AchievementType.DiggingWithSpoon).IsComplete);
             Assert.Equal(new[] { "DiggingWithSpoon" }, MATBinding.StandInEvents.Where(e => e.name == "achievement_unlocked").Select(e => e.contentId));
 
+            // The next launch starts the achievements as Bootstraper does.
             Restart();
+            AchievementsManager.Instance.Initialize();
             Assert.True(Achievement(AchievementType.DiggingWithSpoon).IsComplete);
         }
 
         [Fact]
         public void MatchesAreCountedOverGamesAndSessions()
         {
-            Achievement(AchievementType.DragonNovice).SubscribeToCellSupervisorChanged();
-            Achievement(AchievementType.DragonVeteran).SubscribeToCellSupervisorChanged();
+            Named("dragon_novice", "dragon_veteran");
 
             Move(ObjectTypeEnum.GemRed);
             Move(ObjectTypeEnum.GemBlue);
@@ -93,8 +108,7 @@ namespace Game.Tests
         [Fact]
         public void OneDayAchievementCompletesAtItsCountOfLevelsPlayedThatDay()
         {
-            Achievement(AchievementType.EnjoyerOfDragons).SubscribeToCellSupervisorChanged();
-            Achievement(AchievementType.HeroOfDragons).SubscribeToCellSupervisorChanged();
+            Named("enjoyer_of_dragons", "hero_of_dragons");
 
             for (var level = 0; level < 5; level++)
             {

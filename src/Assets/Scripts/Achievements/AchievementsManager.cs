@@ -16,12 +16,13 @@ namespace Assets.Scripts.Achievements
         private event Action<bool, string> InitializeComplete;
 
         /// <summary>
-        /// No achievement service runs on this device, so the editor handler is used: it names
-        /// every achievement, keeps the progress locally and logs what it would report.
+        /// The handler of the platform the build is for (Google Play, as PlatformBuildSettings
+        /// and the in-app store): the achievements kept in storage stay as they are until its
+        /// service names them.
         /// </summary>
         protected override void LateAwake()
         {
-            _handler = new EditorAchievementsHandler();
+            _handler = new GooglePlayAchievementsHandler();
             _handler.InitializeComplete += OnInitializeComplete;
         }
 
