@@ -112,10 +112,7 @@ namespace Game.Tests
         [Fact]
         public void DownloadedLevelTakesThePlaceOfTheShippedOne()
         {
-            const string xml = "<Level playerhp=\"0\"><ACS enabled=\"true\" attempts=\"7\"/><Task p1=\"1\" p2=\"2\" p3=\"3\"/>" +
-                               "<T t=\"0\" o1=\"5\"/><L t=\"0\" v=\"12\"/><Drop/><Grid rows=\"1\" cols=\"3\"><C/><C/><C/></Grid></Level>";
-            Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "ServerLevels"));
-            System.IO.File.WriteAllText(Path.Combine(Application.persistentDataPath, string.Format(LevelsUpdater.ServerLevelPathTemplate, 2)), CryptoScript.Crypt(xml));
+            Download(1);
 
             var data = LevelLoader.LoadLevel(1);
 
@@ -127,6 +124,28 @@ namespace Game.Tests
             Assert.Equal(7, LevelLoader.LoadACSData(1).Attemps);
             Assert.True(LevelLoader.LoadACSData(1).Enabled);
             Assert.Equal(0, LevelLoader.LoadACSData(0).Attemps);
+        }
+
+        [Fact]
+        public void AnAttemptAtALevelFillsTheAllowedAttemptsOfPlayedLevelsFromTheirFiles()
+        {
+            Download(0);
+
+            ACSController.Instance.IncreaseLevelAttempts(new LevelData { LevelNumber = 0 });
+
+            Assert.Equal(1, ACSStorage.Instance.LevelAttempts[0].UserAttempts.TotalValue);
+            Assert.Equal(7, ACSStorage.Instance.LevelAttempts[0].AvailableAttempts);
+        }
+
+        /// <summary>
+        /// A downloaded level of 12 moves that allows 7 attempts, in the place of the shipped one.
+        /// </summary>
+        private static void Download(int levelNumber)
+        {
+            const string xml = "<Level playerhp=\"0\"><ACS enabled=\"true\" attempts=\"7\"/><Task p1=\"1\" p2=\"2\" p3=\"3\"/>" +
+                               "<T t=\"0\" o1=\"5\"/><L t=\"0\" v=\"12\"/><Drop/><Grid rows=\"1\" cols=\"3\"><C/><C/><C/></Grid></Level>";
+            Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "ServerLevels"));
+            System.IO.File.WriteAllText(Path.Combine(Application.persistentDataPath, string.Format(LevelsUpdater.ServerLevelPathTemplate, levelNumber + 1)), CryptoScript.Crypt(xml));
         }
 
         [Fact]

@@ -28,12 +28,12 @@ namespace Assets.Scripts.Server.ACS
         #region Events
 
         /// <summary>
-        /// Raised after the player's state (status, bonus levels, pay class) is replaced.
+        /// Raised after the player's state (status, bonus levels, pay class) is loaded.
         /// </summary>
         public event Action Updated;
 
         /// <summary>
-        /// Raised after the stored attempts of the levels are replaced.
+        /// Raised after a level's attempts change.
         /// </summary>
         public event Action LevelAttemptsUpdated;
 
@@ -82,7 +82,7 @@ namespace Assets.Scripts.Server.ACS
         #region Public Methods
 
         /// <summary>
-        /// Reads the state from the user file.
+        /// Reads the state from the user file, then raises Updated.
         /// </summary>
         public void Initialize()
         {
@@ -100,7 +100,10 @@ namespace Assets.Scripts.Server.ACS
                 LevelAttempts[i] = new ACSLevelAttempts(
                     file.GetInt(string.Format(UserAttemptsTemplate, i), 0),
                     file.GetInt(string.Format(AvailableAttemptsTemplate, i), 0));
+                LevelAttempts[i].UserAttempts.Changed += OnLevelAttemptsUpdated;
             }
+
+            OnUpdated();
         }
 
         /// <summary>
@@ -121,6 +124,28 @@ namespace Assets.Scripts.Server.ACS
                 file.SetInt(string.Format(AvailableAttemptsTemplate, i), LevelAttempts[i].AvailableAttempts);
             }
             file.Save();
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        private void OnUpdated()
+        {
+            var handler = Updated;
+            if (handler != null)
+            {
+                handler();
+            }
+        }
+
+        private void OnLevelAttemptsUpdated()
+        {
+            var handler = LevelAttemptsUpdated;
+            if (handler != null)
+            {
+                handler();
+            }
         }
 
         #endregion
