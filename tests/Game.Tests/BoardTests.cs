@@ -145,6 +145,22 @@ namespace Game.Tests
             Assert.True(slime != null);
         }
 
+        [Fact]
+        public void TrackOfPlainGemsHurtsTheCapturedDragonlingInItByItsGemCount()
+        {
+            Put(ObjectTypeEnum.GemRed, 0, 0);
+            Put(ObjectTypeEnum.GemRed, 1, 0);
+            Put(ObjectTypeEnum.GemRed, 2, 0);
+            Supervisor.Container[2, 1].DestroyGamePlayObject();
+            BaseGameObject dragonling;
+            Storage.AddGameObject(new ResourceIdentifier(ObjectTypeEnum.CapturedDragonling, ColorEnum.Red), new CapturedDragonlingInfo(10, 20, false), new Point(2, 1), out dragonling, true);
+
+            Drag(new Point(0, 0), new Point(1, 0), new Point(2, 0), new Point(2, 1));
+            GameLevel.Run(3f);
+
+            Assert.Equal(10 - 3, ((CapturedDragonling) dragonling).GemsLeft);
+        }
+
         #region board
 
         private static ICellSuperVisor Supervisor

@@ -1,5 +1,8 @@
 using System.Linq;
 using Assets.Scripts.Boosts;
+using Assets.Scripts.CellSuperVisor;
+using Assets.Scripts.Game;
+using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.GUI;
 using Assets.Scripts.GUI.Managers;
 using Assets.Scripts.GUI.Popups;
@@ -8,6 +11,7 @@ using Assets.Scripts.Progress.User;
 using Assets.Scripts.Server.ACS;
 using Assets.Scripts.Server.Store;
 using Assets.Scripts.Settings.GlobalInfo;
+using Assets.Scripts.Shared;
 using UnityEngine;
 using Xunit;
 
@@ -112,6 +116,35 @@ namespace Game.Tests
             Assert.Equal(BoostType.Prism, BoostsManager.Instance.GetAmountSortedBoostList()[0]);
             Assert.True(BoostsManager.Instance.IsBoostTypeUnlocked(BoostType.Prism));
             Assert.False(BoostsManager.Instance.IsBoostAvailable(BoostType.Prism));
+        }
+
+        [Fact]
+        public void BombPutOnAPlainGemInALevelBecomesABombAndIsSpentAndLoggedWithTheCountLeft()
+        {
+            GameLevel.Open();
+            BoostsManager.Instance.IncreaseBoostAmount(BoostType.Bomb, 2);
+            Infinario.Infinario.StandInReset();
+            try
+            {
+                // Level 4 offers the Bomb in its first slot.
+                GameLevel.Start(3, true);
+                var cell = ObjectsStorage<BaseGameObject>.Instance.ObjectsStorageList.First(o => o.ObjectGroup == ObjectGroupEnum.Gem && o.Visible).Coordinates;
+
+                GameLevel.Click("Boost0");
+                Input.Press(3f * cell.X, 3f * cell.Y);
+                EngineHost.Frame();
+                Input.Release(3f * cell.X, 3f * cell.Y);
+                GameLevel.Run(1f);
+
+                Assert.Equal(ObjectTypeEnum.PowerUpBomb, CellSuperVisor.Instance.Container[cell.X, cell.Y].GamePlayObject.ObjectType);
+                Assert.Equal(1, BoostsManager.Instance.GetBoostByType(BoostType.Bomb).Amount.TotalValue);
+                var used = Infinario.Infinario.StandInTracked.Single(e => e.Key == "boost_used").Value;
+                Assert.Equal(1, used["number_in_player_bank"]);
+            }
+            finally
+            {
+                GameLevel.Close();
+            }
         }
     }
 }

@@ -9,6 +9,7 @@ using Assets.Scripts.Game.UI.MovingPopup;
 using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.GUI.Managers;
 using Assets.Scripts.GUI.Popups;
+using Assets.Scripts.GUI.Popups.BoostsPanel;
 using Assets.Scripts.Navigation;
 using Assets.Scripts.Navigation.Scenes;
 using Assets.Scripts.Navigation.Scenes.Map;
@@ -88,13 +89,13 @@ namespace Game.Tests
 
         /// <summary>
         /// Navigates to the level and runs until the board's opening animation is over and the
-        /// game has started.
+        /// game has started; the HUD holds the boosts panel when asked.
         /// </summary>
-        public static void Start(int levelNumber)
+        public static void Start(int levelNumber, bool boostsPanel = false)
         {
             NavigationService.Navigate(new GameNavigationArgs(levelNumber, false));
             EngineHost.LoadScene("Game");
-            CreateSceneObjects();
+            CreateSceneObjects(boostsPanel);
             Run(5f);
         }
 
@@ -146,7 +147,7 @@ namespace Game.Tests
 
         #region scene objects
 
-        private static void CreateSceneObjects()
+        private static void CreateSceneObjects(bool boostsPanel)
         {
             Tagged("BackgroundTexture", "BackgroundTexture").AddComponent<UITexture>();
             Tagged("Main Camera", "MainCamera").AddComponent<Camera>();
@@ -161,6 +162,37 @@ namespace Game.Tests
             hud.SetActive(true);
             new GameObject("ArrowIcons").AddComponent<ArrowIconsController>().transform.parent = hudCamera.transform;
             new GameObject("CellBackgroundGridManager").AddComponent<CellBackgroundGridManager>();
+            if (boostsPanel)
+            {
+                CreateBoostsPanel(hud.transform);
+            }
+        }
+
+        /// <summary>
+        /// The boosts panel with its four slots, each clicked through its event raiser and its
+        /// collider, and the ad strip's sprite.
+        /// </summary>
+        private static void CreateBoostsPanel(Transform hud)
+        {
+            var go = new GameObject("BoostsPanel");
+            go.SetActive(false);
+            go.transform.parent = hud;
+            var panel = go.AddComponent<GameBoostsPanel>();
+            var slots = new GameBoostItem[4];
+            for (int i = 0; i < slots.Length; i++)
+            {
+                var slot = new GameObject("Boost" + i);
+                slot.transform.parent = go.transform;
+                slot.AddComponent<UIEventRaiser>();
+                slot.AddComponent<BoxCollider>();
+                slots[i] = slot.AddComponent<GameBoostItem>();
+                typeof(GameBoostItem).GetField("_boostsPanel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(slots[i], panel);
+                BindParts(slots[i]);
+            }
+            typeof(GameBoostsPanel).GetField("_boostItems", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(panel, slots);
+            BindParts(panel);
+            panel._adPanel.AddComponent<UISprite>();
+            go.SetActive(true);
         }
 
         private static GameObject Tagged(string name, string tag)
@@ -173,7 +205,8 @@ namespace Game.Tests
         /// <summary>
         /// Each serialized part gets a child named after its field, carrying its type, the
         /// animators and labels the scene's art gives it, and parts of its own in turn; an array
-        /// of parts gets three. The parts wake when the whole is bound, as a scene's objects do.
+        /// of parts gets three; a part already set stays. The parts wake when the whole is bound,
+        /// as a scene's objects do.
         /// </summary>
         private static void BindParts(Component component)
         {
@@ -181,7 +214,7 @@ namespace Game.Tests
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)
+                    if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || field.GetValue(component) != null)
                     {
                         continue;
                     }
