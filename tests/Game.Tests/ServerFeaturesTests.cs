@@ -5,6 +5,9 @@ using System.Reflection;
 using System.Text;
 using Assets.Scripts.Game.LevelTarget;
 using Assets.Scripts.GameData;
+using Assets.Scripts.GUI;
+using Assets.Scripts.GUI.Managers;
+using Assets.Scripts.GUI.Popups.DailyEvent;
 using Assets.Scripts.HiddenTreasure;
 using Assets.Scripts.Progress.Levels;
 using Assets.Scripts.Progress.User;
@@ -109,6 +112,18 @@ namespace Game.Tests
                 manager.UpdateLevelProgress(5, new LevelResult { IsWin = true });
                 Assert.True(manager.IsDailyEventCompleted);
                 Assert.Equal(new[] { RewardType.Energy, RewardType.Gems }, manager.GetDailyEventRewards().Select(reward => reward.Type));
+
+                // The complete popup's button closes it and opens the rewards, which its claim gives.
+                var complete = UIManager.Instance.CreateNewUIElement<DailyEventCompletePopup>(UIElementType.DailyEventCompletePopup);
+                complete.Initilized(new LevelData { LevelNumber = 5 });
+                EngineHost.Frame();
+                Click(complete, "_okButton");
+                Assert.True(complete == null);
+                var rewards = UIManager.Instance.GetUiElement<DailyEventRewardsPopup>();
+                Assert.Equal(new[] { "+20", "5" }, rewards.GetComponentsInChildren<UILabel>().Where(label => label.name == "_rewardLabel").Select(label => label.text));
+                int gems = UserStorage.Instance.Gems.TotalValue;
+                Click(rewards, "_claimButton");
+                Assert.Equal(gems + 20, UserStorage.Instance.Gems.TotalValue);
             }
         }
 
