@@ -5,6 +5,8 @@
 // "exchange" passes energy gifts between players; "do" adds the posted numbers to the ones kept;
 // "crosspromo_do" keeps the cross promotion's loyalty points (no actions are on offer). Any other
 // protocol keeps the posted fields for the player and answers with all it keeps.
+// "levels" keeps a post's fields only when it carries "levels", and answers a client's
+// {"version":n} with the levels kept when their version is newer than n.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -58,6 +60,8 @@ namespace GameServer
                     return Keep(protocol, uid, request, true);
                 case "crosspromo_do":
                     return CrossPromo(uid, request);
+                case "levels":
+                    return Levels(uid, request);
                 case "validate":
                     // Purchase validation stays in force: the stand-in validates no purchase.
                     throw new RefusedException(1, "Purchase not validated");
@@ -216,6 +220,21 @@ namespace GameServer
                 return new JsonObject { ["loyalty_delta"] = 0, ["msg"] = string.Empty };
             }
             return new JsonObject { ["loyalty"] = Number(kept, "loyalty") };
+        }
+
+        /// <summary>
+        /// A post with "levels": [{"number","url"}] and their "version" keeps them as any protocol's
+        /// fields. The client's request, {"version":n}, is not kept: it is answered with the levels
+        /// kept when their version is newer than n, else with none.
+        /// </summary>
+        private JsonObject Levels(string uid, JsonObject request)
+        {
+            if (request["levels"] != null)
+            {
+                return Keep("levels", uid, request, false);
+            }
+            JsonObject kept = Kept("levels", uid);
+            return Number(kept, "version") > Number(request, "version") ? (JsonObject)kept.DeepClone() : new JsonObject();
         }
 
         /// <summary>

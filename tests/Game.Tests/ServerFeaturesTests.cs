@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Reflection;
-using System.Text;
+using Assets.Scripts.Boosts;
 using Assets.Scripts.Game.LevelTarget;
 using Assets.Scripts.GameData;
 using Assets.Scripts.GUI;
@@ -12,6 +15,7 @@ using Assets.Scripts.HiddenTreasure;
 using Assets.Scripts.Progress.Levels;
 using Assets.Scripts.Progress.User;
 using Assets.Scripts.Server;
+using Assets.Scripts.Server.ACS;
 using Assets.Scripts.Server.DailyBonus;
 using Assets.Scripts.Server.DailyEvent;
 using Assets.Scripts.Server.Exchange;
@@ -21,6 +25,7 @@ using Assets.Scripts.Server.PackagedDeals;
 using Assets.Scripts.Server.Store;
 using Assets.Scripts.Server.Updates;
 using Assets.Scripts.Server.UserRewards;
+using Assets.Scripts.Settings.GlobalInfo;
 using UnityEngine;
 using Xunit;
 
@@ -278,28 +283,32 @@ namespace Game.Tests
         [Fact]
         public void DownloadedLevelTakesThePlaceOfTheBundledOne()
         {
-            using (var server = new CannedServer())
-            {
-                const string Xml = "<Level><T t=\"4\" /></Level>";
-                server.Answers["/xsf/levels"] = "{\"rc\":0,\"answer\":{\"version\":2,\"levels\":[{\"number\":0,\"url\":\"" + server.Url("/levels/lt_1") + "\"}]}}";
-                server.Answers["/levels/lt_1"] = CryptoScript.Crypt(Encoding.UTF8.GetBytes(Xml));
-                UseServer(server.Port);
-                LevelsUpdater.Instance.Initialize();
-                int updated = -1;
-                LevelsUpdater.Instance.Updated += level => updated = level;
-                LevelsUpdater.Instance.UpdateLevels();
-                RunUntil(() => updated == 0);
+            UseServer(StandInServer.Port);
+            Login(NewToken());
+            LevelsUpdater.Instance.Initialize();
+            ACSController.Instance.Initialize();
+            GlobalInfo.Instance.Initialize();
+            BoostsManager.Instance.Initialize();
+            // The stand-in keeps version 2 of level 0 as a client posted it; the file lies here.
+            string file = Path.Combine(Application.persistentDataPath, "lt_1.txt");
+            File.WriteAllText(file, CryptoScript.Crypt("<Level><Task p1=\"1\" p2=\"2\" p3=\"3\"/><T t=\"4\" o1=\"5\"/><L t=\"0\" v=\"12\"/><Drop/><Grid rows=\"1\" cols=\"1\"><C/></Grid></Level>"));
+            Post("levels", "{\"version\":2,\"levels\":[{\"number\":0,\"url\":\"" + new Uri(file).AbsoluteUri + "\"}]}");
 
-                Assert.Equal(Xml, LevelXml.Read(0));
-                Assert.Equal(LevelTargetEnum.FillBar, LevelsStorage.Instance.LevelsType[0]);
+            int updated = -1;
+            LevelsUpdater.Instance.Updated += level => updated = level;
+            LevelsUpdater.Instance.UpdateLevels();
+            RunUntil(() => updated == 0);
+            Assert.Equal(LevelTargetEnum.FillBar, LevelsStorage.Instance.LevelsType[0]);
+            Assert.Equal(12, LevelLoader.LoadLevel(0).RestrictionValue);
 
-                // The next launch asks only for what changed after version 2.
-                Restart();
-                LevelsUpdater.Instance.Initialize();
-                LevelsUpdater.Instance.UpdateLevels();
-                RunRequests();
-                Assert.EndsWith("{\"version\":2}", server.Requests.Where(request => request.StartsWith("/xsf/levels")).Last().Split('&')[0]);
-            }
+            // The next launch, at version 2, is offered nothing.
+            Restart();
+            LevelsUpdater.Instance.Initialize();
+            bool offered = false;
+            LevelsUpdater.Instance.Updated += level => offered = true;
+            LevelsUpdater.Instance.UpdateLevels();
+            RunRequests();
+            Assert.False(offered);
         }
 
         private static void CheckDailyBonus()
@@ -339,13 +348,16 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// LevelLoader's reading of a level's XML.
+        /// Posts the request as the signed-in client, as a client that stores data on the server does.
         /// </summary>
-        private class LevelXml : LevelLoader
+        private static void Post(string protocol, string request)
         {
-            public static string Read(int levelNumber)
+            using (var client = new HttpClient())
+            using (var post = new HttpRequestMessage(HttpMethod.Post, ServerConstants.XSFUrl + "/" + protocol))
             {
-                return GetLevelXml(levelNumber);
+                post.Content = new FormUrlEncodedContent(new Dictionary<string, string> { { "event", request } });
+                post.Headers.Add("Cookie", ServerTools.Instance.ServerCookie);
+                client.Send(post).EnsureSuccessStatusCode();
             }
         }
 
