@@ -2,24 +2,32 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Assets.Scripts.Game.LevelTarget;
 using Assets.Scripts.Game.Managers;
 using Assets.Scripts.Game.Managers.LocalizationManagerData;
 using Assets.Scripts.Game.UI.MovingPopup;
+using Assets.Scripts.GUI;
+using Assets.Scripts.GUI.Managers;
+using Assets.Scripts.GUI.Popups;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// Texts in the player's language through LocalizationManager: the shipped English texts, the
-    /// choice of language at start, and a language switch reaching the screens that listen.
+    /// Texts in the player's language through LocalizationManager: the shipped languages, the
+    /// choice of language at start, and the settings popup's language button reaching the screens
+    /// that listen.
     /// </summary>
     public class LocalizationTests : EngineTestBase
     {
-        [Fact]
-        public void ShippedEnglishHoldsEveryKeyTheGameAsksFor()
+        [Theory]
+        [InlineData("en", "Day 3")]
+        [InlineData("ru", "День 3")]
+        [InlineData("zh-CN", "第3天")]
+        public void EachShippedLanguageHoldsEveryKeyTheGameAsksFor(string language, string dayText)
         {
-            Application.systemLanguage = SystemLanguage.English;
+            PlayerPrefs.SetString("language", language);
             LocalizationManager.Instance.Initialize();
 
             string[] missing = typeof(LocalizationKeys).GetFields(BindingFlags.Public | BindingFlags.Static)
@@ -29,8 +37,8 @@ namespace Game.Tests
                 .ToArray();
 
             Assert.Empty(missing);
-            Assert.Equal("en", LocalizationManager.Instance.LanguageCode);
-            Assert.Equal("Day 3", string.Format(LocalizationManager.Instance.GetTextValue("KeyPopupDailyBonusDayNumber"), 3));
+            Assert.Equal(language, LocalizationManager.Instance.LanguageCode);
+            Assert.Equal(dayText, string.Format(LocalizationManager.Instance.GetTextValue("KeyPopupDailyBonusDayNumber"), 3));
             Assert.Equal(string.Empty, LocalizationManager.Instance.GetTextValue("KeyThatDoesNotExist"));
         }
 
@@ -57,26 +65,64 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NextLanguageCyclesAndOpenScreensTakeTheNewTexts()
+        public void SettingsLanguageButtonStepsThroughTheLanguagesAndTheChoiceLastsOverARestart()
         {
-            using (new TestLanguages())
-            {
-                Application.systemLanguage = SystemLanguage.English;
-                LocalizationManager.Instance.Initialize();
-                MovingPopupHelper.Instance.Initialize();
-                Assert.Equal("Level complete!", MovingPopupHelper.Instance.GetMovingPopupText(MovingPopupHelper.TypeMovingPopup.Complete));
+            Application.systemLanguage = SystemLanguage.English;
+            LocalizationManager.Instance.Initialize();
+            MovingPopupHelper.Instance.Initialize();
+            var settings = OpenSettings();
+            Assert.Equal("Settings", Text(settings, "_labelTitle"));
+            Assert.Equal("flag_en", settings.BtnLanguage.normalSprite);
 
-                LocalizationManager.Instance.NextLanguage();
+            Click(settings, "BtnLanguage");
 
-                Assert.Equal("Уровень пройден!", MovingPopupHelper.Instance.GetMovingPopupText(MovingPopupHelper.TypeMovingPopup.Complete));
-                Assert.Equal(SystemLanguage.Russian, LocalizationManager.Instance.SystemLanguage);
-                Assert.Equal("Русский", LocalizationManager.Instance.LanguageName);
-                Assert.Equal("ru", PlayerPrefs.GetString("language"));
+            Assert.Equal("Настройки", Text(settings, "_labelTitle"));
+            Assert.Equal("Язык", Text(settings, "_labelLanguage"));
+            Assert.Equal("flag_ru", settings.BtnLanguage.normalSprite);
+            Assert.Equal("Уровень пройден!", MovingPopupHelper.Instance.GetMovingPopupText(MovingPopupHelper.TypeMovingPopup.Complete));
+            Assert.Equal("Русский", LocalizationManager.Instance.LanguageName);
 
-                LocalizationManager.Instance.NextLanguage();
+            EngineHost.Reset();
+            EngineHost.DataPath = EngineHost.DataPath;
+            LocalizationManager.Instance.Initialize();
+            settings = OpenSettings();
+            Assert.Equal("Настройки", Text(settings, "_labelTitle"));
 
-                Assert.Equal("en", LocalizationManager.Instance.LanguageCode);
-            }
+            Click(settings, "BtnLanguage");
+
+            Assert.Equal("设置", Text(settings, "_labelTitle"));
+            Assert.Equal("flag_cn_pressed", settings.BtnLanguage.pressedSprite);
+            Assert.Equal(SystemLanguage.Chinese, LocalizationManager.Instance.SystemLanguage);
+
+            Click(settings, "BtnLanguage");
+
+            Assert.Equal("Settings", Text(settings, "_labelTitle"));
+            Assert.Equal("en", PlayerPrefs.GetString("language"));
+        }
+
+        [Fact]
+        public void RussianTargetTakesTheWordFormOfItsCounts()
+        {
+            PlayerPrefs.SetString("language", "ru");
+            LocalizationManager.Instance.Initialize();
+            var level = new LevelData { LevelNumber = 30, LevelType = LevelTargetEnum.Digging, TargetLevel = 22, RestrictionType = LevelRestrictionEnum.Moves, RestrictionValue = 25 };
+
+            Assert.Equal("Раскопай 22 ряда за 25 ходов!", LevelTargetMessageFormer.Instance.GetLevelTargetMessage(level));
+            level.TargetLevel = 5;
+            level.RestrictionValue = 21;
+            Assert.Equal("Раскопай 5 рядов за 21 ход!", LevelTargetMessageFormer.Instance.GetLevelTargetMessage(level));
+        }
+
+        private static PopupSettings OpenSettings()
+        {
+            var settings = UIManager.Instance.CreateNewUIElement<PopupSettings>(UIElementType.Settings);
+            EngineHost.Frame();
+            return settings;
+        }
+
+        private static string Text(Component popup, string labelName)
+        {
+            return popup.GetComponentsInChildren<UILabel>().Single(l => l.name == labelName).text;
         }
 
         /// <summary>
