@@ -102,9 +102,9 @@ namespace Game.Tests
             Assert.Equal(6, data.PlayDimension.DimY);
 
             var page = data.TutorialData.Pages.Single();
-            Assert.Equal("Match3", page.StepName);
+            Assert.Equal("tutorial1_step1", page.StepName);
             Assert.Equal(new[] { 0, 1, 2 }, page.GameObjects.Select(hole => hole.Coordinates.X));
-            Assert.Equal("TutorialLevel1Match", page.TutorialText.LocalizationKey);
+            Assert.Equal("Keytutorial1_step1", page.TutorialText.LocalizationKey);
             Assert.Equal(new[] { 0f, 2f }, page.Hand.Points.Select(point => point.RelativePoint.x));
             Assert.Equal(200, page.Hand.Points[1].Speed);
         }

@@ -17,7 +17,7 @@ namespace Game.Tests
     public class TutorialTests : EngineTestBase
     {
         [Fact]
-        public void LevelTutorialShowsWhenTheGameStartsRefusesMovesOffItsPathAndItsMoveEndsIt()
+        public void LevelTutorialShowsWhenTheGameStartsFollowsTheLanguageRefusesMovesOffItsPathAndItsMoveEndsIt()
         {
             GameLevel.Open();
             try
@@ -26,8 +26,11 @@ namespace Game.Tests
                 GameLevel.Start(0);
                 var page = UnityEngine.Object.FindObjectOfType<TutorialPage>();
                 Assert.True(TutorialManager.Instance.IsShow);
-                Assert.Equal(LevelLoader.LoadLevel(0).TutorialData.Pages[0].TutorialText.Text, Text(page, "_text"));
+                Assert.Equal("Drag across 3 or more gems of the same color to make a match!", Text(page, "_text"));
                 Assert.True(Child(page, "_hand").activeSelf);
+
+                LocalizationManager.Instance.ChangeLanguage("ru");
+                Assert.Equal("Проведи по 3 или более камням одного цвета, чтобы собрать их!", Text(page, "_text"));
 
                 GameLevel.Drag(2, 0, 0, 0);
                 GameLevel.Run(1f);
