@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Assets.Scripts.Game.Managers;
 using Assets.Scripts.GUI;
 using Assets.Scripts.GUI.Managers;
@@ -123,17 +124,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ShareMessageReportsTheShareOnceThePostIsMade()
+        public void ShareAfterAWinPostsTheTextOfTheCurrentLanguageAndIsReportedOnce()
         {
             UseServer(StandInServer.Port);
             SignInWithFacebook();
+            LocalizationManager.Instance.ChangeLanguage("ru");
             int shares = 0;
             FbManager.Instance.ShareCompleted += () => shares++;
+            var log = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                FbManager.Instance.ShareMessage(FriendsConstants.TypeShare.Win, "1,500", string.Empty, 3);
+                EngineHost.Frame();
+                EngineHost.Frame();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
 
-            FbManager.Instance.ShareMessage(FriendsConstants.TypeShare.Win, "1,500", string.Empty, 3);
-            EngineHost.Frame();
-            EngineHost.Frame();
-
+            Assert.Contains("description=Я прошёл уровень 3, набрав 1,500 очков, в игре ", log.ToString());
             Assert.Equal(1, shares);
         }
     }

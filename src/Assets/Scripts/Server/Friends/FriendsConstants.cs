@@ -1,3 +1,6 @@
+using Assets.Scripts.Game.Managers;
+using Assets.Scripts.Game.Managers.LocalizationManagerData;
+
 namespace Assets.Scripts.Server.Friends
 {
     /// <summary>
@@ -14,22 +17,22 @@ namespace Assets.Scripts.Server.Friends
         }
 
         /// <summary>
-        /// The template FbManager.ShareMessage formats: Beat takes friend, score and product name,
-        /// Passed friend, level and product name, Win level, score and product name, Frame the
-        /// frame's name.
+        /// The template FbManager.ShareMessage formats, in the current language: Beat takes friend,
+        /// score and product name, Passed friend, level and product name, Win level, score and
+        /// product name, Frame the frame's name.
         /// </summary>
         public static string GetShareMessage(TypeShare type)
         {
             switch (type)
             {
                 case TypeShare.Beat:
-                    return "I just beat {0} with {1} points in {2}!";
+                    return LocalizationManager.Instance.GetTextValue(LocalizationKeys.KeyShareMessageBeat);
                 case TypeShare.Passed:
-                    return "I just passed {0} on level {1} in {2}!";
+                    return LocalizationManager.Instance.GetTextValue(LocalizationKeys.KeyShareMessagePassed);
                 case TypeShare.Win:
-                    return "I completed level {0} with {1} points in {2}!";
+                    return LocalizationManager.Instance.GetTextValue(LocalizationKeys.KeyShareMessageWin);
                 case TypeShare.Frame:
-                    return "I have earned the {0} avatar frame!";
+                    return LocalizationManager.Instance.GetTextValue(LocalizationKeys.KeyShareMessageFrame);
                 default:
                     return string.Empty;
             }
