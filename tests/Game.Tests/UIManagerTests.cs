@@ -94,6 +94,7 @@ namespace Game.Tests
         public void ReachingANewFrameOpensTheAvatarPopupOnTheMapAndItsClaimGivesTheReward()
         {
             LevelsStorage.Instance.Initialize();
+            LevelsStorage.Instance.LoadLevelTypes();
             UserStorage.Instance.Initialize();
             BoostsManager.Instance.Initialize();
             for (var level = 0; level < 5; level++)
