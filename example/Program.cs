@@ -1,11 +1,15 @@
 // The start: does Unity's part and no more. It sets the data folders, registers each scene's
-// entry class by scene name, loads the first scene ("Map"), runs frames, and reads typed commands
-// from standard input, one a line (README lists them).
+// entry class by scene name, loads the first scene ("Loading", which downloads the asset bundles
+// and goes on to "Map"), runs frames at the clock's pace, and reads typed commands from standard
+// input, one a line (README lists them).
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using Assets.Scripts.AssetLoader;
 using Assets.Scripts.DailyEvent;
 using Assets.Scripts.Game.Scenes.GameScene;
 using Assets.Scripts.Map;
@@ -16,7 +20,7 @@ namespace Example
 {
     public static class Program
     {
-        private const string FirstScene = "Map";
+        private const string FirstScene = AssetBundlesLoadingScene.SceneName;
 
         public static int Main(string[] args)
         {
@@ -24,7 +28,7 @@ namespace Example
                 ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "match3-game");
             RegisterScenes();
             EngineHost.LoadScene(FirstScene);
-            EngineHost.Run(3f);
+            Wait(6f);
 
             string line;
             while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
@@ -35,12 +39,13 @@ namespace Example
         }
 
         /// <summary>
-        /// Scene name to the entry class that a scene's root object carries: each scene entry class
-        /// of the game (a BaseScene) under the name of its SceneType, the name that NavigationService
-        /// loads.
+        /// Scene name to the entry class that a scene's root object carries: the first scene's
+        /// loading step, and each scene entry class of the game (a BaseScene) under the name of its
+        /// SceneType, the name that NavigationService loads.
         /// </summary>
         private static void RegisterScenes()
         {
+            EngineHost.RegisterScene(AssetBundlesLoadingScene.SceneName, typeof(AssetBundlesLoadingScene));
             EngineHost.RegisterScene(SceneType.Map.ToString(), typeof(MapScene));
             EngineHost.RegisterScene(SceneType.Game.ToString(), typeof(GameScene));
             EngineHost.RegisterScene(SceneType.DailyEvent.ToString(), typeof(DailyEventScene));
@@ -64,7 +69,7 @@ namespace Example
                     Drag(Number(words, 1), Number(words, 2), Number(words, 3), Number(words, 4));
                     break;
                 case "wait":
-                    EngineHost.Run(Number(words, 1));
+                    Wait(Number(words, 1));
                     break;
                 case "screen":
                     PrintScreen();
@@ -79,6 +84,24 @@ namespace Example
                 default:
                     Console.WriteLine("Commands: click NAME, touch X Y, drag X1 Y1 X2 Y2, back, wait SECONDS, screen, quit");
                     break;
+            }
+        }
+
+        /// <summary>
+        /// Runs frames for that many seconds of game time at the clock's pace, as a device shows
+        /// them, so what the game waits for outside (a download, the server) takes its real time.
+        /// </summary>
+        private static void Wait(float seconds)
+        {
+            var clock = Stopwatch.StartNew();
+            for (int frame = 1; frame * EngineHost.FrameStep <= seconds && !EngineHost.QuitRequested; frame++)
+            {
+                EngineHost.Frame();
+                TimeSpan due = TimeSpan.FromSeconds(frame * EngineHost.FrameStep);
+                if (clock.Elapsed < due)
+                {
+                    Thread.Sleep(due - clock.Elapsed);
+                }
             }
         }
 
@@ -119,7 +142,7 @@ namespace Example
 
         /// <summary>
         /// The screen's stand-in: each active object's path and components, with the text of each
-        /// component that shows one.
+        /// component that shows one and the clip of each audio source that plays.
         /// </summary>
         private static void PrintScreen()
         {
@@ -141,6 +164,11 @@ namespace Example
             {
                 PropertyInfo text = component.GetType().GetProperty("text", typeof(string));
                 string shown = text == null ? null : text.GetValue(component) as string;
+                var audio = component as AudioSource;
+                if (audio != null && audio.isPlaying)
+                {
+                    shown = "playing " + audio.clip.name;
+                }
                 parts.Add(component.GetType().Name + (string.IsNullOrEmpty(shown) ? "" : " \"" + shown + "\""));
             }
             Console.WriteLine("  " + path + (parts.Count == 0 ? "" : ": " + string.Join(", ", parts)));

@@ -4,7 +4,9 @@
 // request is refused. A post's fields are url-encoded: the JSON
 // of the request in "event", and "uid" and "token" while the client has no session; the session
 // is the cookie "sid=<uid>" that the login sets. The path names the protocol ("/xsf/scores" is
-// "scores"); other paths (cross promotion, validation) are protocols of their own.
+// "scores"); other paths (cross promotion, validation) are protocols of their own. The asset
+// bundles' host is here too: "/assetbundles/<path>" answers the file at that path under the
+// AssetBundles folder beside the program, or 404.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +21,7 @@ namespace GameServer
     {
         private const string XsfPrefix = "xsf/";
         private const string CrossPromoPrefix = "crosspromo";
+        private const string AssetBundlesPrefix = "assetbundles/";
         private const string SessionCookie = "sid";
 
         private readonly HttpListener _listener = new HttpListener();
@@ -72,6 +75,11 @@ namespace GameServer
             }
 
             string protocol = context.Request.Url.AbsolutePath.Trim('/');
+            if (protocol.StartsWith(AssetBundlesPrefix))
+            {
+                ServeAssetBundle(context.Response, protocol.Substring(AssetBundlesPrefix.Length));
+                return;
+            }
             if (protocol.StartsWith(XsfPrefix))
             {
                 protocol = protocol.Substring(XsfPrefix.Length);
@@ -101,6 +109,18 @@ namespace GameServer
             }
             byte[] bytes = Encoding.UTF8.GetBytes(text);
             response.ContentType = "application/json; charset=utf-8";
+            response.ContentLength64 = bytes.Length;
+            response.OutputStream.Write(bytes, 0, bytes.Length);
+            response.Close();
+        }
+
+        private static void ServeAssetBundle(HttpListenerResponse response, string path)
+        {
+            string file = Path.Combine(AppContext.BaseDirectory, "AssetBundles", path);
+            bool found = File.Exists(file);
+            Console.WriteLine("asset bundle {0} -> {1}", path, found ? "sent" : "404");
+            byte[] bytes = found ? File.ReadAllBytes(file) : new byte[0];
+            response.StatusCode = found ? 200 : 404;
             response.ContentLength64 = bytes.Length;
             response.OutputStream.Write(bytes, 0, bytes.Length);
             response.Close();

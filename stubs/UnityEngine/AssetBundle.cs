@@ -1,8 +1,9 @@
 // Stand-in for Unity's AssetBundle. A bundle file here is plain text: the path of each asset it
-// holds, one a line ("Assets/AdditionalAssets/Sounds/UI/Button_Click.wav"). Contains answers from
-// that list; LoadAsset gives a blank placeholder of the asset's kind, known by its extension (a
-// sound is an AudioClip, a picture a Texture2D, a material a Material, a prefab a GameObject, any
-// other file a TextAsset), the same object for the same path. WWW's assetBundle reads the
+// holds, one a line ("Assets/AdditionalAssets/Sounds/UI/Button_Click.wav"); a line starting with
+// "#" is a comment. Contains answers from that list; LoadAsset gives a blank placeholder of the
+// asset's kind, known by its extension (a sound is an AudioClip, a picture a Texture2D, a material
+// a Material, any other file a TextAsset), the same object for the same path. A prefab is the
+// game's prefab file of that path under Resources (its plain form), else a blank GameObject. WWW's assetBundle reads the
 // downloaded bytes as such a bundle; its texture is a blank placeholder picture, as all art here.
 using System;
 using System.Collections.Generic;
@@ -32,7 +33,7 @@ namespace UnityEngine
                 return null;
             }
             string text = Encoding.UTF8.GetString(binary).TrimStart('\uFEFF');
-            return new AssetBundle(text.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0));
+            return new AssetBundle(text.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")));
         }
 
         public bool Contains(string name)
@@ -73,7 +74,7 @@ namespace UnityEngine
                 case ".mat":
                     return new Material { name = name };
                 case ".prefab":
-                    return new GameObject(name, false) { IsPrefabAsset = true };
+                    return Resources.Load<GameObject>(path) ?? new GameObject(name, false) { IsPrefabAsset = true };
                 default:
                     return new TextAsset { name = name };
             }

@@ -24,8 +24,17 @@ namespace Game.Tests
 
         protected EngineTestBase()
         {
-            EngineHost.Reset();
+            NewLaunch();
             EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        }
+
+        /// <summary>
+        /// Ends the running launch: its objects go, the clock is back at zero and its services are
+        /// to start again.
+        /// </summary>
+        protected static void NewLaunch()
+        {
+            EngineHost.Reset();
             foreach (Type singleton in LaunchState)
             {
                 singleton.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);

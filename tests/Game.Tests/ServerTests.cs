@@ -176,7 +176,7 @@ namespace Game.Tests
         /// </summary>
         protected static void NewDevice()
         {
-            EngineHost.Reset();
+            NewLaunch();
             EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             LoadStorages();
         }
@@ -186,7 +186,7 @@ namespace Game.Tests
         /// </summary>
         protected static void Restart()
         {
-            EngineHost.Reset();
+            NewLaunch();
             EngineHost.DataPath = EngineHost.DataPath;
             LoadStorages();
         }

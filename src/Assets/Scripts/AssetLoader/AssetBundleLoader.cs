@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UserFileSystem = Assets.Scripts.Engine.UserFileSystem;
 using Assets.Scripts.Game.Managers;
+using Assets.Scripts.Server;
 using Assets.Scripts.Shared;
 using UnityEngine;
 
@@ -52,9 +53,7 @@ namespace Assets.Scripts.AssetLoader
         {
             get
             {
-                return PlatformBuildSettings.Current.IsTestServer
-					? "http://test-static.example/builds/lilquest/additionalAssetBundles"
-					: "https://static.example/builds/lilquest/additionalAssetBundles";
+                return ServerConstants.AssetBundlesUrl;
             }
         }
 

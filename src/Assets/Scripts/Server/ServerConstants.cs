@@ -3,9 +3,10 @@ using UnityEngine;
 namespace Assets.Scripts.Server
 {
     /// <summary>
-    /// Addresses of the game server and the keys that go with them, read once per launch from the
-    /// settings resource Settings/ServerConstants. Every address is built from ServerHost, so one
-    /// host serves the game requests, the sign-in, the purchase validation and the cross promotion.
+    /// Addresses of the game server and the keys that go with them, read at launch from the
+    /// settings resource Settings/ServerConstants. Every server address is built from ServerHost, so
+    /// one host serves the game requests, the sign-in, the purchase validation and the cross
+    /// promotion; the asset bundles have an address of their own.
     /// </summary>
     public static class ServerConstants
     {
@@ -14,6 +15,7 @@ namespace Assets.Scripts.Server
         private const string SettingsPath = "Settings/ServerConstants";
         private const string JsonIsTestServer = "IsTestServer";
         private const string JsonServerHost = "ServerHost";
+        private const string JsonAssetBundlesUrl = "AssetBundlesUrl";
         private const string JsonFacebookAppId = "FacebookAppId";
 
         #endregion
@@ -29,6 +31,11 @@ namespace Assets.Scripts.Server
         /// Host and port of the game server, for example "127.0.0.1:8642".
         /// </summary>
         public static string ServerHost { get; internal set; }
+
+        /// <summary>
+        /// The folder on the asset bundles' host below which each platform's bundles lie.
+        /// </summary>
+        public static string AssetBundlesUrl { get; private set; }
 
         public static string FacebookAppId { get; private set; }
 
@@ -79,6 +86,7 @@ namespace Assets.Scripts.Server
 
             IsTestServer = settings[JsonIsTestServer] != null && settings[JsonIsTestServer].b;
             ServerHost = settings[JsonServerHost] != null ? settings[JsonServerHost].str : null;
+            AssetBundlesUrl = settings[JsonAssetBundlesUrl] != null ? settings[JsonAssetBundlesUrl].str : null;
             FacebookAppId = settings[JsonFacebookAppId] != null ? settings[JsonFacebookAppId].str : null;
         }
 
