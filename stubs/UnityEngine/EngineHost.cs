@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine's player loop and scene handling: keeps the scene's objects, runs
-// one frame a call (Start, Update, coroutines, Invoke, LateUpdate, end of frame, pending
-// destroys), loads a scene by destroying what is not kept on load and creating the entry object
-// that the host registered for that scene name, and clones objects for Instantiate. The host
-// program (example/) and the tests drive it.
+// one frame a call (Start, Update, coroutines, Invoke, animation clips, LateUpdate, end of frame,
+// pending destroys), loads a scene by destroying what is not kept on load and creating the entry
+// object that the host registered for that scene name, and clones objects for Instantiate. The
+// host program (example/) and the tests drive it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -148,6 +148,7 @@ namespace UnityEngine
                     }
                 }
             }
+            Animation.AdvanceAll(Time.deltaTime);
             foreach (MonoBehaviour behaviour in ActiveBehaviours().Where(b => b.enabled && b.Started))
             {
                 Call(behaviour, "LateUpdate");

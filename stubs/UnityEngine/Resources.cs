@@ -8,11 +8,13 @@
 // serialized array of N elements); "set PATH FIELD VALUE" (sets that serialized field of the
 // object at PATH, "." for the root; FIELD may name a field of a serializable class field, as
 // a.b; VALUE is "@PATH" for that object or its component, "@PATH @PATH ..." for an array of
-// them, else a plain value such as an enum name). Each serialized field of the game's own
-// components that is of a Component or GameObject type and left empty is bound to the declared
-// child of that name (under the component first), else to a blank placeholder child named after
-// the field; a serializable class field that a set line filled has its other fields bound the
-// same way.
+// them, else a plain value such as an enum name); "clip PATH NAME LENGTH [FUNCTION@TIME ...]" (a
+// clip of the Animation on the object at PATH, its length in seconds and its events, each sending
+// that function at that time; the first clip of an Animation is its default one). Each serialized
+// field of the game's own components that is of a Component or GameObject type and left empty is
+// bound to the declared child of that name (under the component first), else to a blank
+// placeholder child named after the field; a serializable class field that a set line filled has
+// its other fields bound the same way.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -87,6 +89,7 @@ namespace UnityEngine
             var children = new List<GameObject>();
             var arrays = new Dictionary<string, int>();
             var sets = new List<string[]>();
+            var clips = new List<string[]>();
             foreach (string raw in File.ReadAllLines(file))
             {
                 string line = raw.Trim();
@@ -108,6 +111,10 @@ namespace UnityEngine
                 {
                     sets.Add(line.Substring(4).Split(new[] { ' ' }, 3));
                 }
+                else if (line.StartsWith("clip "))
+                {
+                    clips.Add(line.Substring(5).Split(' '));
+                }
                 else if (line.Contains(" "))
                 {
                     string[] parts = line.Split(' ');
@@ -122,6 +129,10 @@ namespace UnityEngine
             {
                 Set(prefab, set[0], set[1], set[2]);
             }
+            foreach (string[] clip in clips)
+            {
+                AddClip(prefab, clip);
+            }
             foreach (Component component in declared)
             {
                 if (component.GetType().Assembly != typeof(Object).Assembly)
@@ -135,6 +146,10 @@ namespace UnityEngine
 
         private static GameObject ChildAt(GameObject root, string path)
         {
+            if (path == ".")
+            {
+                return root;
+            }
             Transform current = root.transform;
             foreach (string name in path.Split('/'))
             {
@@ -178,7 +193,7 @@ namespace UnityEngine
 
         private static void Set(GameObject prefab, string path, string fieldPath, string value)
         {
-            GameObject holder = path == "." ? prefab : ChildAt(prefab, path);
+            GameObject holder = ChildAt(prefab, path);
             string[] names = fieldPath.Split('.');
             object target = holder.Components.First(c => EngineHost.SerializedFields(c.GetType()).Any(f => f.Name == names[0]));
             foreach (string name in names.Take(names.Length - 1))
@@ -210,6 +225,21 @@ namespace UnityEngine
                 field.SetValue(target, type.IsEnum ? Enum.Parse(type, value) : Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
+
+        /// <summary>
+        /// Declares a clip line's clip, with its length and its events, on the Animation at its path.
+        /// </summary>
+        private static void AddClip(GameObject prefab, string[] clip)
+        {
+            var declared = new AnimationClip { name = clip[1], length = ParseFloat(clip[2]) };
+            foreach (string[] animationEvent in clip.Skip(3).Select(e => e.Split('@')).OrderBy(e => ParseFloat(e[1])))
+            {
+                declared.Events.Add(new KeyValuePair<float, string>(ParseFloat(animationEvent[1]), animationEvent[0]));
+            }
+            ChildAt(prefab, clip[0]).GetComponent<Animation>().AddDeclaredClip(declared);
+        }
+
+        private static float ParseFloat(string value) { return float.Parse(value, System.Globalization.CultureInfo.InvariantCulture); }
 
         private static object Reference(GameObject prefab, string value, Type type)
         {
