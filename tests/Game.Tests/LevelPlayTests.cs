@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Boosts;
 using Assets.Scripts.Game.Managers;
@@ -10,6 +11,7 @@ using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.GUI.Managers;
 using Assets.Scripts.GUI.Popups;
 using Assets.Scripts.GUI.Popups.BoostsPanel;
+using Assets.Scripts.GUI.Popups.RatingPanel;
 using Assets.Scripts.Navigation;
 using Assets.Scripts.Navigation.Scenes;
 using Assets.Scripts.Navigation.Scenes.Map;
@@ -19,7 +21,6 @@ using Assets.Scripts.Server.ACS;
 using Assets.Scripts.Server.Store;
 using Assets.Scripts.Settings.GlobalInfo;
 using Assets.Scripts.Shared;
-using Assets.Scripts.UI.MovingPopup;
 using UnityEngine;
 using Xunit;
 
@@ -124,19 +125,6 @@ namespace Game.Tests
             }
             Input.Release(3f * x2, 3f * y2);
             EngineHost.Frame();
-        }
-
-        /// <summary>
-        /// The level complete banner goes on when its clip ends, a clip event of the banner's art
-        /// that the Animation stand-in does not send.
-        /// </summary>
-        public static void EndBannerClip()
-        {
-            var banner = UnityEngine.Object.FindObjectOfType<MovingPopupController>();
-            if (banner != null)
-            {
-                banner.SendMessage("RunPostAnimationActions");
-            }
         }
 
         public static void Click(string name)
@@ -295,8 +283,6 @@ namespace Game.Tests
 
             // The red first column is a track of five; it reaches the score target at once.
             GameLevel.Drag(0, 0, 0, 4);
-            GameLevel.Run(3f);
-            GameLevel.EndBannerClip();
             GameLevel.Run(20f);
 
             var progress = LevelsStorage.Instance.LevelsProgress[2];
@@ -305,7 +291,8 @@ namespace Game.Tests
             Assert.Equal(3, progress.Stars);
             Assert.Equal(3, LevelsStorage.Instance.MaxOpenedLevel);
             Assert.Equal(5, UserStorage.Instance.Energy.TotalValue);
-            Assert.NotNull(UIManager.Instance.GetUiElement<PopupClaim>());
+            var rows = UIManager.Instance.GetUiElement<PopupClaim>().GetComponentsInChildren<UserRatingView>();
+            Assert.Equal(new[] { "You", "Nick", "Eddy", "George" }, rows.Select(r => r.name));
         }
 
         [Fact]
