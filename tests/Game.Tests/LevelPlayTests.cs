@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using Assets.Scripts.AssetLoader;
 using Assets.Scripts.Boosts;
 using Assets.Scripts.Game.Managers;
 using Assets.Scripts.Game.Scenes.GameScene;
@@ -262,7 +263,7 @@ namespace Game.Tests
         #endregion
     }
 
-    public class LevelPlayTests : EngineTestBase, IDisposable
+    public class LevelPlayTests : ServerTestBase, IDisposable
     {
         public LevelPlayTests()
         {
@@ -275,8 +276,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WinningSavesTheResultOpensTheNextLevelAndShowsTheClaimPopup()
+        public void WinningSavesTheResultOpensTheNextLevelAndShowsTheClaimThenTheWinPopup()
         {
+            // The launch's loading step takes the asset bundles, which hold the victory sound.
+            UseServer(StandInServer.Port);
+            EngineHost.RegisterScene(AssetBundlesLoadingScene.SceneName, typeof(AssetBundlesLoadingScene));
+            EngineHost.LoadScene(AssetBundlesLoadingScene.SceneName);
+            RunUntil(() => EngineHost.CurrentScene == "Map");
+
             GameLevel.Start(2);
             Assert.Equal(4, UserStorage.Instance.Energy.TotalValue);
             Assert.Equal(1, ACSStorage.Instance.LevelAttempts[2].UserAttempts.TotalValue);
@@ -292,6 +299,12 @@ namespace Game.Tests
             Assert.Equal(3, LevelsStorage.Instance.MaxOpenedLevel);
             Assert.Equal(5, UserStorage.Instance.Energy.TotalValue);
             var rows = UIManager.Instance.GetUiElement<PopupClaim>().GetComponentsInChildren<UserRatingView>();
+            Assert.Equal(new[] { "You", "Nick", "Eddy", "George" }, rows.Select(r => r.name));
+
+            GameLevel.Click("NextButton");
+            GameLevel.Run(1f);
+            Assert.Null(UIManager.Instance.GetUiElement<PopupClaim>());
+            rows = UIManager.Instance.GetUiElement<PopupWin>().GetComponentsInChildren<UserRatingView>();
             Assert.Equal(new[] { "You", "Nick", "Eddy", "George" }, rows.Select(r => r.name));
         }
 
