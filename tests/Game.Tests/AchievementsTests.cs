@@ -14,9 +14,10 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Achievements counted from the board's events while a level is played, reported through the
-    /// Google Play handler that AchievementsManager selects (its service is not on this device),
-    /// and kept in AchievementsStorage.
+    /// Achievements named by the platform's service (the GameCircle stand-in, readied by the test),
+    /// counted from the board's events while a level is played, reported back to the service
+    /// through the Google Play handler that AchievementsManager selects, and kept in
+    /// AchievementsStorage.
     /// </summary>
     public class AchievementsTests : EngineTestBase
     {
@@ -27,7 +28,6 @@ namespace Game.Tests
             MATBinding.StandInReset();
             LevelsStorage.Instance.Initialize();
             UserStorage.Instance.Initialize();
-            AchievementsManager.Instance.Initialize();
             _board = new GameObject("CellSuperVisor").AddComponent<CellSuperVisor>();
         }
 
@@ -36,17 +36,19 @@ namespace Game.Tests
             return AchievementsStorage.Instance.GetAchievementByType(type);
         }
 
-        /// <summary>
-        /// Stores these achievements as the platform's service names them, still locked, and hooks
-        /// them to the board.
-        /// </summary>
-        private static void Named(params string[] ids)
+        private static AGSAchievement AtService(string id, bool isUnlocked, int points = 10)
         {
-            foreach (var id in ids)
-            {
-                AchievementsStorage.Instance.UpdateAchievementInfo(AchievementsHelper.GetAchievementTypeById(id), id, false, 10);
-                Achievement(AchievementsHelper.GetAchievementTypeById(id)).SubscribeToCellSupervisorChanged();
-            }
+            return new AGSAchievement { id = id, isUnlocked = isUnlocked, pointValue = points };
+        }
+
+        /// <summary>
+        /// The achievements start as Bootstraper starts them, and listen to the level's board as
+        /// its building does.
+        /// </summary>
+        private static void StartAchievements()
+        {
+            AchievementsManager.Instance.Initialize();
+            AchievementsManager.Instance.SubscribeAllAchievementsToCellSupervisorChanged();
         }
 
         /// <summary>
@@ -72,16 +74,51 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DiggingAchievementCompletesOnTheMoveThatDigsItsTargetAndStaysDoneAfterARestart()
+        public void InitializeStoresTheAchievementsTheServiceNamesAndSkipsIdsWithNoType()
         {
-            Named("digging_with_a_spoon");
+            AGSClient.StandInReady(AtService("dragon_novice", true, 25), AtService("digging_with_a_spoon", false), AtService("top_scorer", true));
+            string reported = null;
+            AchievementsManager.Instance.SubscribeToInitializeComplete((error, message) => reported = error + " " + message);
+
+            StartAchievements();
+
+            Assert.Equal(new[] { AchievementType.DragonNovice, AchievementType.DiggingWithSpoon }, AchievementsStorage.Instance.Achievements.Select(a => a.Type));
+            Assert.True(Achievement(AchievementType.DragonNovice).IsComplete);
+            Assert.Equal(25, Achievement(AchievementType.DragonNovice).Reward);
+            Assert.False(Achievement(AchievementType.DiggingWithSpoon).IsComplete);
+            Assert.True(AchievementsManager.Instance.IsInitialized());
+            Assert.Equal("False ", reported);
+        }
+
+        [Fact]
+        public void AnAchievementCompleteHereButLockedAtTheServiceIsSentAt100()
+        {
+            AGSClient.StandInReady(AtService("digging_with_a_spoon", true));
+            StartAchievements();
+            AchievementsManager.Instance.SaveDataInStorage();
+
+            // The service lost the unlock; the next launch finds it locked there.
+            AGSClient.StandInReady(AtService("digging_with_a_spoon", false));
+            Restart();
+            AchievementsManager.Instance.Initialize();
+
+            Assert.Equal(100f, AGSAchievementsClient.StandInProgress["digging_with_a_spoon"]);
+        }
+
+        [Fact]
+        public void DiggingAchievementCompletesOnTheMoveThatDigsItsTargetReachesTheServiceAndStaysDoneAfterARestart()
+        {
+            AGSClient.StandInReady(AtService("digging_with_a_spoon", false));
+            StartAchievements();
 
             Move(Enumerable.Repeat(ObjectTypeEnum.ObstacleDigging, 4).ToArray());
             Move(ObjectTypeEnum.ObstacleDigging, ObjectTypeEnum.GemRed);
             Assert.False(Achievement(AchievementType.DiggingWithSpoon).IsComplete);
+            Assert.Empty(AGSAchievementsClient.StandInProgress);
 
             Move(Enumerable.Repeat(ObjectTypeEnum.ObstacleDigging, 5).ToArray());
             Assert.True(Achievement(AchievementType.DiggingWithSpoon).IsComplete);
+            Assert.Equal(100f, AGSAchievementsClient.StandInProgress["digging_with_a_spoon"]);
             Assert.Equal(new[] { "DiggingWithSpoon" }, MATBinding.StandInEvents.Where(e => e.name == "achievement_unlocked").Select(e => e.contentId));
 
             // The next launch starts the achievements as Bootstraper does.
@@ -93,7 +130,8 @@ namespace Game.Tests
         [Fact]
         public void MatchesAreCountedOverGamesAndSessions()
         {
-            Named("dragon_novice", "dragon_veteran");
+            AGSClient.StandInReady(AtService("dragon_novice", false), AtService("dragon_veteran", false));
+            StartAchievements();
 
             Move(ObjectTypeEnum.GemRed);
             Move(ObjectTypeEnum.GemBlue);
@@ -103,12 +141,14 @@ namespace Game.Tests
             Assert.Equal(2, AchievementsStorage.Instance.MatchCount);
             Assert.Equal(2, Achievement(AchievementType.DragonNovice).CurrentValue);
             Assert.Equal(0.1f, Achievement(AchievementType.DragonVeteran).GetProgressInPercent(), 3);
+            Assert.Equal(0.1f, AGSAchievementsClient.StandInProgress["dragon_veteran"], 3);
         }
 
         [Fact]
         public void OneDayAchievementCompletesAtItsCountOfLevelsPlayedThatDay()
         {
-            Named("enjoyer_of_dragons", "hero_of_dragons");
+            AGSClient.StandInReady(AtService("enjoyer_of_dragons", false), AtService("hero_of_dragons", false));
+            StartAchievements();
 
             for (var level = 0; level < 5; level++)
             {
@@ -118,6 +158,18 @@ namespace Game.Tests
             Assert.True(Achievement(AchievementType.EnjoyerOfDragons).IsComplete);
             Assert.False(Achievement(AchievementType.HeroOfDragons).IsComplete);
             Assert.Equal(5, Achievement(AchievementType.HeroOfDragons).CurrentValue);
+        }
+
+        [Fact]
+        public void WithoutTheServiceNothingIsStoredAndNothingCounted()
+        {
+            StartAchievements();
+            Move(ObjectTypeEnum.GemRed);
+
+            Assert.False(AchievementsManager.Instance.IsInitialized());
+            Assert.Empty(AchievementsStorage.Instance.Achievements);
+            Assert.Equal(0, AchievementsStorage.Instance.MatchCount);
+            Assert.Empty(AGSAchievementsClient.StandInProgress);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// Each test starts as a new launch: an empty scene, a fresh data folder, the clock at zero and
-    /// the launch's services not yet started.
+    /// the launch's services not yet started, on a device without GameCircle.
     /// </summary>
     public abstract class EngineTestBase : IDisposable
     {
@@ -25,6 +25,7 @@ namespace Game.Tests
         protected EngineTestBase()
         {
             NewLaunch();
+            AGSClient.StandInReset();
             EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         }
 
