@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.GameData;
 using Assets.Scripts.GUI.Managers;
 using Assets.Scripts.GUI.Popups;
 using Assets.Scripts.GUI.Popups.DailyBonus;
@@ -8,9 +11,11 @@ using Assets.Scripts.Map.UI;
 using Assets.Scripts.Progress.Levels;
 using Assets.Scripts.Progress.User;
 using Assets.Scripts.Server;
+using Assets.Scripts.Server.DailyEvent;
 using Assets.Scripts.Settings.Application;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -104,6 +109,14 @@ namespace Game.Tests
             return MapManager.Instance.LevelMapsList[level];
         }
 
+        /// <summary>
+        /// The icons that hold the daily event's tower.
+        /// </summary>
+        private static IEnumerable<Transform> TowerHolders()
+        {
+            return Object.FindObjectsOfType<Transform>().Where(part => part.name == "TowerIcon(Clone)").Select(tower => tower.parent);
+        }
+
         [Fact]
         public void MapShowsTheSavedProgressAFriendAtHisLevelAndOpensTheProfileAndTheRating()
         {
@@ -159,6 +172,35 @@ namespace Game.Tests
             Click(profile, "_btnChangeAvatarRight0");
             Assert.Equal("frame_avatar", Frame(profile));
             Assert.Equal("frame_avatar", UserStorage.Instance.FrameAvatar);
+        }
+
+        [Fact]
+        public void MapMarksTheDailyEventLevelWithItsTowerWhichMovesOnOnceTheLevelIsWon()
+        {
+            UseServer(StandInServer.Port);
+            Login(NewToken());
+            Win(0, 3);
+            Win(1, 3);
+            Post("dailyevent", "{\"event\":{\"id\":\"e1\",\"time\":{\"start\":\"" + DateTime.Now.AddHours(-1).ToString("o") + "\",\"end\":\"" + DateTime.Now.AddHours(1).ToString("o") + "\"},"
+                + "\"levels\":[{\"level\":1,\"reward\":{\"type\":\"Gems\",\"amount\":5}},{\"level\":2,\"reward\":{\"type\":\"Gems\",\"amount\":5}},{\"level\":5,\"reward\":{\"type\":\"Gems\",\"amount\":5}}],"
+                + "\"rewards\":[{\"type\":\"Gems\",\"amount\":20}]}}");
+
+            OpenMap();
+            RunUntil(() => TowerHolders().Any());
+            Assert.Equal(new[] { Icon(1).transform }, TowerHolders());
+
+            // The event's level is won, as WorkerWin marks it: the tower goes to the next one.
+            DailyEventManager.Instance.UpdateLevelProgress(1, new LevelResult { IsWin = true });
+            EngineHost.Frame();
+            Assert.Equal(new[] { Icon(2).transform }, TowerHolders());
+            RunRequests();
+
+            // The next launch shows the stored event at once and runs the map to its end.
+            Restart();
+            OpenMap();
+            EngineHost.Frame();
+            Assert.Equal(new[] { Icon(2).transform }, TowerHolders());
+            RunUntil(() => UIManager.Instance.GetUiElement<PopupDailyBonus>() != null);
         }
     }
 }

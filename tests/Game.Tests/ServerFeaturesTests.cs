@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Reflection;
 using Assets.Scripts.Boosts;
 using Assets.Scripts.Game.LevelTarget;
@@ -345,20 +344,6 @@ namespace Game.Tests
         {
             return "{\"purchase\":{\"type\":\"" + type + "\",\"price\":4.99,\"currency\":\"Dollars\",\"offers\":{\"Gems\":30}},"
                 + "\"time\":{\"start\":\"" + start.ToString("o") + "\",\"end\":\"" + end.ToString("o") + "\"}}";
-        }
-
-        /// <summary>
-        /// Posts the request as the signed-in client, as a client that stores data on the server does.
-        /// </summary>
-        private static void Post(string protocol, string request)
-        {
-            using (var client = new HttpClient())
-            using (var post = new HttpRequestMessage(HttpMethod.Post, ServerConstants.XSFUrl + "/" + protocol))
-            {
-                post.Content = new FormUrlEncodedContent(new Dictionary<string, string> { { "event", request } });
-                post.Headers.Add("Cookie", ServerTools.Instance.ServerCookie);
-                client.Send(post).EnsureSuccessStatusCode();
-            }
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -211,6 +212,20 @@ namespace Game.Tests
         protected static void RunRequests()
         {
             RunUntil(() => Request._activeRequests.Count == 0);
+        }
+
+        /// <summary>
+        /// Posts the request as the signed-in client, as a client that stores data on the server does.
+        /// </summary>
+        protected static void Post(string protocol, string request)
+        {
+            using (var client = new HttpClient())
+            using (var post = new HttpRequestMessage(HttpMethod.Post, ServerConstants.XSFUrl + "/" + protocol))
+            {
+                post.Content = new FormUrlEncodedContent(new Dictionary<string, string> { { "event", request } });
+                post.Headers.Add("Cookie", ServerTools.Instance.ServerCookie);
+                client.Send(post).EnsureSuccessStatusCode();
+            }
         }
 
         internal static int FreePort()
