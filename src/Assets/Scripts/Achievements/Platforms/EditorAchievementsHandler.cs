@@ -55,8 +55,9 @@ namespace Assets.Scripts.Achievements.Platforms
 
                 AchievementsStorage.Instance.Save();
 
-            // Left false here; only Init sets it to true, after a five second wait.
-            IsInitialize = false;
+            // Completed here directly, without the five second wait in Init.
+            IsInitialize = true;
+            OnInitializeComplete(false, string.Empty);
         }
 
         private IEnumerator Init()
