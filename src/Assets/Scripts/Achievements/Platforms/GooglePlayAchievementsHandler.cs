@@ -86,13 +86,14 @@ namespace Assets.Scripts.Achievements.Platforms
         }
 
         /// <summary>
-        /// Initialization failure is only logged; OnInitializeComplete is not called on this path.
+        /// Initialization failure is logged and reported through OnInitializeComplete.
         /// </summary>
         private void ServiceNotReadyHandler(string error)
         {
             Debug.Log("ServiceNotReadyHandler_1" + error);
             UnsubscribeFromInitializationEvents();
             Debug.Log("ServiceNotReadyHandler_2");
+            OnInitializeComplete(true, error);
         }
 
         private void SubscribeToInitializationEvents()
