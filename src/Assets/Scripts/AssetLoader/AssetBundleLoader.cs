@@ -228,6 +228,7 @@ namespace Assets.Scripts.AssetLoader
 
 			//Progress
             _oldLoadingProgress = 0;
+            _progressChangedTime = DateTime.Now;
 			// Keeps the screen awake during the download; every exit path below puts back the
 			// system setting.
 			Screen.sleepTimeout = SleepTimeout.NeverSleep;
