@@ -379,8 +379,9 @@ namespace Assets.Scripts.CellSuperVisor.Helpers
         /// <summary>
         /// Fires action once no cell is scaling down for three checks in a row inside one pass,
         /// each passing check waiting for the end of a frame. The counter resets every pass, so one
-        /// busy check restarts the count. If nothing is scaling at the start the loop never runs
-        /// and action is never invoked.
+        /// busy check restarts the count, and another pass runs when scaling settles partway
+        /// through one. If nothing is scaling at the start the loop never runs and action is
+        /// never invoked.
         /// </summary>
         public IEnumerator WaitWhileScalingDown(Action action)
         {
@@ -388,7 +389,7 @@ namespace Assets.Scripts.CellSuperVisor.Helpers
             DebugLogger.Log("Is At Scale Down: " + flag);
             int counterFrames = 0;
 
-            while (flag)
+            while (flag || (counterFrames > 0 && counterFrames < 3))
             {
 				counterFrames = 0;
 				for (int i=0; i<3; i++)
@@ -411,17 +412,18 @@ namespace Assets.Scripts.CellSuperVisor.Helpers
         }
 
         /// <summary>
-        /// Same shape as WaitWhileScalingDown, but counterFrames is not reset between passes. It
-        /// can go past 3 and never equal 3 again, and action can be missed; an idle grid at the
-        /// start also skips action.
+        /// Same shape as WaitWhileScalingDown; counterFrames resets every pass, and another pass
+        /// runs when growing settles partway through one. An idle grid at the start still skips
+        /// action.
         /// </summary>
         public IEnumerator WaitWhileScalingGrow(Action action)
         {
             var flag = IsActiveScaleGrow();
             int counterFrames = 0;
 
-            while (flag)
+            while (flag || (counterFrames > 0 && counterFrames < 3))
             {
+                counterFrames = 0;
 				for (int i=0; i<3; i++)
 				{
                     flag = IsActiveScaleGrow();
