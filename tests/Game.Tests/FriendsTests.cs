@@ -90,6 +90,8 @@ namespace Game.Tests
             NewPlayer(false);
             var annDevice = EngineHost.DataPath;
             var ann = ServerTools.Instance.User;
+            NewPlayer(false);
+            var cy = ServerTools.Instance.User;
             NewPlayer(true);
             var bobDevice = EngineHost.DataPath;
             var bobId = ServerTools.Instance.User.Id;
@@ -101,6 +103,11 @@ namespace Game.Tests
             RunUntil(() => InviteManager.Instance.GetInviteFriends(bobId).ContainsKey(ann.Id));
             Assert.DoesNotContain(popup.GetComponentsInChildren<UIInviteItem>(), row => row.name == ann.Name);
             Assert.False(FriendsManager.Instance.IsCanSendInvite(ann.Name));
+            // Invited Ann, listed before Cy, leaves no gap: Cy still gets a row.
+            popup.Close();
+            popup = UIManager.Instance.CreateNewUIElement<PopupInviteFriend>(UIElementType.PopupInviteFriend);
+            RunUntil(() => popup.GetComponentsInChildren<UIInviteItem>().Any(row => row.name == cy.Name));
+            Assert.DoesNotContain(popup.GetComponentsInChildren<UIInviteItem>(), row => row.name == ann.Name);
 
             // Ann joins the game: she wins a level.
             EngineHost.DataPath = annDevice;

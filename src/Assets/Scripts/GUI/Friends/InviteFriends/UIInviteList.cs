@@ -47,11 +47,10 @@ namespace Assets.Scripts.GUI.Friends.InviteFriends
             var i = 0;
             foreach (var friend in UnitySingleton<FriendsManager>.Instance.GetAllInviteId())
             {
-                // Stops at the first friend that cannot be invited, so every later friend gets no
-                // row either.
+                // Skips a friend that cannot be invited; later friends still get their rows.
                 if (!UnitySingleton<FriendsManager>.Instance.IsCanSendInvite(friend.Value.Name))
                 {
-                    return;
+                    continue;
                 }
                 // A prefab that fails to load or instantiate is skipped and its index is not used,
                 // so row striping stays continuous.
@@ -64,8 +63,7 @@ namespace Assets.Scripts.GUI.Friends.InviteFriends
 
                 go.name = friend.Value.Name;
                 var invite = go.GetComponent<UIInviteItem>();
-                // Add throws on a duplicate Id, which happens if this runs again while earlier
-                // rows are still in the dictionary.
+                // UpdateInviteList clears the old rows before a rebuild, so each Id is new here.
                 _listItems.Add(friend.Value.Id, invite);
                 invite.Initialization(friend.Value, i);
 
@@ -145,7 +143,12 @@ namespace Assets.Scripts.GUI.Friends.InviteFriends
 
         private void UpdateInviteList()
         {
-            // Rebuilds without clearing first, so friends already listed are added again.
+            // Clears the existing rows first, then rebuilds the list.
+            foreach (var item in _listItems.Values)
+            {
+                NGUITools.Destroy(item.gameObject);
+            }
+            _listItems.Clear();
             SetContentView();
             SetScroll();
         }
