@@ -73,24 +73,25 @@ namespace Assets.Scripts.GUI.Managers
         {
             var index = 0;
             bool add = true;
+            foreach (var item in listItems.Values)
+            {
+                NGUITools.Destroy(item.gameObject);
+            }
+            listItems.Clear();
             foreach (var id in UnitySingleton<FriendsManager>.Instance.GetAllFriends(true))
             {
                 if (id.Value.IsInvite)
                 {
-                    // Stops at the first invitee that cannot be invited, leaving all later friends
-                    // without rows.
+                    // Skips an invitee that cannot be invited; later friends still get rows.
                     if (!UnitySingleton<FriendsManager>.Instance.IsCanSendInvite(id.Value.Name))
                     {
-                        return;
+                        continue;
                     }
                 }
-                // add starts true and is never set false, so every friend reaches instantiation.
+                // In the invite popup only invitees reach instantiation.
                 if (_type == UIElementType.PopupInviteFriend)
                 {
-                    if (id.Value.IsInvite)
-                    {
-                        add = true;
-                    }
+                    add = id.Value.IsInvite;
                 }
                 if (!add)
                 {
@@ -107,8 +108,7 @@ namespace Assets.Scripts.GUI.Managers
 
                 go.name = id.Value.Name;
                 var stream = go.GetComponent<UIFriendItem>();
-                // Add throws if a key is already listed, e.g. on rebuild before old rows are
-                // removed.
+                // Old rows are removed at the start of the rebuild, so each key is new here.
                 listItems.Add(id.Key, stream);
                 stream.Initialization(_type, id.Value, index);
                 index++;
