@@ -84,9 +84,12 @@ namespace Assets.Scripts.GUI.Popups
         private void SetInvitePanel()
         {
             _fbInvitePanel.gameObject.SetActive(!ServerTools.Instance.IsLogged);
-            // _ratingPanel is used here without the null check done elsewhere, and SetInvitePanel
+            // _ratingPanel is checked for null as elsewhere, and SetInvitePanel
             // runs during setup and on every login change.
-            _ratingPanel.SetVisible(ServerTools.Instance.IsLogged);
+            if (_ratingPanel != null)
+            {
+                _ratingPanel.SetVisible(ServerTools.Instance.IsLogged);
+            }
         }
 
         private void CloseClick()
