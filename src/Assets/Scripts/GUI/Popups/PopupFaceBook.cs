@@ -29,10 +29,19 @@ namespace Assets.Scripts.GUI.Popups
         private PopupHint hint;
         private PopupLoadingBar _popupLoading;
         /// <summary>
-        /// Read once when the object is created; Close writes 0, so every later instance skips the
+        /// Read once on first use; Close writes 0, so every later instance skips the
         /// view.
         /// </summary>
-        private readonly bool _showView = PlayerPrefs.GetInt("show_Popup_FaceBook", 1) == 1;
+        private bool? _showViewValue;
+        private bool _showView
+        {
+            get
+            {
+                if (!_showViewValue.HasValue)
+                    _showViewValue = PlayerPrefs.GetInt("show_Popup_FaceBook", 1) == 1;
+                return _showViewValue.Value;
+            }
+        }
 
         protected override void GetText()
         {
