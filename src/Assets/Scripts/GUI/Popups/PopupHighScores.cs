@@ -265,9 +265,9 @@ namespace Assets.Scripts.GUI.Popups
                 _rating.AddRange(rating);
                 _rating.Sort((e1, e2) => e2.Score - e1.Score);
             }
-            // Unlike the success path this loops over every view, so it needs at least as many
-            // ratings as views; with no cache there are only four.
-            for (int i = 0; i < _scoresViews.Length; i++)
+            // Unlike the success path this loops over the views, stopping when the ratings run
+            // out; with no cache there are only four.
+            for (int i = 0; i < _scoresViews.Length && i < _rating.Count; i++)
             {
                 _scoresViews[i].SetRating(_rating[i], i);
             }
