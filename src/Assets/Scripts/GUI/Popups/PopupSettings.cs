@@ -204,6 +204,12 @@ namespace Assets.Scripts.GUI.Popups
 		{
 			SaveSettings();
 
+            UserStorage.Instance.GenderChanged -= UpdateGenderButtonsAndAvatar;
+		    ServerTools.Instance.AuthorizationStarted -= OnServerAuthorizationStarted;
+            ServerTools.Instance.LoginStateChanged -= UpdateGenderButtonsAndAvatar;
+
+		    GameManager<BaseGameObject>.Pause(false);
+
 			base.CloseWithoutEventRaising();
 		}
 
@@ -605,8 +611,7 @@ namespace Assets.Scripts.GUI.Popups
 		}
 
 		/// <summary>
-		/// Subscriptions made here are removed in Close; CloseWithoutEventRaising does not remove
-		/// them.
+		/// Subscriptions made here are removed in Close and in CloseWithoutEventRaising.
 		/// </summary>
 		protected override void FillUIElementsInfo()
 		{
