@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Analytics;
 using Assets.Scripts.GameData;
+using Assets.Scripts.GUI;
+using Assets.Scripts.GUI.Managers;
+using Assets.Scripts.GUI.Popups;
+using Assets.Scripts.Navigation.Scenes.VideoAd;
 using Assets.Scripts.HelpShift;
 using AppodealAds.Unity.Api;
 using Assets.Scripts.InApps;
@@ -10,8 +14,10 @@ using Assets.Scripts.Notifications;
 using Assets.Scripts.PlatformServices;
 using Assets.Scripts.Progress.Levels;
 using Assets.Scripts.Progress.User;
+using Assets.Scripts.Server.ACS;
 using Assets.Scripts.Server.Store;
 using Assets.Scripts.Server.Store.Purchases;
+using Assets.Scripts.Settings.GlobalInfo;
 using MATSDK.Android;
 using Plugins.Vungle;
 using Prime31;
@@ -90,6 +96,21 @@ namespace Game.Tests
 
             Assert.Equal(2, opened);
             Assert.Equal(new[] { false, true }, rewards);
+        }
+
+        [Fact]
+        public void VideoAdRewardScreenGoesOnToOneLevelPopup()
+        {
+            ACSController.Instance.Initialize();
+            GlobalInfo.Instance.Initialize();
+            var popup = UIManager.Instance.CreateNewUIElement<PopupVideoAd>(UIElementType.PopupVideoAd);
+            popup.Initialize(VideoAdPopupType.Reward, 5, 2);
+
+            popup.GetComponentsInChildren<UIButton>().Single(button => button.name == "_coolButton").SendMessage("OnClick");
+            EngineHost.Frame();
+
+            Assert.Null(UIManager.Instance.GetUiElement<PopupVideoAd>());
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<PopupLoadOut>());
         }
 
         [Fact]

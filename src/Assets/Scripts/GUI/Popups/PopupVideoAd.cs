@@ -182,7 +182,7 @@ namespace Assets.Scripts.GUI.Popups
 
         private void CoolClickCommand()
         {
-            Close();
+            base.Close();
 
             ShowLoadOutPopup(_levelNumber);
             
