@@ -81,6 +81,8 @@ namespace Assets.Scripts.GUI.Popups
 
         private PopupBase popup;
 
+        private bool _contentScaled;
+
         #endregion
 
         #region Private functions
@@ -153,16 +155,20 @@ namespace Assets.Scripts.GUI.Popups
             if (UserStorage.Instance.BannerAdsRemoved.Value == false && isHideBannerPanel == false)
             {
                 var anchor = _content.GetComponent<UIAnchor>();
-                if (anchor != null)
+                if (anchor != null && !_contentScaled)
                 {
                     anchor.relativeOffset = new Vector2(0, 0.59f);
                     _content.transform.localScale -= new Vector3(0.12f, 0.12f, 0.12f);
+                    _contentScaled = true;
                 }
             }
 
             // Invite panel for guests, friend rating for logged-in users; rerun on login changes.
             _fbInvitePanel.gameObject.SetActive(!ServerTools.Instance.IsLogged);
-            _ratingPanel.SetVisible(ServerTools.Instance.IsLogged);
+            if (_ratingPanel != null)
+            {
+                _ratingPanel.SetVisible(ServerTools.Instance.IsLogged);
+            }
                 
         }
 
