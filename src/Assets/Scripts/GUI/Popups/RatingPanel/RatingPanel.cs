@@ -347,6 +347,7 @@ namespace Assets.Scripts.GUI.Popups.RatingPanel
 
             _rating.Sort((e1, e2) => e2.Score - e1.Score);
 
+            HideViews();
             UpdateView();
             _loadingBar.gameObject.SetActive(false);
         }
