@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.CellSuperVisor;
 using Assets.Scripts.Game;
+using Assets.Scripts.Game.Managers;
 using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.Shared;
 using UnityEngine;
@@ -48,6 +49,24 @@ namespace Game.Tests
 
             Assert.All(track, gem => Assert.True(gem == null));
             Assert.Equal(3 * 200, Scorer<BaseGameObject>.Instance.TotalScoreCount);
+            Assert.All(Cells(), cell => Assert.NotNull(cell.GamePlayObject));
+        }
+
+        [Fact]
+        public void BoardRefillsWhenTheLevelGivesNoColourAChance()
+        {
+            var chances = GameManager<BaseGameObject>.Instance.CurrentLevelData.SpawnSettings.ColorChances;
+            foreach (var color in chances.Keys.ToList())
+            {
+                chances[color] = 0;
+            }
+            Put(ObjectTypeEnum.GemRed, 0, 0);
+            Put(ObjectTypeEnum.GemRed, 1, 0);
+            Put(ObjectTypeEnum.GemRed, 2, 1);
+
+            Drag(new Point(0, 0), new Point(1, 0), new Point(2, 1));
+            GameLevel.Run(3f);
+
             Assert.All(Cells(), cell => Assert.NotNull(cell.GamePlayObject));
         }
 

@@ -371,7 +371,7 @@ namespace Assets.Scripts.Game.DataProvider
             }
 			
 			// Checking, that spawn settings is not invalid
-            if (Array.FindAll(arrayOfChances, e => e > 0).Length == 0)
+            if (gemsRatioSettings != null && Array.FindAll(arrayOfChances, e => e > 0).Length == 0)
                 return GetRandomColorInArray_DP(spawnSettings, null);
             
 			
