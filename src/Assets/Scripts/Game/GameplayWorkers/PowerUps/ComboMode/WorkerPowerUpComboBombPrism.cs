@@ -22,6 +22,11 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
         /// </summary>
         private readonly List<BaseGameObject> _autoExplodedPowerUps;
 
+        /// <summary>
+        /// True while handed-off bombs are being processed by WorkerPowerUps.
+        /// </summary>
+        private bool _waitingForAutoExplosion;
+
         #region Dependencies
 
         private WorkerPowerUps _powerUpsWorker;
@@ -55,7 +60,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
         /// </summary>
         protected override void PreUpdateChangedCallBack(object sender, EventArgs e)
         {
-            if (!CheckValidationForPreUpdate()) return;
+            if (!CheckValidationForPreUpdate() || IsInWork) return;
 
             PreUpdateManageWorker(CellSuperVisor.TrackedPoints, CellSuperVisor.TrackedObjects);
         }
@@ -173,6 +178,8 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
 
         private void ExplodeAddedPowerUps()
         {
+            if (_waitingForAutoExplosion) return;
+
             // refresh all objects in the list - they could be removed earlier
             _GamePlayHelper.RefreshObjectsList(_autoExplodedPowerUps);
 
@@ -184,6 +191,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
                 float delay = appearingDelay > 0 ? appearingDelay : 0;
                 // Subscribes before calling Process, so a completion raised during processing is
                 // not missed.
+                _waitingForAutoExplosion = true;
                 _powerUpsWorker.Changed += PowerUpsWorkerAutoExplosionCompleted;
                 foreach (var powerUp in _autoExplodedPowerUps)
                 {
@@ -218,6 +226,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
                 // Unsubscribes first, so completions from later, unrelated WorkerPowerUps runs do
                 // not finish this combo again.
                 _powerUpsWorker.Changed -= PowerUpsWorkerAutoExplosionCompleted;
+                _waitingForAutoExplosion = false;
                 NotifyWorkerScoreFinal();
             }
         }
