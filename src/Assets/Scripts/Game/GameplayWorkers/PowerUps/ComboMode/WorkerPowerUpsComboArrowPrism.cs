@@ -22,6 +22,8 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
         /// </summary>
         private readonly List<BaseGameObject> _autoExplodedPowerUps;
 
+        private bool _isWaitingAutoExplosion;
+
         #region Dependencies
 
         private WorkerPowerUps _powerUpsWorker;
@@ -52,7 +54,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
 
         protected override void PreUpdateChangedCallBack(object sender, EventArgs e)
         {
-            if (!CheckValidationForPreUpdate()) return;
+            if (!CheckValidationForPreUpdate() || IsInWork) return;
 
             PreUpdateManageWorker(CellSuperVisor.TrackedPoints, CellSuperVisor.TrackedObjects);
         }
@@ -175,6 +177,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
                 float delay = appearingDelay > 0 ? appearingDelay : 0;
                 // Subscribes before calling Process, so a completion raised during processing is
                 // not missed.
+                _isWaitingAutoExplosion = true;
                 _powerUpsWorker.Changed += PowerUpsWorkerAutoExplosionCompleted;
                 foreach (var powerUp in _autoExplodedPowerUps)
                 {
@@ -188,7 +191,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
                 // again.
                 _autoExplodedPowerUps.Clear();
             }
-            else
+            else if (!_isWaitingAutoExplosion)
             {
                 NotifyWorkerScoreFinal();
             }
@@ -207,6 +210,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
                 // Unsubscribes first, so later WorkerPowerUps completions do not finish this combo
                 // again.
                 _powerUpsWorker.Changed -= PowerUpsWorkerAutoExplosionCompleted;
+                _isWaitingAutoExplosion = false;
                 NotifyWorkerScoreFinal();
             }
         }
