@@ -100,7 +100,9 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
                 // With no nearby gem colours, both prisms are damaged directly in their cells.
                 CellSuperVisor.Container[trackedPoints[0].X, trackedPoints[0].Y].DamageGamePlayObject();
                 CellSuperVisor.Container[trackedPoints[1].X, trackedPoints[1].Y].DamageGamePlayObject();
+                _powerUpsWorker.Changed -= PowerUpsWorkerChangedCallback;
                 NotifyWorkerScoreFinal();
+                return;
             }
 
             // The same flag goes to both prisms, so each one clears neighbouring obstacles.
@@ -123,8 +125,8 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
                 NotifyWorkerScoreFinal();
                 // Unsubscribing stops a later combo from receiving this worker's handler again.
                 _powerUpsWorker.Changed -= PowerUpsWorkerChangedCallback;
+                OnChanged("Worker actions completed", null);
             }
-            OnChanged("Worker actions completed", null);
         }
 
         /// <summary>
