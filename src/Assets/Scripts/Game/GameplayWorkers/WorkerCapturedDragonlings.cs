@@ -176,9 +176,9 @@ namespace Assets.Scripts.Game.GameplayWorkers
 			{
 				var dragon = gameObject as CapturedDragonling;
 
-				// Only exactly zero triggers the change to a dragon. Turns keep falling on each
-				// move, so a count that skips below zero never transforms.
-				if (dragon.TurnsLeft == 0)
+				// Zero or fewer turns triggers the change to a dragon. Turns keep falling on each
+				// move, so a count that skips below zero still transforms.
+				if (dragon.TurnsLeft <= 0)
 				{
 					TransformToDragon(dragon);
 				}
