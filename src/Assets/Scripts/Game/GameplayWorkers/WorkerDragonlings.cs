@@ -167,6 +167,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 
 					if (topCell.GamePlayObject.ObjectGroup == ObjectGroupEnum.PowerUps)
 					{
+						CellSuperVisor.StartCoroutine(FeedDragonling(dragonlingCell));
 						CellSuperVisor.StartCoroutine(EatPowerUp(topCell.GamePlayObject));
 					}
 				}
@@ -187,6 +188,12 @@ namespace Assets.Scripts.Game.GameplayWorkers
 			WorkerPowerUps powerUpsWorker = CellSuperVisor.GetWorkerByType<WorkerPowerUps>() as WorkerPowerUps;
 			powerUpsWorker.Process(gameObject, 0f);
 			CellSuperVisor.Container[gameObject.Coordinates.X, gameObject.Coordinates.Y].DamageGamePlayObject();
+		}
+
+		private IEnumerator FeedDragonling(Cell dragonlingCell)
+		{
+			yield return new WaitForSeconds(_timeForTheDestroyPowerUp);
+			dragonlingCell.DamageGamePlayObject();
 		}
 
 		IEnumerator EatGem(BaseGameObject gameObject, Cell dragonlingCell )
