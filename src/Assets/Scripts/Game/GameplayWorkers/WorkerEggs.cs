@@ -65,7 +65,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 
 		protected override void UpdateChangedCallBack(object sender, System.EventArgs e)
 		{
-			if (!this.IsWorkersActive() && !this.IsWorkersActive() && ObjectsMovementStopped)
+			if (!this.IsWorkersActive() && !this.IsWorkersInWork() && ObjectsMovementStopped)
 			{
 				ObjectsMovementStopped = false;
 				List<Cell> eggsBottomCells = this.GetEggsBottomCells();
