@@ -91,8 +91,8 @@ namespace Assets.Scripts.Game.GameplayWorkers
                 // match exists or no candidates are left.
                 while (!IsMatchAvailable(out objectsForSort))
                 {
-                    // No gem or power-up has two or more tracked neighbours, so no reshuffle can
-                    // make a match and the level is lost with input still blocked.
+                    // No gem or power-up has two or more tracked recolourable neighbours, so no
+                    // reshuffle can make a match and the level is lost with input still blocked.
                     if (objectsForSort.Count == 0)
                     {
 						CellSuperVisor.IsClosedUpdate = true;
@@ -130,8 +130,8 @@ namespace Assets.Scripts.Game.GameplayWorkers
 
         /// <summary>
         /// Returns true as soon as one tracked object can match. Otherwise it fills objectsForSort
-        /// with the gems and non-prism power-ups that have at least two tracked neighbours, which
-        /// are the only centres a recolour can turn into a match.
+        /// with the gems and non-prism power-ups that have at least two tracked gem or non-prism
+        /// power-up neighbours, which are the only centres a recolour can turn into a match.
         /// </summary>
         private bool IsMatchAvailable(out List<BaseGameObject> objectsForSort)
         {
@@ -179,7 +179,8 @@ namespace Assets.Scripts.Game.GameplayWorkers
                     return true;
                 }
 
-                if (sameObjectsAround.Count > 1)
+                if (sameObjectsAround.Count(neighbor => neighbor.ObjectGroup == ObjectGroupEnum.Gem ||
+                        (neighbor.ObjectGroup == ObjectGroupEnum.PowerUps && neighbor.ObjectType != ObjectTypeEnum.PowerUpPrism)) > 1)
                 {
                     if (gameObject.ObjectGroup == ObjectGroupEnum.Gem ||
                         (gameObject.ObjectGroup == ObjectGroupEnum.PowerUps && gameObject.ObjectType != ObjectTypeEnum.PowerUpPrism))
