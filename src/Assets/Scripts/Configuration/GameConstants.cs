@@ -75,8 +75,8 @@ namespace Assets.Scripts.Configuration
 
         /// <summary>
         /// Works out the act mode from the power-ups in the chain. Special pair combos apply only
-        /// when the chain holds exactly two objects; any other chain gives PowerUps, the default
-        /// act, with or without power-ups in it. Undefined means no act is running.
+        /// when the chain holds exactly two objects; any other chain holding at least one power-up
+        /// gives PowerUps, and a chain with none gives Undefined.
         /// </summary>
         internal static GamePlayActMode GetGamePlayMode(List<BaseGameObject> listOfObjectsInTrack, IObjectStorage<BaseGameObject> objectStorage, IGamePlayHelper<BaseGameObject> helper)
         {
@@ -127,7 +127,7 @@ namespace Assets.Scripts.Configuration
             {
                 return GamePlayActMode.PowerUps;
             }
-            return GamePlayActMode.PowerUps;
+            return GamePlayActMode.Undefined;
         }
     }
 }

@@ -58,7 +58,6 @@ namespace Assets.Scripts.Game.GameplayWorkers
                 CellSuperVisor.PlayActMode != GamePlayActMode.PowerUpsComboArrowBomb &&
                 CellSuperVisor.PlayActMode != GamePlayActMode.PowerUpsComboDoubleBombs &&
 						    CellSuperVisor.PlayActMode != GamePlayActMode.PowerUpsComboDoublePrisms &&
-                CellSuperVisor.PlayActMode != GamePlayActMode.Undefined &&
 						    CellSuperVisor.PlayActMode != GamePlayActMode.PowerUpsComboBombPrism &&
                 CellSuperVisor.PlayActMode != GamePlayActMode.PowerUpsComboArrowPrism)
                 CellSuperVisor.StartCoroutine(_GamePlayHelper.WaitWhileDestroy(OpenUpdateFlagAndDestroyParticle, gemsPoints));
