@@ -31,6 +31,7 @@ namespace Assets.Scripts.Game.LevelTarget
             CellSuperVisor.CellSuperVisor.Instance.UpdateChanged += AddMatchBonusText;
             _data = data;
             _count = 0;
+            isObjectiveLevel = false;
             switch (data.LevelType)
             {
                 case LevelTargetEnum.Collect:
@@ -60,6 +61,7 @@ namespace Assets.Scripts.Game.LevelTarget
         {
             var isBonus = false;
             var isBoxOrItem = false;
+            TargetObjectiveHint = 0;
 
             foreach (var collectData in data.CollectItems)
             {
@@ -82,8 +84,7 @@ namespace Assets.Scripts.Game.LevelTarget
 
                 // Marked as an objective level when only one kind is present so far, bonuses or
                 // boxes/items but not both.
-                if (isBoxOrItem != isBonus)
-                    isObjectiveLevel = true;
+                isObjectiveLevel = isBoxOrItem != isBonus;
             }
         }
 
