@@ -83,6 +83,8 @@ namespace UnityEngine
     public enum SystemLanguage
     {
         Chinese = 6,
+        ChineseSimplified = 40,
+        ChineseTraditional = 41,
         English = 10,
         German = 15,
         Russian = 30,

@@ -199,6 +199,8 @@ namespace Assets.Scripts.Game.Managers
                     languageCode = "en";
                     break;
                 case SystemLanguage.Chinese:
+                case SystemLanguage.ChineseSimplified:
+                case SystemLanguage.ChineseTraditional:
                     languageCode = "zh-CN";
                     break;
             }
