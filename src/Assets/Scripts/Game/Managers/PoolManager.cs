@@ -115,7 +115,7 @@ namespace Assets.Scripts.Game.Managers
         /// </summary>
         private void Awake()
         {
-            if (_instance == this)
+            if (_instance != null && _instance != this)
             {
                 DestroyImmediate(gameObject);
             }
