@@ -45,6 +45,7 @@ namespace Assets.Scripts.Game.UI.HudElements
 
         public void UpdateView(int value)
         {
+            StopAllCoroutines();
             if (_currentEnergy == value)
             {
                 SetProgress(value);
