@@ -42,9 +42,9 @@ namespace Assets.Scripts.GameObjects.BaseGameObjects
             {
                 _CoordinateX = value;
                 var oldPos = transform.position;
-                // The x offset is taken from the old _Coordinates.X, because _Coordinates.X is
+                // The x offset is taken from the new _CoordinateX, because _Coordinates.X is
                 // updated only after this line.
-                transform.position = new Vector3(_Coordinates.X - Configuration.Textable.TextBounds.size.x / 2F, oldPos.y - 5 * Configuration.Textable.TextBounds.center.y / 2F, FixedZPosition);
+                transform.position = new Vector3(_CoordinateX - Configuration.Textable.TextBounds.size.x / 2F, oldPos.y, FixedZPosition);
                 _Coordinates.X = _CoordinateX;
             }
         }
@@ -56,7 +56,7 @@ namespace Assets.Scripts.GameObjects.BaseGameObjects
             {
                 _CoordinateY = value;
                 var oldPos = transform.position;
-                transform.position = new Vector3(oldPos.x - Configuration.Textable.TextBounds.size.x / 2F, _CoordinateY - 5 * Configuration.Textable.TextBounds.center.y / 2F, FixedZPosition);
+                transform.position = new Vector3(oldPos.x, _CoordinateY - 5 * Configuration.Textable.TextBounds.center.y / 2F, FixedZPosition);
 
                 _Coordinates.Y = _CoordinateY;
             }
