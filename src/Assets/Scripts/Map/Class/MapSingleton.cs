@@ -20,7 +20,7 @@ namespace Assets.Scripts.Map.Class
             {
                 #region Missing singleton flag
 
-                // Once any instance has been destroyed, the getter returns null for the rest of
+                // Once the application is quitting, the getter returns null for the rest of
                 // the run. This keeps teardown code from creating a new object.
                 if (applicationIsQuitting)
                     return null;
@@ -57,9 +57,15 @@ namespace Assets.Scripts.Map.Class
         public void OnDestroy()
         {
             #region Missing singleton flag
-            // This is set by the destruction of any instance, not only at application quit.
-            applicationIsQuitting = true;
+            // The flag is set at application quit; here only the cached instance is released.
+            if (_instance == this)
+                _instance = null;
             #endregion
+        }
+
+        private void OnApplicationQuit()
+        {
+            applicationIsQuitting = true;
         }
     }
 }
