@@ -78,12 +78,12 @@ namespace Assets.Scripts.Map.Class
             var avatarBoxes = GetComponentsByTypeAndNamePart<BoxCollider>(gameObject, "Icon");
             foreach (var b in avatarBoxes)
             {
-                // Every avatar shares the key "Icon", so a second avatar collider makes Add throw
-                // on the duplicate key. The level comes from the parent's name, not from a
+                // Each avatar is keyed by its collider name; avatars sharing a name keep the last
+                // one found. The level comes from the parent's name, not from a
                 // zero-based index.
-                Commands.Add("Icon",
+                Commands[b.name] =
                     new ActionClickOnMap(TouchAvatar,
-                        int.Parse(b.transform.parent.name.Trim(ConstLevel.AvatarCharName))));
+                        int.Parse(b.transform.parent.name.Trim(ConstLevel.AvatarCharName)));
             }
             Commands.Add(ConstLevel.TypeButton.ButtonSettings.ToString(), new ActionClickOnMap(TouchSettings));
             Commands.Add(ConstLevel.TypeButton.ButtonFacebook.ToString(), new ActionClickOnMap(TouchFacebook));
