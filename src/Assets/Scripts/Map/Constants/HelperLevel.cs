@@ -132,9 +132,10 @@ namespace Assets.Scripts.Map.Constants
             switch (prefabName)
             {
                 case TypeEffect.IconGlow:
-                    // Instantiates only on the first call. Later calls return that same object, so
-                    // callers share one glow.
-                    return IconGlow ?? (IconGlow = Object.Instantiate(Resources.Load(PathEffect[TypeEffect.IconGlow])) as GameObject);
+                    // Instantiates on the first call, or when the previous one was destroyed. Later calls
+                    // return that same object, so callers share one glow.
+                    if (IconGlow == null) IconGlow = Object.Instantiate(Resources.Load(PathEffect[TypeEffect.IconGlow])) as GameObject;
+                    return IconGlow;
             }
             return null;
         }
