@@ -100,6 +100,7 @@ namespace Assets.Scripts.Map.UI
             // would go out of range.
             if (Progress.Levels.LevelsStorage.Instance.MaxOpenedLevel <= 0)
             {
+                _posStart = _posEnd = transform.localPosition;
                 return;
             }
 
