@@ -226,6 +226,7 @@ namespace Assets.Scripts.Map.UI
             {
                 UIMovementController.Instance.ChangeSituation(UIMovableElementData.SituationType.MapSceneBottomWithoutAchievements,
                     UIMovableElementData.SituationType.MapSceneBottomWithAchievements);
+                _buttonPositions = ConstLevel.UIButtonPositionsNormal;
             }
         }
 
@@ -358,9 +359,9 @@ namespace Assets.Scripts.Map.UI
             {
                 if (!item.name.Equals(ConstLevel.TypeButton.ButtonAchievements.ToString()))
                     break;
-                if (_buttonPositions.Length > 4)
+                if (_buttonPositions != null && _buttonPositions.Length > IndexButtonAchive)
                 {
-                    gameObject.transform.localPosition = _buttonPositions[IndexButtonAchive];
+                    item.transform.localPosition = _buttonPositions[IndexButtonAchive];
                 }
             }
         }
