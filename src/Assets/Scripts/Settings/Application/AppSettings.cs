@@ -12,6 +12,7 @@ namespace Assets.Scripts.Settings.Application
         private string _lastAppVerstion;
         private bool _isFirstLaunch;
         private bool _isSecondLaunch;
+        private bool _secondLaunchReached;
         private int _launchCounter;
         private int _rateCounter;
 
@@ -183,16 +184,17 @@ namespace Assets.Scripts.Settings.Application
             // A missing key defaults to 1, so a fresh install counts as a first launch.
             IsFirstLaunch = PlayerPrefs.GetInt("first_launch", 1) == 1;
 
-            IsSecondLaunch = PlayerPrefs.GetInt("second_launch", 0) == 1;
+            _secondLaunchReached = PlayerPrefs.GetInt("second_launch", 0) == 1;
 
             if (PlayerPrefs.HasKey("launch_counter"))
                 LaunchCounter = PlayerPrefs.GetInt("launch_counter");
 
-            // After the first launch, every load flips the stored second-launch flag and writes it
-            // back at once.
+            // After the first launch, only the first load that finds the stored second-launch flag
+            // unset counts as the second launch; the flag is set and written back at once.
             if (!IsFirstLaunch)
             {
-                IsSecondLaunch = !IsSecondLaunch;
+                IsSecondLaunch = !_secondLaunchReached;
+                _secondLaunchReached = true;
 
                 Save();
             }
@@ -233,7 +235,7 @@ namespace Assets.Scripts.Settings.Application
 			PlayerPrefs.SetInt("rate_counter", _rateCounter);
 			PlayerPrefs.SetInt("launch_counter", LaunchCounter);
 			PlayerPrefs.SetInt("first_launch", IsFirstLaunch ? 1 : 0);
-			PlayerPrefs.SetInt("second_launch", IsSecondLaunch ? 1 : 0);
+			PlayerPrefs.SetInt("second_launch", _secondLaunchReached ? 1 : 0);
 			PlayerPrefs.SetInt("LevelCount", ConstLevel.LevelsCount);
 			PlayerPrefs.Save();
 		}
