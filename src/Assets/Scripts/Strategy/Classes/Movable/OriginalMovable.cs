@@ -51,6 +51,7 @@ namespace Assets.Scripts.Strategy.Classes.Movable
             _movementCharacter = movementCharacter;         
 
             // Saved so StopMove can undo the diagonal speed boost.
+            if (_moveToPositionFlag) { _baseGameObject.Speed = _defaultSpeed; }
             _defaultSpeed = _baseGameObject.Speed;        
 
             _endPositionX = point.X;
@@ -145,15 +146,15 @@ namespace Assets.Scripts.Strategy.Classes.Movable
                         _baseGameObject.Speed *= Mathf.Sqrt(2);
                         _isDiagonalMovements = false;
                     }
-
-                    float deltaPositionFloat = _baseGameObject.Speed * 100f * Time.deltaTime * 3;
-                    var destinationFloat = new Vector3(_endPositionXFloat * 3, _endPositionYFloat * 3, _baseGameObject.FixedZPosition);
-                    _baseGameObject.transform.position = Vector3.MoveTowards(_baseGameObject.transform.position, destinationFloat, deltaPositionFloat);
                 }
                 else
                 {
                     if (_isDiagonalMovements) { _isDiagonalMovements = false; }
                 }
+
+                float deltaPositionFloat = _baseGameObject.Speed * 100f * Time.deltaTime * 3;
+                var destinationFloat = new Vector3(_endPositionXFloat * 3, _endPositionYFloat * 3, _baseGameObject.FixedZPosition);
+                _baseGameObject.transform.position = Vector3.MoveTowards(_baseGameObject.transform.position, destinationFloat, deltaPositionFloat);
 
                 if (CheckPositioning(_endPositionXFloat, _endPositionYFloat))
                 {
@@ -282,6 +283,7 @@ namespace Assets.Scripts.Strategy.Classes.Movable
             _isDiagonalMovements = false;
             _baseGameObject.Speed = _defaultSpeed;
             IsAtMoving = false;
+            _ownTrackCounter = 0;
             _baseGameObject.OnChanged("Move To Position End");
         }
 
@@ -456,9 +458,9 @@ namespace Assets.Scripts.Strategy.Classes.Movable
                 if (trackList.Count == 0) { return; }
                 var current = new Point(trackList[0].X, trackList[0].Y);
 
-                // Drops the first waypoint when the object already stands on it. Without this, the
+                // Drops the leading waypoints the object already stands on. Without this, the
                 // first leg would hit MoveToPosition's same-cell early return.
-                if (_baseGameObject.Coordinates == current) { trackList.Remove(current); }
+                while (trackList.Count != 0 && _baseGameObject.Coordinates == trackList[0]) { trackList.RemoveAt(0); }
                 
             
 
