@@ -374,7 +374,7 @@ namespace Assets.Scripts.Tutorials.LevelTutorials
             //Get only tracked game objects with color like trackable first element color
             ColorEnum matchColor = CellSuperVisor.CellSuperVisor.Instance.Container[(int)_trackableElements[0].x, (int)_trackableElements[0].y].Color;
             List<BaseGameObject> matchedGameObjects = gameObjects.FindAll(e => e.IsTracked && e.Color == matchColor);
-            int possibleMatchSize = GetPossibleMatchSize(matchedGameObjects, (int)_trackableElements[0].x, (int)_trackableElements[0].y);
+            int possibleMatchSize = GetPossibleMatchSize(new List<BaseGameObject>(matchedGameObjects), (int)_trackableElements[0].x, (int)_trackableElements[0].y);
             // The tracked drag may proceed when its length equals any of the four target counts;
             // each is a different way of saying the taught match is complete.
             return ObjectTracker.Instance.TrackListOfGameObjects.Count == tutorialPageData.GameObjects.Count //match all game objects - finish tutorial
