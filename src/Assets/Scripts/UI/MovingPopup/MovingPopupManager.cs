@@ -55,7 +55,6 @@ namespace Assets.Scripts.UI.MovingPopup
                     {
                         _movingPopupController.UpdateText(MovingPopupHelper.Instance.GetMovingPopupText(MovingPopupHelper.TypeMovingPopup.Jewelcraze), 
                             MovingPopupHelper.TypeMovingPopup.Jewelcraze);
-                        _movingPopupController.OnAnimationDone += _animationDone;
                     }
                     else
                     {
