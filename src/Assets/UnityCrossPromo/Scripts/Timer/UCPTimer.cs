@@ -93,7 +93,8 @@ namespace Assets.UnityCrossPromo.Scripts.Timer
 
 		void Update()
 		{
-			NoteTime();
+			if (_isNoting)
+				NoteTime();
 		}
 
 		/// <summary>
