@@ -227,6 +227,7 @@ public class AuthorizationController : MonoBehaviour
             }
             yield break;               
         }
+        LoginFailed("Unexpected response.");
     }
 
     private WWW GetRequest()
