@@ -323,6 +323,9 @@ public class LevelLoader
             case LevelTargetEnum.CapturedDragonling:
                 levelData.TargetCapturedDragonlings = levelData.TargetLevel;
                 break;
+            case LevelTargetEnum.LostDragonlings:
+                levelData.TargetLostDragonlings = levelData.TargetLevel;
+                break;
         }
         xmlReader.Close();
     }
