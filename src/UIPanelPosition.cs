@@ -77,6 +77,7 @@ public class UIPanelPosition : HelperSubscribe
 
             if (!UserStorage.Instance.BannerAdsRemoved.Value && !noShowAd)
             {
+                isViewAds = true;
                 if (offsetMapObject != null)
                 {
                     // The offset is always measured from the saved base, so repeated updates do
