@@ -73,12 +73,15 @@ internal class WorkerChain : BaseWorker
 
     protected override void PreUpdateChangedCallBack(object sender, EventArgs e)
     {
-        // Only raises the flag; the work itself is deferred to the "Track Stop Work Event"
+        // Only sets or clears the flag; the work itself is deferred to the "Track Stop Work Event"
         // handler.
         if (ObjectTracker.Instance.ObjectsInLineNumber > MaxCount)
             isSuperChain = true;
         else
+        {
+            isSuperChain = false;
             IsActive = false;
+        }
     }
 
     protected override void PreUpdateManageWorker(List<Point> trackedPoints, List<BaseGameObject> trackedObjects)
