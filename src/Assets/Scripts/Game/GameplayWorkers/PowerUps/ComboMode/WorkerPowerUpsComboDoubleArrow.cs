@@ -21,6 +21,8 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
         /// </summary>
         private readonly List<BaseGameObject> _autoExplodedPowerUps;
 
+        private bool _isWaitingAutoExplosion;
+
         #region Dependencies
 
         private WorkerPowerUps _powerUpsWorker;
@@ -47,7 +49,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
 
         protected override void PreUpdateChangedCallBack(object sender, EventArgs e)
         {
-            if (!CheckValidationForPreUpdate()) return;
+            if (!CheckValidationForPreUpdate() || IsInWork) return;
 
             PreUpdateManageWorker(CellSuperVisor.TrackedPoints, CellSuperVisor.TrackedObjects);
         }
@@ -168,6 +170,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
                 float delay = appearingDelay > 0 ? appearingDelay : 0;
                 // Subscribes before calling Process, so the completion of the new arrow is not
                 // missed.
+                _isWaitingAutoExplosion = true;
                 _powerUpsWorker.Changed += PowerUpsWorkerAutoExplosionCompleted;
                 foreach (var powerUp in _autoExplodedPowerUps)
                 {
@@ -180,7 +183,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
                 // again.
                 _autoExplodedPowerUps.Clear();
             }
-            else
+            else if (!_isWaitingAutoExplosion)
             {
                 NotifyWorkerScoreFinal();
             }
@@ -199,6 +202,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
                 // Unsubscribes first, so later WorkerPowerUps completions do not finish this combo
                 // again.
                 _powerUpsWorker.Changed -= PowerUpsWorkerAutoExplosionCompleted;
+                _isWaitingAutoExplosion = false;
                 NotifyWorkerScoreFinal();
             }
         }
