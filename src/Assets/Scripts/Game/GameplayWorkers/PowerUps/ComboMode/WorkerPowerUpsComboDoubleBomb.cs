@@ -21,6 +21,8 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
         /// </summary>
         private readonly List<BaseGameObject> _autoExplodedPowerUps;
 
+        private bool _isWaitingAutoExplosion;
+
         /// <summary>
         /// For bombs explosion we need to call PowerUps worker
         /// </summary>
@@ -66,7 +68,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
         /// </summary>
         protected override void PreUpdateChangedCallBack(object sender, System.EventArgs e)
         {
-            if (!CheckValidationForPreUpdate())
+            if (!CheckValidationForPreUpdate() || IsInWork)
             {
                 return;
             }
@@ -230,6 +232,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
                 // 0. Created at 10.0 and now 10.3 gives 0.7 s. After 1.2 s it gives 0.
                 float tempTime = 1f - (Time.time - _waitExplosionStartTime);
                 float time = (tempTime > 0) ? tempTime : 0;
+                _isWaitingAutoExplosion = true;
                 _powerUpsWorker.Changed += PowerUpsWorkerAutoExplosionCompleted;
                 foreach (BaseGameObject tempPowerUp in _autoExplodedPowerUps)
                 {
@@ -239,7 +242,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
                 CellSuperVisor.StartCoroutine(PlaySound(ObjectTypeEnum.PowerUpBomb, time));
                 _autoExplodedPowerUps.Clear();
             }
-            else
+            else if (!_isWaitingAutoExplosion)
             {
                 //just prepare and destroy, but without additional bombs
                 NotifyWorkerScoreFinal();
@@ -258,6 +261,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
             if (e.Info == "Worker actions completed")
             {
                 _powerUpsWorker.Changed -= PowerUpsWorkerAutoExplosionCompleted;
+                _isWaitingAutoExplosion = false;
                 NotifyWorkerScoreFinal();
             }
         }
