@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.Configuration;
 using Assets.Scripts.Game;
 using Assets.Scripts.Game.Managers;
 using Assets.Scripts.GameObjects.BaseGameObjects;
@@ -332,7 +333,7 @@ public class ObjectTracker : MonoBehaviour, IObjectTracker<BaseGameObject>
     {
         foreach (var element in _objectsStorage.ObjectsStorageList)
         {
-            element.Speed = 0.4f;
+            element.Speed = GameConstants.SpeedGemY;
         }
     }
 

@@ -216,7 +216,7 @@ namespace Assets.Scripts.Configuration
             result.Groupable = new ObjectGroupable {ObjectGroup = ObjectGroupEnum.Obstacle};
             result.Movable = new OriginalMovable(baseObject);
             result.Scorable = new ScorableDirt(baseObject);
-            baseObject.Speed = 0.05f;
+            baseObject.Speed = GameConstants.SpeedDigging;
             return result;
         }
 

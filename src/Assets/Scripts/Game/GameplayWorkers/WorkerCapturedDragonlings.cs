@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Assets.Scripts.CellSuperVisor;
+using Assets.Scripts.Configuration;
 using Assets.Scripts.Game.DataProvider;
 using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.Game.GameplayWorkers.Strategy.Classes;
@@ -286,7 +287,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 			{
 				var targetObject = sender as BaseGameObject;
 				targetObject.Changed -= GameObjectMoveCompleted;
-				targetObject.Speed = 0.4f;
+				targetObject.Speed = GameConstants.SpeedGemY;
 			}
 		}
 

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.CellSuperVisor;
+using Assets.Scripts.Configuration;
 using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.Game.LevelTarget;
 using Assets.Scripts.Game.Managers;
@@ -467,7 +468,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
                 }
 
                 trackList.Add(new Point(position.X, targetPosition));
-                baseObject.Speed = 0.05f;
+                baseObject.Speed = GameConstants.SpeedDigging;
                 baseObject.OwnTrackList = trackList;
             }
             for (int i = 0; i < _objectsStorage.ObjectsStorageList.Count; i++)
@@ -494,7 +495,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 
             foreach (var o in _objectsStorage.ObjectsStorageList)
             {
-                o.Speed = 0.4f;
+                o.Speed = GameConstants.SpeedGemY;
             }
             
             CellSuperVisor.OnChanged("Game screen scroll completed event", Point.Default);

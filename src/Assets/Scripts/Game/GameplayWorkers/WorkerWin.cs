@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.CellSuperVisor;
+using Assets.Scripts.Configuration;
 using Assets.Scripts.Game.Managers;
 using Assets.Scripts.Game.UI.MovingPopup;
 using Assets.Scripts.GameData;
@@ -198,7 +199,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
                 {
                     // All non-obstacle objects are slowed to 0.5 for the bonus animation, and
                     // objects added later get the same speed in OnChange.
-                    obj.Speed = 0.5f;
+                    obj.Speed = GameConstants.SpeedGemYWin;
                 }
             }
 
@@ -518,7 +519,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 
             if (e.Info == "Add Game Object Event")
             {
-                e.GemObjectSender.Speed = 0.5f;
+                e.GemObjectSender.Speed = GameConstants.SpeedGemYWin;
                 if (IsAdditionalPowerUp(e.GemObjectSender))
                 {
                     // When the last power-up of the round has been added, the counter is reset for

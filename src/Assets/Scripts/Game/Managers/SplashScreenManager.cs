@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.CellSuperVisor;
+using Assets.Scripts.Configuration;
 using Assets.Scripts.Game.Scenes.GameScene.Separated;
 using Assets.Scripts.GameObjects.BaseGameObjects;
 using Assets.Scripts.Interfaces;
@@ -177,7 +178,7 @@ namespace Assets.Scripts.Game.Managers
 
             foreach (var gm in _objectsStorage.ObjectsStorageList)
             {
-                gm.Speed = 0.4f; //return back speed after splash screen;
+                gm.Speed = GameConstants.SpeedGemY; //return back speed after splash screen;
             }
             _cellSuperVisor.OnChanged("Game started event", Point.Default, null);
         }
