@@ -217,8 +217,8 @@ namespace Assets.Scripts.Game.GameplayWorkers
                 cell.DestroyGamePlayObject();
 
                 var newColorInfo = new ResourceIdentifier(arrangeColorCandidate.ObjectType, arrangeColorCandidate.Color);
-				BaseGameObject foo;
-				_objectsStorage.AddGameObject(newColorInfo, gameObject.Coordinates, out foo);
+				BaseGameObject addGameObject;
+				_objectsStorage.AddGameObject(newColorInfo, gameObject.Coordinates, out addGameObject);
             }
         }
 
