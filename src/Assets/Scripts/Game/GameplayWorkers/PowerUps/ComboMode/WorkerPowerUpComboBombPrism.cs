@@ -25,7 +25,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
         /// <summary>
         /// True while handed-off bombs are being processed by WorkerPowerUps.
         /// </summary>
-        private bool _waitingForAutoExplosion;
+        private bool _isWaitingAutoExplosion;
 
         #region Dependencies
 
@@ -178,7 +178,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
 
         private void ExplodeAddedPowerUps()
         {
-            if (_waitingForAutoExplosion) return;
+            if (_isWaitingAutoExplosion) return;
 
             // refresh all objects in the list - they could be removed earlier
             _GamePlayHelper.RefreshObjectsList(_autoExplodedPowerUps);
@@ -191,7 +191,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
                 float delay = appearingDelay > 0 ? appearingDelay : 0;
                 // Subscribes before calling Process, so a completion raised during processing is
                 // not missed.
-                _waitingForAutoExplosion = true;
+                _isWaitingAutoExplosion = true;
                 _powerUpsWorker.Changed += PowerUpsWorkerAutoExplosionCompleted;
                 foreach (var powerUp in _autoExplodedPowerUps)
                 {
@@ -226,7 +226,7 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
                 // Unsubscribes first, so completions from later, unrelated WorkerPowerUps runs do
                 // not finish this combo again.
                 _powerUpsWorker.Changed -= PowerUpsWorkerAutoExplosionCompleted;
-                _waitingForAutoExplosion = false;
+                _isWaitingAutoExplosion = false;
                 NotifyWorkerScoreFinal();
             }
         }
