@@ -527,8 +527,7 @@ namespace Infinario
         /// </summary>
         private string GetPaymentSystem()
         {
-            var result = "Google Play Store";
-            return result;
+            return "Google Play Store";
         }
 
         /// <summary>

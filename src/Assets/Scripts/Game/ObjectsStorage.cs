@@ -351,8 +351,7 @@ namespace Assets.Scripts.Game
 
         public T GetGameObjectByPosition(Point point, ObjectTypeEnum restrictionType)
         {
-            var found = ObjectsStorageList.Find(o => o.Coordinates == point && !(o.ObjectType == restrictionType));
-            return found;
+            return ObjectsStorageList.Find(o => o.Coordinates == point && !(o.ObjectType == restrictionType));
         }
 
         /// <summary>

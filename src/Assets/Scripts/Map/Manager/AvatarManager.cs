@@ -545,8 +545,7 @@ namespace Assets.Scripts.Map.Manager
 
         public Vector3 GetPosition()
         {
-            var position = new Vector3(0, 0, 0);
-            return position;
+            return new Vector3(0, 0, 0);
         }
 
         public Vector2 GetFrameSize()
