@@ -58,7 +58,7 @@ namespace Assets.Scripts.Game.Scenes.GameScene.Separated
                     continue;
                 
                 var cellGo = Instantiate(go);
-                var cb = cellGo.GetComponent<CellBackground>() as CellBackground;
+                var cb = cellGo.GetComponent<CellBackground>();
                 _cells.Add(obj, cb);
 
                 cb.transform.parent = transform;
