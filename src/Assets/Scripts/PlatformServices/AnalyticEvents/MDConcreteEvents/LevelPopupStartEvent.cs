@@ -49,7 +49,7 @@ namespace Assets.Scripts.PlatformServices.AnalyticEvents.MDConcreteEvents
             res.Add(PlatformServicesConstants.MDLivesKey, _energy.ToString());
             res.Add(PlatformServicesConstants.MDHardCurrencyKey, _hardCurrency.ToString());
             res.Add(PlatformServicesConstants.MDSoftCurrencyKey, _softCurrency.ToString());
-            res.Add(PlatformServicesConstants.MDListBoostsKey, string.Join(",", _boostTypes.ConvertAll(b => b.ToString()).ToArray()));
+            res.Add(PlatformServicesConstants.MDListBoostsKey, string.Join(",", _boostTypes.ConvertAll(boost => boost.ToString()).ToArray()));
 
             return res;
         }
