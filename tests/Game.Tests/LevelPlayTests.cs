@@ -19,6 +19,7 @@ using Assets.Scripts.Navigation.Scenes.Map;
 using Assets.Scripts.Progress.Levels;
 using Assets.Scripts.Progress.User;
 using Assets.Scripts.Server.ACS;
+using Assets.Scripts.Server.Levels;
 using Assets.Scripts.Server.Store;
 using Assets.Scripts.Settings.GlobalInfo;
 using Assets.Scripts.Shared;
@@ -306,6 +307,25 @@ namespace Game.Tests
             Assert.Null(UIManager.Instance.GetUiElement<PopupClaim>());
             rows = UIManager.Instance.GetUiElement<PopupWin>().GetComponentsInChildren<UserRatingView>();
             Assert.Equal(new[] { "You", "Nick", "Eddy", "George" }, rows.Select(r => r.name));
+        }
+
+        [Fact]
+        public void WinOnABoardOfFewerGemsThanMovesLeftStillEndsInTheClaim()
+        {
+            // A downloaded level 2: one row of three red gems and twelve moves. After the win,
+            // the bonus round has three gems to turn into power-ups for its six.
+            const string xml = "<Level><Task p1=\"1\" p2=\"2\" p3=\"3\"/><T t=\"0\" o1=\"5\"/><L t=\"0\" v=\"12\"/><Drop/>" +
+                               "<Spawn e1=\"100\" e2=\"0\" e3=\"0\" e4=\"0\" e5=\"0\"/>" +
+                               "<Grid rows=\"1\" cols=\"3\"><C t=\"gem\" c=\"red\"/><C t=\"gem\" c=\"red\"/><C t=\"gem\" c=\"red\"/></Grid></Level>";
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Application.persistentDataPath, "ServerLevels"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, string.Format(LevelsUpdater.ServerLevelPathTemplate, 3)), CryptoScript.Crypt(xml));
+
+            GameLevel.Start(2);
+            GameLevel.Drag(0, 0, 2, 0);
+            GameLevel.Run(30f);
+
+            Assert.True(LevelsStorage.Instance.LevelsProgress[2].IsFinished);
+            Assert.NotNull(UIManager.Instance.GetUiElement<PopupClaim>());
         }
 
         [Fact]

@@ -395,6 +395,8 @@ namespace Assets.Scripts.Game.GameplayWorkers
             {
                 if (points.Count <= 0)
                 {
+                    // The round then waits for only the power-ups made so far.
+                    _requiredCreatePowerUpsCount = i;
                     break;
                 }
 
