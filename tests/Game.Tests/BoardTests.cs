@@ -180,6 +180,34 @@ namespace Game.Tests
             Assert.Equal(10 - 3, ((CapturedDragonling) dragonling).GemsLeft);
         }
 
+        [Fact]
+        public void LeapingDragonKeepsTheBoardClosedUntilTheGemItLeftIsAStone()
+        {
+            Put(ObjectTypeEnum.GemRed, 0, 0);
+            Put(ObjectTypeEnum.GemRed, 1, 0);
+            Put(ObjectTypeEnum.GemRed, 2, 0);
+            var home = new Point(4, 4);
+            Supervisor.Container[home.X, home.Y].DestroyGamePlayObject();
+            BaseGameObject dragon;
+            Storage.AddGameObject(new ResourceIdentifier(ObjectTypeEnum.LeapingDragon, ColorEnum.Red), new LeapingDragonInfo(10, 1, SwitchPlaceType.NearCell, ObjectTypeEnum.ObstacleDigging, ColorEnum.Red), home, out dragon, true);
+
+            Drag(new Point(0, 0), new Point(1, 0), new Point(2, 0));
+            // From the swap on, the gem the dragon left its cell to waits there to become a stone,
+            // and no track may start on it meanwhile.
+            for (var frame = 0; frame < 5f / EngineHost.FrameStep; frame++)
+            {
+                EngineHost.Frame();
+                var left = Supervisor.Container[home.X, home.Y].GamePlayObject;
+                if (left != null && left.ObjectGroup == ObjectGroupEnum.Gem)
+                {
+                    Assert.True(InputHandler.BlockInput);
+                }
+            }
+
+            Assert.Equal(ObjectTypeEnum.ObstacleDigging, Supervisor.Container[home.X, home.Y].GamePlayObject.ObjectType);
+            Assert.NotEqual(home, dragon.Coordinates);
+        }
+
         #region board
 
         private static ICellSuperVisor Supervisor

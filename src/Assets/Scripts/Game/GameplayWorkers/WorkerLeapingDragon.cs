@@ -25,6 +25,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
         private Strategy.Classes.GameObjectsPack _movingObjectsPack;
         private bool _needUpdateStates;
         private bool _needManageDragons;
+        private int _dragonObjectsToCreate;
         private DataProvider.DataProvider _dataProvider;
 
         public WorkerLeapingDragon(ICellSuperVisor cellSuperVisor)
@@ -38,7 +39,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
 
             _movingObjectsPack = new Strategy.Classes.GameObjectsPack("Move To Position End");
             // Completes when every object in the swap has finished moving. It ends this worker's
-            // busy state.
+            // busy state unless a gem still waits to become an obstacle.
             _movingObjectsPack.Completed += SwitchPlaceCompleted;
 
             #region [Standard]
@@ -225,6 +226,9 @@ namespace Assets.Scripts.Game.GameplayWorkers
         #region [Standard]
         private void SwitchPlaceCompleted(object sender, EventArgs e)
         {
+            // Each gem's move-end handler ran before this and started its obstacle; the last
+            // obstacle made ends the busy state instead.
+            if (_dragonObjectsToCreate > 0) return;
             IsInWork = false;
             IsActive = false;
         }
@@ -282,6 +286,8 @@ namespace Assets.Scripts.Game.GameplayWorkers
             BaseGameObject createdObstacle;
             CellSuperVisor.ObjectStorage.AddGameObject(new ResourceIdentifier(dragon.CreateObstacleType), gameObject.Coordinates, out createdObstacle, true);
 
+            _dragonObjectsToCreate--;
+            if (_dragonObjectsToCreate > 0) return;
             IsInWork = false;
             IsActive = false;
         }
@@ -289,6 +295,7 @@ namespace Assets.Scripts.Game.GameplayWorkers
         #region [Standard]
         private IEnumerator StartCreateDragonObject(BaseGameObject gameObject)
         {
+            _dragonObjectsToCreate++;
             IsInWork = true;
             IsActive = true;
             // The half-second delay keeps the worker busy until the obstacle replaces the gem.
