@@ -18,8 +18,10 @@ using Assets.Scripts.Navigation.Scenes;
 using Assets.Scripts.Navigation.Scenes.Map;
 using Assets.Scripts.Progress.Levels;
 using Assets.Scripts.Progress.User;
+using Assets.Scripts.Server;
 using Assets.Scripts.Server.ACS;
 using Assets.Scripts.Server.Levels;
+using Assets.Scripts.Server.Rating;
 using Assets.Scripts.Server.Store;
 using Assets.Scripts.Settings.GlobalInfo;
 using Assets.Scripts.Shared;
@@ -307,6 +309,44 @@ namespace Game.Tests
             Assert.Null(UIManager.Instance.GetUiElement<PopupClaim>());
             rows = UIManager.Instance.GetUiElement<PopupWin>().GetComponentsInChildren<UserRatingView>();
             Assert.Equal(new[] { "You", "Nick", "Eddy", "George" }, rows.Select(r => r.name));
+        }
+
+        [Fact]
+        public void PassingAFriendsScoreShowsTheBeatPopupAndLaterRatingsListThePlayerOnce()
+        {
+            UseServer(StandInServer.Port);
+            Login(NewToken());
+            bool synchronized = false;
+            ServerTools.Instance.ProgressSynchronized += () => synchronized = true;
+            LevelsStorage.Instance.UpdateLevelProgress(2, new LevelProgress(1, 1));
+            RunUntil(() => synchronized);
+            var friend = ServerTools.Instance.User;
+            ServerTools.Instance.Logout();
+            NewDevice();
+            GameLevel.Open();
+            Login(NewToken());
+            EngineHost.RegisterScene(AssetBundlesLoadingScene.SceneName, typeof(AssetBundlesLoadingScene));
+            EngineHost.LoadScene(AssetBundlesLoadingScene.SceneName);
+            RunUntil(() => EngineHost.CurrentScene == "Map");
+            // The level's rating, as the level popup's high scores download it before the level.
+            new LevelRatingRequest(2).RunAsync();
+            RunUntil(() => RatingCache.Instance.GetLevelRating(2) != null);
+
+            GameLevel.Start(2);
+            GameLevel.Drag(0, 0, 0, 4);
+            GameLevel.Run(20f);
+            GameLevel.Click("NextButton");
+            GameLevel.Run(1f);
+            var beat = UIManager.Instance.GetUiElement<PopupBeat>();
+            Assert.Equal(friend.Name, beat.GetComponentsInChildren<UILabel>().Single(label => label.name == "_nameFriend").text);
+            GameLevel.Click("CloseButton");
+
+            // The same level again: its rating still holds the friend, and the player as "You" alone.
+            GameLevel.Start(2);
+            GameLevel.Drag(0, 0, 0, 4);
+            GameLevel.Run(20f);
+            var rows = UIManager.Instance.GetUiElement<PopupClaim>().GetComponentsInChildren<UserRatingView>();
+            Assert.Equal(new[] { "You", "Nick", "Eddy", "George", friend.Name }, rows.Select(r => r.name));
         }
 
         [Fact]

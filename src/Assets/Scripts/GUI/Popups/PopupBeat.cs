@@ -167,10 +167,13 @@ namespace Assets.Scripts.GUI.Popups
 		{
 			base.FillUIElementsInfo();
 
-			// Offline players get no rating data, so scores, avatars and names keep their
-			// defaults.
+			// Offline players get no rating data, so scores and avatars keep their defaults; the
+			// texts take the offline names.
 			if (!ServerTools.Instance.IsLogged)
+			{
+				GetText();
 				return;
+			}
 
 			_friendRatingData = GetRatingPosition();
 
@@ -204,9 +207,9 @@ namespace Assets.Scripts.GUI.Popups
 		/// </summary>
 		private RatingData GetRatingPosition()
 		{
-			// Adds the player to the cached level list and sorts it, so the shared cache is itself
-			// changed and the player may be added again on a later call.
-			List<RatingData> ratingCache = RatingCache.Instance.LevelsRating[_leveNumber];
+			// Adds the player to a copy of the cached level list and sorts it; the shared cache,
+			// which later ratings read, stays without the player.
+			List<RatingData> ratingCache = new List<RatingData>(RatingCache.Instance.LevelsRating[_leveNumber]);
 
 			var curUser = new RatingData(ServerTools.Instance.User.Id, ServerTools.Instance.User.Name, LevelsStorage.Instance.LevelsProgress[_leveNumber].Score);
 			ratingCache.Add(curUser);
