@@ -107,6 +107,10 @@ namespace Assets.Scripts.GUI.Popups
             // The frame the player shows: the one picked here, else the one earned by progress.
             string avatarFrameName = UnitySingleton<AvatarManager>.Instance.GetFrameToPlayer();
             _indexFrame = framesList.FindIndex(x => x == avatarFrameName);
+            // A saved frame that is not among the available ones gives way to the first, the
+            // default frame.
+            if (_indexFrame < 0)
+                _indexFrame = 0;
 
             boosts = new List<Boost>();
 
