@@ -11,7 +11,7 @@ public static class LocationData
     /// </summary>
     public static WorldLocationType GetLocationType(int levelNumber)
     {
-        if (levelNumber >= 320) return WorldLocationType.Maya;
+        if (levelNumber >= 340) return WorldLocationType.Maya;
         if (levelNumber >= 320) return WorldLocationType.Greek;
         if (levelNumber >= 300) return WorldLocationType.Village;
         if (levelNumber >= 280) return WorldLocationType.River;

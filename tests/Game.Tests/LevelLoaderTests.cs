@@ -124,6 +124,10 @@ namespace Game.Tests
             Assert.Equal(7, LevelLoader.LoadACSData(1).Attemps);
             Assert.True(LevelLoader.LoadACSData(1).Enabled);
             Assert.Equal(0, LevelLoader.LoadACSData(0).Attemps);
+
+            // Levels from 320 on lie in Greece.
+            Download(320);
+            Assert.Equal(WorldLocationType.Greek, LevelLoader.LoadLevel(320).LocationType);
         }
 
         [Fact]
