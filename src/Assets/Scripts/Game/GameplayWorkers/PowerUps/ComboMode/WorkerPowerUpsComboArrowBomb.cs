@@ -104,8 +104,8 @@ namespace Assets.Scripts.Game.GameplayWorkers.PowerUps.ComboMode
             {
                 NotifyWorkerScoreFinal();
                 _powerUpsWorker.Changed -= PowerUpsWorkerChangedCallback;
+                OnChanged("Worker actions completed", null);
             }
-            OnChanged("Worker actions completed", null);
         }
 
         /// <summary>
