@@ -318,7 +318,7 @@ namespace Game.Tests
             Login(NewToken());
             bool synchronized = false;
             ServerTools.Instance.ProgressSynchronized += () => synchronized = true;
-            LevelsStorage.Instance.UpdateLevelProgress(2, new LevelProgress(1, 1));
+            LevelsStorage.Instance.UpdateLevelProgress(20, new LevelProgress(50, 1));
             RunUntil(() => synchronized);
             var friend = ServerTools.Instance.User;
             ServerTools.Instance.Logout();
@@ -328,37 +328,33 @@ namespace Game.Tests
             EngineHost.RegisterScene(AssetBundlesLoadingScene.SceneName, typeof(AssetBundlesLoadingScene));
             EngineHost.LoadScene(AssetBundlesLoadingScene.SceneName);
             RunUntil(() => EngineHost.CurrentScene == "Map");
+            DownloadRowOfThreeReds(20);
             // The level's rating, as the level popup's high scores download it before the level.
-            new LevelRatingRequest(2).RunAsync();
-            RunUntil(() => RatingCache.Instance.GetLevelRating(2) != null);
+            new LevelRatingRequest(20).RunAsync();
+            RunUntil(() => RatingCache.Instance.GetLevelRating(20) != null);
 
-            GameLevel.Start(2);
-            GameLevel.Drag(0, 0, 0, 4);
-            GameLevel.Run(20f);
+            GameLevel.Start(20);
+            GameLevel.Drag(0, 0, 2, 0);
+            GameLevel.Run(30f);
             GameLevel.Click("NextButton");
             GameLevel.Run(1f);
             var beat = UIManager.Instance.GetUiElement<PopupBeat>();
             Assert.Equal(friend.Name, beat.GetComponentsInChildren<UILabel>().Single(label => label.name == "_nameFriend").text);
             GameLevel.Click("CloseButton");
 
-            // The same level again: its rating still holds the friend, and the player as "You" alone.
-            GameLevel.Start(2);
-            GameLevel.Drag(0, 0, 0, 4);
-            GameLevel.Run(20f);
+            // The same level again: its rating holds the friend, and the player as "You" alone.
+            GameLevel.Start(20);
+            GameLevel.Drag(0, 0, 2, 0);
+            GameLevel.Run(30f);
             var rows = UIManager.Instance.GetUiElement<PopupClaim>().GetComponentsInChildren<UserRatingView>();
-            Assert.Equal(new[] { "You", "Nick", "Eddy", "George", friend.Name }, rows.Select(r => r.name));
+            Assert.Equal(new[] { "You", friend.Name, "Nick", "Eddy", "George" }, rows.Select(r => r.name));
         }
 
         [Fact]
         public void WinOnABoardOfFewerGemsThanMovesLeftStillEndsInTheClaim()
         {
-            // A downloaded level 2: one row of three red gems and twelve moves. After the win,
-            // the bonus round has three gems to turn into power-ups for its six.
-            const string xml = "<Level><Task p1=\"1\" p2=\"2\" p3=\"3\"/><T t=\"0\" o1=\"5\"/><L t=\"0\" v=\"12\"/><Drop/>" +
-                               "<Spawn e1=\"100\" e2=\"0\" e3=\"0\" e4=\"0\" e5=\"0\"/>" +
-                               "<Grid rows=\"1\" cols=\"3\"><C t=\"gem\" c=\"red\"/><C t=\"gem\" c=\"red\"/><C t=\"gem\" c=\"red\"/></Grid></Level>";
-            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Application.persistentDataPath, "ServerLevels"));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, string.Format(LevelsUpdater.ServerLevelPathTemplate, 3)), CryptoScript.Crypt(xml));
+            // After the win, the bonus round has three gems to turn into power-ups for its six.
+            DownloadRowOfThreeReds(2);
 
             GameLevel.Start(2);
             GameLevel.Drag(0, 0, 2, 0);
@@ -366,6 +362,19 @@ namespace Game.Tests
 
             Assert.True(LevelsStorage.Instance.LevelsProgress[2].IsFinished);
             Assert.NotNull(UIManager.Instance.GetUiElement<PopupClaim>());
+        }
+
+        /// <summary>
+        /// A downloaded level in the place of the shipped one: one row of three red gems, red gems
+        /// alone to come, and twelve moves for a score of five.
+        /// </summary>
+        private static void DownloadRowOfThreeReds(int levelNumber)
+        {
+            const string xml = "<Level><Task p1=\"1\" p2=\"2\" p3=\"3\"/><T t=\"0\" o1=\"5\"/><L t=\"0\" v=\"12\"/><Drop/>" +
+                               "<Spawn e1=\"100\" e2=\"0\" e3=\"0\" e4=\"0\" e5=\"0\"/>" +
+                               "<Grid rows=\"1\" cols=\"3\"><C t=\"gem\" c=\"red\"/><C t=\"gem\" c=\"red\"/><C t=\"gem\" c=\"red\"/></Grid></Level>";
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Application.persistentDataPath, "ServerLevels"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, string.Format(LevelsUpdater.ServerLevelPathTemplate, levelNumber + 1)), CryptoScript.Crypt(xml));
         }
 
         [Fact]
